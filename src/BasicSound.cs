@@ -1,0 +1,15 @@
+/// <summary>
+/// Serialized by position; append new sounds at the end.
+/// </summary>
+[System.Serializable]
+public enum BasicSound
+{
+	empty,
+	slash,
+	blunt,
+	swoosh,
+	drawArrow,
+	fireArrow,
+	showArrow,
+	staffCast,
+}

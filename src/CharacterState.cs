@@ -1,0 +1,14 @@
+/// <summary>
+/// Serialized by position; append new states at the end.
+/// </summary>
+[System.Serializable]
+public enum CharacterState
+{
+	idle,
+	moving,
+	attacking,
+	special,
+	talking,
+	opening,
+	dead,
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// Serialized by position; append new damage types at the end.
+/// </summary>
+[System.Serializable]
+public enum DamageType
+{
+	empty,
+	slashing,
+	crushing,
+	piercing,
+	fire,
+	ice,
+	lightning,
+	holy,
+	unholy,
+	poison,
+	bleed,
+}

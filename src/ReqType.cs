@@ -1,0 +1,9 @@
+/// <summary>
+/// Serialized by position; append new kinds at the end.
+/// </summary>
+[System.Serializable]
+public enum ReqType
+{
+	quest,
+	item,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Serialized by position; append new positions at the end.
+/// </summary>
+[System.Serializable]
+public enum TextPosition
+{
+	middle,
+	rightside,
+	leftside,
+	hide,
+}

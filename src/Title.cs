@@ -1,0 +1,77 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class Title : MonoBehaviour
+{
+    public Renderer fader;
+    public bool fade;
+    public EffectScript deathEffect;
+    private float countdown;
+    public AudioSource music;
+    public Database DB;
+    public Title() {
+        // Countdown of 5.5 seconds: the effect fires at 3.5, fade-out starts at -2.5.
+        countdown = 5.5F;
+    }
+    public virtual void Awake()
+    {
+        System.Single talk = 60F;
+        DB = (Database)((GameObject.Find("**DATABASE")).GetComponent(typeof(Database)));
+        // Caps the frame rate at 60.
+        Application.targetFrameRate = (int)talk;
+    }
+    public virtual void Update()
+    {
+        // Starts the effect once, as soon as countdown falls to 3.5 or less.
+        if (!(countdown > 3.5F) && !deathEffect.enabled) deathEffect.activate(deathEffect.myTransform.position, Quaternion.identity, null, false, string.Empty);
+        faderAnimation();
+        countdown -= Time.deltaTime;
+        // Any touch or click jumps countdown to -2, so fade begins about half a second later.
+        if (Input.touchCount > 0 || Input.GetMouseButton(0)) countdown = -2;
+        if (!(countdown > -2.5F)) fade = true;
+        // Loads file selection only when countdown is past zero and the fader is fully opaque and
+        // enabled.
+        if (!(countdown > 0)) if (!(fader.material.color.a < 1) && fader.enabled) Application.LoadLevel("fileIO");
+    }
+    public virtual void faderAnimation()
+    {
+        // Until fade is set, the fader fades out at 1 alpha per second, then is disabled.
+        if (!fade) if (!(fader.material.color.a <= 0)) {
+            float move = fader.material.color.a - Time.deltaTime;
+            Color colly = fader.material.color;
+            colly.a = move;
+            Color motor;
+            fader.material.color = motor = colly;
+            if (!(fader.material.color.a > 0)) {
+                System.Int32 celly = 0;
+                Color colly2 = fader.material.color;
+                colly2.a = (float)(celly);
+                Color offy;
+                fader.material.color = offy = colly2;
+                fader.enabled = false;
+            }
+            return;
+        }
+        // When fading out, music drops 0.7 volume per second while the fader fades in, clamped at
+        // 1.
+        if (fade) if (!(fader.material.color.a >= 1)) {
+            music.volume = music.volume - Time.deltaTime * 0.7F;
+            if (!fader.enabled) fader.enabled = true;
+            float move2 = fader.material.color.a + Time.deltaTime;
+            Color colly3 = fader.material.color;
+            colly3.a = move2;
+            Color motor2;
+            fader.material.color = motor2 = colly3;
+            if (!(fader.material.color.a <= 1F)) {
+                System.Single celly2 = 1F;
+                Color colly4 = fader.material.color;
+                colly4.a = celly2;
+                Color offy2;
+                fader.material.color = offy2 = colly4;
+            }
+        }
+    }
+    public virtual void Main()
+    {
+    }
+}
