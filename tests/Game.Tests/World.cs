@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from an empty world with its own PlayerPrefs folder, run one at a time.</summary>
+public abstract class World : IDisposable
+{
+	/// <summary>What the engine and the game logged.</summary>
+	protected readonly List<string> log = new List<string>();
+
+	protected World()
+	{
+		PlayerLoop.Reset();
+		PlayerLoop.Log = log.Add;
+		PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		UnityEngine.Random.InitState(1);
+		Scenes.Register();
+	}
+
+	/// <summary>Runs frames until the scene is loaded, failing after the limit.</summary>
+	protected static void RunUntilScene(string name, int limit = 2000)
+	{
+		for (int i = 0; i < limit && Application.loadedLevelName != name; i++) PlayerLoop.Step();
+		Xunit.Assert.Equal(name, Application.loadedLevelName);
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(PlayerPrefs.folder)) Directory.Delete(PlayerPrefs.folder, true);
+	}
+}
