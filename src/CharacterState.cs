@@ -11,4 +11,6 @@ public enum CharacterState
 	talking,
 	opening,
 	dead,
+	/// <summary>The default state, idle.</summary>
+	def = idle,
 }

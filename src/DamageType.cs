@@ -15,4 +15,8 @@ public enum DamageType
 	unholy,
 	poison,
 	bleed,
+	astral,
+	cold,
+	/// <summary>Physical armor is defenses[0].</summary>
+	physical = 0,
 }

@@ -38,6 +38,7 @@ public class Database : MonoBehaviour {
 	public bool crazyModeAllowed = true;
 	public bool sustainedMovement = true;
 	public bool escapedBefore;
+	public int device; //1 takes mouse clicks on the map as taps
 	public Vector2 returnLocation; //testing, tall first then wide
 
 	//location
@@ -897,6 +898,26 @@ public class Database : MonoBehaviour {
 	}
 
 	#endregion
+
+	/// <summary>
+	/// Fills in the markers written in dialog and story text: a typed \n starts a new line, "?name" is
+	/// the player's name and "[his|her]" picks the first word for a male player, the second for a
+	/// female one.
+	/// </summary>
+	public virtual string extractSpecialCharacters(string theString)
+	{
+		theString = theString.Replace("\\n", "\n").Replace("?name", playerName);
+		int open = theString.IndexOf('[');
+		while(open >= 0)
+		{
+			int bar = theString.IndexOf('|', open), close = theString.IndexOf(']', open);
+			if(bar < 0 || close < bar) break;
+			string chosen = male ? theString.Substring(open + 1, bar - open - 1) : theString.Substring(bar + 1, close - bar - 1);
+			theString = theString.Substring(0, open) + chosen + theString.Substring(close + 1);
+			open = theString.IndexOf('[', open + chosen.Length);
+		}
+		return theString;
+	}
 
 	public virtual float priceCheck(object whichItem)
 	{

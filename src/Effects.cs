@@ -267,7 +267,9 @@ public class EffectScript : MonoBehaviour
 	/// An empty whichAnimation plays the default clip. With trueParent the effect is reparented;
 	/// otherwise it only follows newParent by offset.
 	/// </summary>
-	public virtual void activate(Vector3 where, Quaternion orientation, Transform newParent, bool trueParent, string whichAnimation)
+	public virtual void activate(Vector3 where) { activate(where, Quaternion.identity); }
+
+	public virtual void activate(Vector3 where, Quaternion orientation, Transform newParent = null, bool trueParent = false, string whichAnimation = "")
 	{
 		killSequence = false;
 		activationFrame = 10;

@@ -25,6 +25,11 @@ public class InventorySlot : MonoBehaviour {
 	
 	public bool showingPrice;
 	
+	public virtual void assignText(string theText){
+		myText.text = theText;
+		currentChar = theText.Length;
+	}
+	
 	public virtual void Awake(){
 		motherBrain = ((MotherBrain_Map)((GameObject)GameObject.Find("**MOTHERBRAIN")).GetComponent(typeof(MotherBrain_Map)));
 		if (motherBrain == null) {

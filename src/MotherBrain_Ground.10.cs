@@ -148,7 +148,7 @@ public void showDodgeMessage()
 	if(nextAvailableDamageNumber >= damageNumbers.Length){ nextAvailableDamageNumber = 0; }
 }
 
-public float weaponDamage(int whichWeapon, bool ignoreImbue, bool ignoreScaleMods)
+public float weaponDamage(int whichWeapon, bool ignoreImbue = false, bool ignoreScaleMods = false)
 {
 	// Passive 13 temporarily adds defenses[0] times its rank to STR so the stat scaling below sees
 	// it; the same amount is subtracted again after the random roll, so any early return added
@@ -341,7 +341,7 @@ public bool checkWeaponCrit(int whichWeapon, bool specialAttack)
 
 
 
-public void triggerHitEffect(Target myVictim, bool crit)
+public void triggerHitEffect(Target myVictim, bool crit = false)
 {
 	var effectColor = new Color(0.25f, 0.25f, 0.25f);
 	if(auras[39].auraStacks > 0){ effectColor = new Color(0.238f, 0.453f, 0.101f); }
@@ -415,7 +415,7 @@ public bool passiveEquipped(int whichPassive)
 {
 	for(int i = 0; i < DB.equippedPassives.Length; i++)
 	{
-		if(DB.equippedPassives[i] == whichPassive){ return true; }
+		if((int)DB.equippedPassives[i] == whichPassive){ return true; }
 	}
 	
 	return false;
@@ -438,7 +438,7 @@ public float passiveRank(int whichPassive)
 }
 
 
-public void harmPlayer(int damageIntake, DamageType damageType, Target whoHitMe, bool magic, bool melee, bool bypassModifiers, bool DOT)
+public void harmPlayer(int damageIntake, DamageType damageType, Target whoHitMe, bool magic, bool melee, bool bypassModifiers = false, bool DOT = false)
 {
 	//if the player is invincible, i don't get hit.
 	if(playerInvincible || autoPilot || DB.health <= 0){ return; }

@@ -410,7 +410,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 						
 						myPet[summonSlot].setMyColor(1.8f, new Color(-0.35f,-0.35f,-0.35f));
 						
-						StartCoroutine(completePetSummon(currentSpecial, tempGO.transform.position, skeletonSummon, (Target)tempGO.GetComponent(typeof(Target))));
+						StartCoroutine(delayedSpawnEffect(currentSpecial, tempGO.transform.position, skeletonSummon, (Target)tempGO.GetComponent(typeof(Target))));
 					}
 				} else if (DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].@event == SpecialEventType.defend) {
 					if (DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].argument == "defend") {
@@ -1482,7 +1482,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 						}
 					}
 				} else if (DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].@event == SpecialEventType.corpseExplosion) {
-					StartCoroutine(corpseExplosion());
+					StartCoroutine(applyConsumeCorpse());
 				} else if (DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].@event == SpecialEventType.drainlife) {
 					if (playerTarget) {
 						var crit = checkSpellCrit(true);
@@ -1909,7 +1909,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 					}
 				} else if (DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].@event == SpecialEventType.chainLightning) {
 					if (playerTarget) {
-						StartCoroutine(chainLightning());
+						StartCoroutine(applyChainLightning());
 					}
 				} else if (DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].@event == SpecialEventType.shieldRush) {
 					playerPowerEffects[currentSpecial].effects[0].activate(playerTransform.position, Quaternion.identity, playerTransform);

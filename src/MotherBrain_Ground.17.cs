@@ -38,7 +38,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 		while(playerTarget.animating) {
 			yield return null;
 		}
-		yield break;
+		yield return new ResponseActionsGenerator(whichResponse, this).GetEnumerator();
 	}
 	
 	/// <summary>

@@ -4,7 +4,6 @@ using System.Collections;
 using UnityScript.Lang;
 using Boo.Lang;
 
-[System.Serializable]
 public partial class MotherBrain_Ground : MonoBehaviour
 {
     /// <summary>

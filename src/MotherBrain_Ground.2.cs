@@ -222,7 +222,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			}
 			scaleAttackAnimations();
 			playerAnimation["palms"].speed = 20;
-			StartCoroutine(setupPPE(0f));
+			StartCoroutine(checkCooldownReset(0f));
 			// With a level to load, scene lookups wait for loadEnvironment. Otherwise the current
 			// scene's objects are gathered now.
 			if (DB.levelToLoad != string.Empty)
@@ -431,7 +431,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		{
 			myShadow.position = playerTransform.position;
 		}
-		StartCoroutine(ResolveTransitions());
+		StartCoroutine(finalTransition());
 		ReticleAnimation();
 		AnimateShader();
 		AuraDecay();

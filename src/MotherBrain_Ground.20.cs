@@ -140,9 +140,9 @@ public partial class MotherBrain_Ground : MonoBehaviour
                 hd.merchantActive = false;
                 hd.inventoryBrain.enabled = false;
                 hd.ShowActionBar();
-                // Post-processing is disabled first and then rebuilt by setupPPE after 0.1s.
+                // Post-processing is disabled, and the skill slots are set up again after 0.1s.
                 hd.disablePPE = true;
-                hd.StartCoroutine_Auto(hd.setupPPE(0.1f));
+                hd.StartCoroutine_Auto(hd.checkCooldownReset(0.1f));
                 YieldDefault(1);
                 return false;
             }

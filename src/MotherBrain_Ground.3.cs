@@ -363,7 +363,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 	/// Moves the player instantly to targetSpot, or keeps the player in place when the target is
 	/// more than 60 units away, and spends one teleport charge either way.
 	/// </summary>
-	public void teleport(Vector3 targetSpot, bool shadowstep)
+	public void teleport(Vector3 targetSpot, bool shadowstep = false)
 	{
 		int teleportSlot = -1;
 		int i;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public partial class MotherBrain_Ground : MonoBehaviour
 {
-	public override void PlayerAutomation ()
+	public virtual void PlayerAutomation ()
 	{
 		// Take care of player automation for ground controls.
 		
@@ -764,7 +764,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		}
 	}
 	
-	public override void checkLOS ()
+	public virtual void checkLOS ()
 	{
 		// Line-of-sight check
 		LOSTimer = 0.25f;
@@ -784,7 +784,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 	/// Builds up to five chain links in chainList, each the nearest valid target within
 	/// jumpDistance of the previous link. chainList needs at least five entries.
 	/// </summary>
-	public override void calculateChain (Target startingTarget, int targetCount, float jumpDistance)
+	public virtual void calculateChain (Target startingTarget, int targetCount, float jumpDistance)
 	{
 		chainList[0] = startingTarget;
 		float targetDistance = 0.0f;

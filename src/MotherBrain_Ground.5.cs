@@ -128,7 +128,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 						
 						if(playerAttacks[currentAttack].events[currentAttackState].dealDamage != DamageType.empty && Vector3.Distance(playerTransform.position, playerTarget.myTransform.position) <= 8.1f+playerTarget.meleeRangeExtension){ //EVENT TYPE: DAMAGE TARGET
 								if(auras[12].auraDuration > 0){ //SEAL OF WRATH: always critical
-									StartCoroutine(wrath(currentAttack, currentAttackState));
+									StartCoroutine(applyWrathOfGod(currentAttack, currentAttackState));
 								} else if(DB.primaryWeapon != -1 && DB.items[DB.primaryWeapon].itemType == ItemType.sword2 || DB.primaryWeapon != -1 && DB.items[DB.primaryWeapon].itemType == ItemType.axe2 || DB.primaryWeapon != -1 && DB.items[DB.primaryWeapon].itemType == ItemType.mace2){ //PRIMARY WEAPON IS TWO-HANDED: HIT ALL TARGETS INFRONT OF THE PLAYER IN A CONE (MULTIPLE HITS AVOIDING COLLIDER COLLISION BEING BROKEN BY MELEE COLLIDER DEACTIVATION;
 									for(var i=0; i<targetArray.Length; i++){ if(targetArray[i]){
 										var dType = checkWeaponDamageType(DB.primaryWeapon);

@@ -7,7 +7,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 	/// previously built model is torn down first so repeated calls never stack two bodies. Ends by
 	/// loading the animation set for the equipped main hand and off hand.
 	/// </summary>
-	public override void loadEquipment()
+	public virtual void loadEquipment()
 	{
 		int i;
 		// "mayaFile" only exists after a previous call has finished, so on the first call this

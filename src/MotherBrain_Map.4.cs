@@ -307,4 +307,37 @@ public virtual void printCooldown(string theString)
   internalTimerCool = 0;
   cooldownText.text = string.Empty;
 }
+
+/// <summary>
+/// Types the description and the cooldown line that printText and printCooldown set, one
+/// character every characterDelay.
+/// </summary>
+public virtual void printTextAnimation()
+{
+  internalTimer += Time.deltaTime;
+  while (internalTimer >= characterDelay && currentChar < targetString.Length)
+  {
+    internalTimer -= characterDelay;
+    currentChar++;
+    descriptionTextMesh.text = targetString.Substring(0, currentChar);
+    descriptionDummyText.text = descriptionTextMesh.text;
+  }
+  internalTimerCool += Time.deltaTime;
+  while (internalTimerCool >= characterDelay && cooldownChar < cooldownTargetString.Length)
+  {
+    internalTimerCool -= characterDelay;
+    cooldownChar++;
+    cooldownText.text = cooldownTargetString.Substring(0, cooldownChar);
+  }
+}
+
+/// <summary>
+/// The whole number a stat field starts with: "12%" gives "12", "5.7%" gives "5".
+/// </summary>
+public virtual string extractNumber(string theString)
+{
+  int end = theString.StartsWith("-") ? 1 : 0;
+  while (end < theString.Length && char.IsDigit(theString[end])) end++;
+  return end == 0 || theString.Substring(0, end) == "-" ? "0" : theString.Substring(0, end);
+}
 }

@@ -3,14 +3,11 @@ using System.Collections;
 
 public partial class MotherBrain_Map : MonoBehaviour {
 
-		public int TouchCount;
-	public int previousFrameTouchCount;
-	
 		/// <summary>
-		/// Update runs as a coroutine so the exit branch can wait half a second in the middle of
+		/// equipInput runs as a coroutine so the exit branch can wait half a second in the middle of
 		/// it. The rest of the method runs within a single frame.
 		/// </summary>
-		public IEnumerator Update(){
+		public IEnumerator equipInput(){
 
 		Vector3 tempPosition;
 

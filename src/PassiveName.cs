@@ -13,5 +13,6 @@ public enum PassiveName {
 	DualWield, Concussion, AdrenalineRush, CoupDeGrace, TwinDisciplines, AuraOfDisease, MassDestruction, ImpendingDoom, DragonStyle, StaffMaster, SpellEater,
 	SlyWink, Lucky, QuickStudy, Generalist, SuppressingFire,
 	MortalWounds, Leader, SilentAssassin, ArmyOfDoom,
+	Pref_SellingsSword, Pref_ZipyBow, Pref_Fingkel, Pref_ShapeyBoots, Pref_MoneyPants, Pref_JustBrains, Pref_TimeyCloak, Pref_ConservingCap, Pref_SlashyBelt, Pref_HealthyGloves, Pref_MixedResistance, Pref_ConditionalResistance, Pref_ChemicalResistance, Pref_BonusHealthRegen, Pref_RunsInFamily, Pref_VampirismPref, Pref_RggedShirt, Pref_FlauntyDude, Pref_HunchyForearms, Pref_BlademasterPref, Pref_BlunderbussPref, Pref_FieryPassion, Pref_PoisonousDonny, Pref_CertainPiety, Pref_LightyBones,
 	Empty = 999
 }

@@ -223,7 +223,7 @@ public partial class Target : MonoBehaviour
                         intendedProjectileVictim = null;
                 }
 
-                if (myAttacks[currentAttack].events[currentAttackState].dealDamage != MobDamageType.damageFree)
+                if (myAttacks[currentAttack].events[currentAttackState].dealDamage != DamageType.empty)
                 {
                     // CHECK RANGE HERE TO HIT TARGET PROPERLY -- MELEERANGE + MELEEREACH dealt when we check if it's in the players target window
                     if (myTargetTransform && Vector3.Distance(myTransform.position, myTargetTransform.position) <= meleeRange + meleeReach
@@ -736,14 +736,11 @@ public partial class Target : MonoBehaviour
     }
 
     /// <summary>
-    /// This only switches to pursuit after the delay. The target must already be set, or be set by
-    /// findTarget, by then.
+    /// The target notices the player after the delay; the alert is AlertGenerator.
     /// </summary>
     public virtual System.Collections.IEnumerator aggro(float timeDelay)
     {
-        yield return new WaitForSeconds(timeDelay); // Delay
-
-        myState = TargetState.pursuit;
+        return new AlertGenerator(timeDelay, this).GetEnumerator();
     }
 
     public virtual void appear()

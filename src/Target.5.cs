@@ -108,7 +108,7 @@ public virtual void standup(){
 	}
 }
 
-public virtual float takeDamage(float damageIntake, DamageType damageType, bool weaponStrike, bool crit, TextColor whichColor, TextPosition numberPosition, Target hitByTarget, bool AOE, bool special, bool drainLifeAllowed){
+public virtual float takeDamage(float damageIntake, DamageType damageType, bool weaponStrike, bool crit, TextColor whichColor, TextPosition numberPosition, Target hitByTarget = null, bool AOE = false, bool special = false, bool drainLifeAllowed = false){
 // Pets only take damage from a source Target, except the 99999 sentinel that murder() sends with a
 // null attacker, so murder() can still kill a pet.
 if(!hitByTarget && pet && damageIntake != 99999){

@@ -3,7 +3,7 @@ using UnityScript.Lang;
 
 public partial class Target : MonoBehaviour
 {
-	public void applyAura(int whichAura, float power, int stacks)
+	public void applyAura(int whichAura, float power, int stacks = 0)
 	{
 		bool bossUnaffected = false;
 		if (boss)

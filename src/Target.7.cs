@@ -266,11 +266,11 @@ if (currentSpecial != - 1)
 {
 specialTimer += Time.deltaTime;
 // Every event whose time has passed is started in one frame; this loop relies on
-// executeSpecialEvent advancing currentSpecialState or clearing currentSpecial before it yields,
+// doSpecial advancing currentSpecialState or clearing currentSpecial before it yields,
 // otherwise it never ends.
 while ((currentSpecial != - 1) && ((currentSpecialState < DB.enemySkills.skills[mySpecials[currentSpecial].whichSkill].events.Length) && (specialTimer >= DB.enemySkills.skills[mySpecials[currentSpecial].whichSkill].events[currentSpecialState].eventTime)) )
 {
-StartCoroutine(executeSpecialEvent());
+StartCoroutine(doSpecial());
 }
 }
 }

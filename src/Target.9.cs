@@ -824,7 +824,7 @@ public partial class Target : MonoBehaviour
             case EnemyEventType.swingVsTarget:
             {
                 // Reach is added to meleeRange unless the second argument is "noreach".
-                int additionalReach = meleeReach;
+                float additionalReach = meleeReach;
                 if (DB.enemySkills.skills[mySpecials[special].whichSkill].events[state].arguments.Length >= 2)
                 {
                     if (DB.enemySkills.skills[mySpecials[special].whichSkill].events[state].arguments[1] == "noreach")

@@ -36,6 +36,7 @@ public partial class Target : MonoBehaviour {
 	public bool disarmed  ;
 	public bool silenced  ;
 	public bool corpseConsumed  ;
+	public bool animating;
 	public bool meleeOnlyWhileDisarmed  ;
 	public SoundMachine deathSounds  ;
 	public SoundMachine spawnSounds  ;
@@ -585,6 +586,7 @@ public partial class Target : MonoBehaviour {
 	public bool locked;
 	public bool sitting;
 	public RasmusEvent rasmusEvent;
+	public PelderiaEvent pelderiaEvent;
 	public float petDuration;
 	public bool allyMode;
 	public bool addsDieWithMe=true;

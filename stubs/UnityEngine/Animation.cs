@@ -154,3 +154,10 @@ namespace UnityEngine
 		public static float volume = 1;
 	}
 }
+
+namespace UnityEngine
+{
+	/// <summary>Kept as a type only: the game holds curves in fields and never evaluates them.</summary>
+	[Serializable]
+	public class AnimationCurve { }
+}
