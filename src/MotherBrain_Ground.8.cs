@@ -74,7 +74,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		Transform cloak1Transform = tempGO.transform.Find("root/chest/cloak1");
 		Transform cloak3Transform = tempGO.transform.Find("cloakMaster/cloak3");
 		// Some bodies keep their mesh on "geo", others on "root"; the fallback covers the latter.
-		playerRenderer[0] = (Renderer)tempGO.transform.Find("geo").GetComponent(typeof(Renderer));
+		playerRenderer[0] = tempGO.transform.Find("geo") ? (Renderer)tempGO.transform.Find("geo").GetComponent(typeof(Renderer)) : null;
 		if (playerRenderer[0] == null)
 		{
 			playerRenderer[0] = (Renderer)tempGO.transform.Find("root").GetComponent(typeof(Renderer));
@@ -456,7 +456,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		// call detects an existing model through the "mayaFile" name, so renaming earlier would
 		// break both the clone lookup and the teardown.
 		playerTransform.Find("mayaFile_New").name = "mayaFile";
-		cloneRenderer[0] = cloneTransform.Find("geo").renderer;
+		cloneRenderer[0] = cloneTransform.Find("geo") ? cloneTransform.Find("geo").renderer : null;
 		if (cloneRenderer[0] == null)
 		{
 			cloneRenderer[0] = cloneTransform.Find("root").renderer;

@@ -43,9 +43,8 @@ public partial class MotherBrain_Map : MonoBehaviour
 		var head = tempGO.transform.Find("root/chest/head");
 		var quiver = tempGO.transform.Find("root/chest/quiver");
 		
-		// Some bodies keep their renderer on "geo", others on "root". If "geo" is absent, Find
-		// returns null and the GetComponent call on it throws.
-		playerRenderer[0] = tempGO.transform.Find("geo").GetComponent<Renderer>();
+		// Some bodies keep their renderer on "geo", others on "root".
+		playerRenderer[0] = tempGO.transform.Find("geo") ? tempGO.transform.Find("geo").GetComponent<Renderer>() : null;
 		if (playerRenderer[0] == null){
 			playerRenderer[0] = tempGO.transform.Find("root").GetComponent<Renderer>();
 		}

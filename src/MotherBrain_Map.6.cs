@@ -451,8 +451,22 @@ public partial class MotherBrain_Map : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// An entrance can be rolled when its level suits the player (level clamped to 1..10; level 0
+    /// always suits), it is random, and it is not used up (cooldown 1 with no clear prerequisite).
+    /// </summary>
+    public virtual bool entranceQualifies(Entrance entrance)
+    {
+        int clampedPlayerLevel = Mathf.Clamp(DB.LVL, 1, 10);
+        return ((entrance.level <= clampedPlayerLevel + 1 && entrance.level >= clampedPlayerLevel - 10) || entrance.level == 0)
+            && entrance.random && !(entrance.cooldown == 1 && entrance.mustClearPrereq == -1);
+    }
+
     public virtual IEnumerator updateCornerMenu(int whichZone)
     {
+        // Without a forced encounter, a zone none of whose entrances qualifies is not entered.
+        if (System.Array.TrueForAll(DB.forceEncounter, f => f == -1) && !System.Array.Exists(DB.zones.zones[whichZone].entrances, entranceQualifies))
+            yield break;
         encounter = true;
         playerArrowRenderer.enabled = false;
         playerCircleRenderer.enabled = false;
@@ -484,22 +498,18 @@ public partial class MotherBrain_Map : MonoBehaviour
         if (tempChoice == -1)
         {
             bool tempCheck = true;
-            // Player level is clamped to 1..10, so an entrance qualifies when its level is at most
-            // clamped level + 1 and at least clamped level - 10; level 0 entrances always qualify.
-            // At LVL 15 the clamp gives 10, allowing levels 0..11.
-            int clampedPlayerLevel = Mathf.Clamp(DB.LVL, 1, 10);
+            // Entrances are rolled until one qualifies (entranceQualifies) and passes its rarity.
+            // At LVL 15 the level clamp gives 10, allowing levels 0..11.
             while (tempCheck)
             {
-                tempChoice = UnityEngine.Random.Range(0, DB.zones.zones[0].entrances.GetLength(0));
-                if ((DB.zones.zones[0].entrances[tempChoice].level <= clampedPlayerLevel + 1 && DB.zones.zones[0].entrances[tempChoice].level >= clampedPlayerLevel - 10) || DB.zones.zones[0].entrances[tempChoice].level == 0)
+                tempChoice = UnityEngine.Random.Range(0, DB.zones.zones[whichZone].entrances.GetLength(0));
                 {
-                    // Non-random entrances are rejected, as are random ones already used (cooldown
-                    // 1) that carry no clear prerequisite; the loop then rolls again.
-                    if (!DB.zones.zones[0].entrances[tempChoice].random || (DB.zones.zones[0].entrances[tempChoice].cooldown == 1 && DB.zones.zones[0].entrances[tempChoice].mustClearPrereq == 0))
+                    // Entrances that don't qualify are rejected; the loop then rolls again.
+                    if (!entranceQualifies(DB.zones.zones[whichZone].entrances[tempChoice]))
                         tempCheck = true;
-                    else if (DB.zones.zones[0].entrances[tempChoice].rarity > 0 && UnityEngine.Random.Range(0, 101) < DB.zones.zones[0].entrances[tempChoice].rarity)
+                    else if (DB.zones.zones[whichZone].entrances[tempChoice].rarity > 0 && UnityEngine.Random.Range(0, 101) < DB.zones.zones[whichZone].entrances[tempChoice].rarity)
                         tempCheck = false;
-                    else if (DB.zones.zones[0].entrances[tempChoice].rarity == 0)
+                    else if (DB.zones.zones[whichZone].entrances[tempChoice].rarity == 0)
                         tempCheck = false;
                 }
             }
@@ -510,7 +520,7 @@ public partial class MotherBrain_Map : MonoBehaviour
         // level; if none does, it stays 0.
         for (int i = 0; i < DB.itemTiers.tiers.GetLength(0); i++)
         {
-            if (!(DB.zones.zones[0].entrances[tempChoice].level < DB.itemTiers.tiers[i].levelRange.x) && !(DB.zones.zones[0].entrances[tempChoice].level > DB.itemTiers.tiers[i].levelRange.y))
+            if (!(DB.zones.zones[whichZone].entrances[tempChoice].level < DB.itemTiers.tiers[i].levelRange.x) && !(DB.zones.zones[whichZone].entrances[tempChoice].level > DB.itemTiers.tiers[i].levelRange.y))
             {
                 DB.currentDropTier = i;
                 i = DB.itemTiers.tiers.GetLength(0);
@@ -528,7 +538,7 @@ public partial class MotherBrain_Map : MonoBehaviour
         fadeSpeed = 3f;
         zoomLevel = -1;
         controlMode = ControlMode.Transition;
-        areaNameDisplay.text = DB.zones.zones[0].entrances[tempChoice].Name;
+        areaNameDisplay.text = DB.zones.zones[whichZone].entrances[tempChoice].Name;
         DB.returnLocation.x = playerTransform.position.x;
         DB.returnLocation.y = playerTransform.position.z;
         { yield return new WaitForSeconds(0.35f); }
@@ -539,17 +549,19 @@ public partial class MotherBrain_Map : MonoBehaviour
         DB.requestSave();
         // Only entrances without a clear prerequisite are marked as used here, which later
         // excludes them from random picks.
-        if (DB.zones.zones[0].entrances[tempChoice].mustClearPrereq == 0)
-            DB.zones.zones[0].entrances[tempChoice].cooldown = 1;
+        if (DB.zones.zones[whichZone].entrances[tempChoice].mustClearPrereq == -1)
+            DB.zones.zones[whichZone].entrances[tempChoice].cooldown = 1;
 
-        DB.levelToLoad = DB.zones.zones[0].entrances[tempChoice].levelName;
-        DB.doorToEnter = DB.zones.zones[0].entrances[tempChoice].doorName;
+        // The level reads activeZone (zone, entrance) when the player leaves it.
+        DB.activeZone = new Vector2(whichZone, tempChoice);
+        DB.levelToLoad = DB.zones.zones[whichZone].entrances[tempChoice].levelName;
+        DB.doorToEnter = DB.zones.zones[whichZone].entrances[tempChoice].doorName;
         // An entrance with no door name enters through "Exit_Main".
         if (DB.doorToEnter == string.Empty)
             DB.doorToEnter = "Exit_Main";
 
-        DB.musicManager.activeTrack = DB.zones.zones[0].entrances[tempChoice].music;
-        DB.skillSwapAllowed = DB.zones.zones[0].entrances[tempChoice].skillSwapAllowed;
+        DB.musicManager.activeTrack = DB.zones.zones[whichZone].entrances[tempChoice].music;
+        DB.skillSwapAllowed = DB.zones.zones[whichZone].entrances[tempChoice].skillSwapAllowed;
         // Every encounter goes through the "middleman" scene; the real destination is handed over
         // through DB.levelToLoad and DB.doorToEnter.
         Application.LoadLevel("middleman");

@@ -299,6 +299,12 @@ public partial class MotherBrain_Map : MonoBehaviour
 		// returnLocation.
 		DB.requestSave();
 		DB.calculateDerivedStats();
+		// Back from a zone the player stands by its pin, which counts as the active one: it is
+		// entered again only once the player has left its range and come back.
+		foreach (MapPin pin in (MapPin[])FindObjectsOfType(typeof(MapPin)))
+		{
+			if (Vector3.Distance(playerTransform.position, pin.myTransform.position) < pin.activationDistance) activeZone = pin;
+		}
 	}
 
 	public virtual void Update()
@@ -796,8 +802,8 @@ public partial class MotherBrain_Map : MonoBehaviour
 
 	public virtual IEnumerator playerInput()
 	{
-		// TouchCount is a public field read here. This method only ever resets it to zero and
-		// never reads Input.touchCount itself.
+		// The touch count is read here each frame, as optionsInput and equipInput read theirs.
+		TouchCount = Input.touchCount;
 		if (TouchCount > 0)
 		{
 			// While time is frozen, touch state is cleared and the frame is ignored, so a touch

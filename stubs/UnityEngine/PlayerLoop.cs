@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int buildingAsset;
 		static int deferAwake;
+		static readonly HashSet<string> reported = new HashSet<string>();
 
 		/// <summary>Where the engine's log goes (the console by default).</summary>
 		public static Action<string> Log = Console.WriteLine;
@@ -38,9 +39,9 @@ namespace UnityEngine
 		/// <summary>Empties the world: every object, pending load and logged error.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in objects) MarkDestroyed(g);
+			foreach (GameObject g in objects.ToArray()) MarkDestroyed(g);
 			objects.Clear(); pendingLoads.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
-			Errors.Clear(); LoadedScenes.Clear();
+			Errors.Clear(); LoadedScenes.Clear(); reported.Clear();
 			FrameCount = 0; deferAwake = 0;
 			Time.Reset();
 			Input.Reset();
@@ -56,6 +57,14 @@ namespace UnityEngine
 			try { build(); }
 			finally { deferAwake--; }
 			if (deferAwake == 0) FlushAwake();
+		}
+
+		/// <summary>Builds a prefab the way the editor holds one: not in the scene, never woken; Instantiate makes live copies.</summary>
+		public static GameObject Asset(Func<GameObject> build)
+		{
+			buildingAsset++;
+			try { return build(); }
+			finally { buildingAsset--; }
 		}
 
 		static void Load(string name, bool additive)
@@ -74,7 +83,7 @@ namespace UnityEngine
 				Application.loadedLevelName = name;
 			}
 			LoadedScenes.Add(name);
-			Log("[scene] " + name + (additive ? " (additive)" : ""));
+			Log("[scene] " + name + (additive ? " (additive)" : "") + " at frame " + FrameCount);
 			Build(builder);
 		}
 
@@ -159,10 +168,12 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Report(e.InnerException); }
 		}
 
+		/// <summary>Logs a script's exception; a repeat of one already logged is only counted, as Unity's console collapses it.</summary>
 		internal static void Report(Exception e)
 		{
 			Errors.Add(e);
-			Log("[exception] " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+			string text = e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace;
+			if (reported.Add(text)) Log("[exception] " + text);
 		}
 
 		/// <summary>Sends a message to every script on every active object.</summary>
@@ -186,11 +197,10 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step(deltaTime);
 		}
 
-		/// <summary>One frame: triggers, Start, Update, engine components, coroutines, LateUpdate, then destroys and scene loads.</summary>
+		/// <summary>One frame: Start, triggers, Update, engine components, coroutines, LateUpdate, then destroys and scene loads.</summary>
 		public static void Step(float deltaTime = 1f / 60f)
 		{
 			Time.Advance(deltaTime);
-			Physics.SendTriggers();
 			List<MonoBehaviour> list = Behaviours();
 			foreach (MonoBehaviour b in list)
 				if (!b.started && b.awoken && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
@@ -198,6 +208,7 @@ namespace UnityEngine
 					b.started = true;
 					Send(b, "Start");
 				}
+			Physics.SendTriggers();
 			foreach (MonoBehaviour b in list)
 				if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "Update");
 			foreach (GameObject g in objects.ToArray())

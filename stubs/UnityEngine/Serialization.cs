@@ -197,7 +197,7 @@ namespace UnityEngine
 			if (loaded.TryGetValue(path, out o) && o) return o;
 			string file = Path.Combine(root, path);
 			if (File.Exists(file + ".json")) o = LoadPrefab(file + ".json");
-			else if (File.Exists(file + ".png")) o = new Texture2D(1, 1);
+			else if (File.Exists(file + ".png")) o = LoadTexture(file + ".png");
 			else if (File.Exists(file + ".wav")) o = new AudioClip();
 			else if (File.Exists(file + ".mat")) o = new Material();
 			else return null;
@@ -206,6 +206,18 @@ namespace UnityEngine
 		}
 		public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
 		public static void UnloadUnusedAssets() { }
+
+		/// <summary>A blank texture of the PNG's size (read from its header); the pixels are not decoded.</summary>
+		static Texture2D LoadTexture(string file)
+		{
+			byte[] head = new byte[24];
+			int read;
+			using (FileStream f = File.OpenRead(file)) read = f.Read(head, 0, 24);
+			if (read < 24) return new Texture2D(1, 1);
+			int width = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
+			int height = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
+			return new Texture2D(width, height);
+		}
 
 		static GameObject LoadPrefab(string file)
 		{

@@ -7,9 +7,51 @@ public class StartTests : World
 	public void SplashRunsThroughBootToTitle()
 	{
 		PlayerLoop.LoadScene(Scenes.First);
-		RunUntilScene("BOOT", 600);
+		RunUntilScene("title", 600);
+		Assert.Equal(new[] { Scenes.First, "BOOT", "title" }, PlayerLoop.LoadedScenes.ToArray());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TitleGoesToFileSelectOnATap()
+	{
+		PlayerLoop.LoadScene("title");
+		PlayerLoop.Run(10);
+		Tap(new Vector2(512, 384));
+		RunUntilScene("fileIO", 300);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void NewGameInAnEmptySlotReachesTheMap()
+	{
+		PlayerLoop.LoadScene("fileIO");
 		PlayerLoop.Step();
-		Assert.Contains(log, line => line.Contains("'title'"));
+		SaveSlot card = GameObject.Find("Slot2").GetComponentInChildren<SaveSlot>();
+		Assert.Equal("Empty", card.myName.text);
+		Tap(Scenes.ScreenPoint(card.myCog.transform.position));
+		PlayerLoop.Run(90);
+		Tap(Scenes.ScreenPoint(card.myPlus.transform.position));
+		RunUntilScene("map", 10);
+		Database db = GameObject.Find("**DATABASE").GetComponent<Database>();
+		Assert.Equal(2, db.activeSaveSlot);
+		Assert.Equal("Hero", db.playerName);
+		Assert.Contains("middleman", PlayerLoop.LoadedScenes);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TheMapEntersALevelThroughMiddlemanAndTheLevelExitLeadsBack()
+	{
+		StartOnMap();
+		MotherBrain_Map map = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>();
+		Zone zone = map.DB.zones.zones[0];
+		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
+		RunUntilScene(Scenes.Level, 600);
+		Assert.Equal(new[] { "middleman", Scenes.Level, "gameCore" }, PlayerLoop.LoadedScenes.GetRange(PlayerLoop.LoadedScenes.Count - 3, 3).ToArray());
+		PlayerLoop.Run(120);
+		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
+		RunUntilScene("map", 600);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 }

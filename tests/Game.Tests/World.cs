@@ -27,6 +27,27 @@ public abstract class World : IDisposable
 		Xunit.Assert.Equal(name, Application.loadedLevelName);
 	}
 
+	/// <summary>A touch at the screen point for one frame, then lifted, as a finger tap.</summary>
+	protected static void Tap(Vector2 point)
+	{
+		Input.SetTouches(point);
+		Input.SetMouse(point, 0, true);
+		PlayerLoop.Step();
+		Input.SetTouches();
+		Input.SetMouse(point, 0, false);
+		PlayerLoop.Step();
+	}
+
+	/// <summary>A new game in slot 1, started from the file select screen, standing on the map.</summary>
+	protected static void StartOnMap()
+	{
+		PlayerLoop.LoadScene("fileIO");
+		PlayerLoop.Step();
+		((FileIO)UnityEngine.Object.FindObjectOfType(typeof(FileIO))).play(1);
+		RunUntilScene("map", 10);
+		PlayerLoop.Step();
+	}
+
 	public void Dispose()
 	{
 		if (Directory.Exists(PlayerPrefs.folder)) Directory.Delete(PlayerPrefs.folder, true);
