@@ -6,8 +6,8 @@ using UnityEngine;
 public static partial class Scenes
 {
 	public const string Level = "Level1";
-	/// <summary>The layer of targets that taps select.</summary>
-	public const int TargetLayer = 9;
+	/// <summary>The layer of targets that taps select: the one the game puts a target on when it appears or becomes targetable.</summary>
+	public const int TargetLayer = 12;
 
 	/// <summary>Inspector arrays of MotherBrain_Ground that its code indexes by number.</summary>
 	static readonly Dictionary<string, int> GroundSizes = new Dictionary<string, int>
@@ -15,8 +15,8 @@ public static partial class Scenes
 		{ "HUDButtons", 9 }, { "borderGlow", 9 }, { "buttonAnimationNames", 9 }, { "dialogFunctions", 4 },
 		{ "friendlyFunctions", 4 }, { "friendlyIcons", 4 }, { "friendlyIconsRed", 4 }, { "globalAudioClips", 26 },
 		{ "globalHealEffects", 5 }, { "greyBorders", 9 }, { "redBorders", 9 }, { "normalIcons", 9 }, { "redIcons", 9 },
-		{ "iconShade", 9 }, { "levelUpStatFields", 6 }, { "levelUpStatFieldRends", 6 }, { "minuses", 6 }, { "pluses", 6 },
-		{ "tempStats", 6 }, { "statStrings", 6 }, { "myPet", 5 }, 
+		{ "iconShade", 9 }, { "levelUpStatFields", 7 }, { "levelUpStatFieldRends", 6 }, { "minuses", 6 }, { "pluses", 6 },
+		{ "tempStats", 7 }, { "statStrings", 6 }, { "myPet", 5 }, 
 		{ "thoughtBubble", 3 }, { "thoughtBubbleRend", 3 }, { "topSpeechArrow", 2 }, { "bottomSpeechArrow", 2 },
 		{ "damageNumbers", 8 }, { "hitEffects", 8 }, { "deathEffects", 3 }, { "speakers", 6 }, { "itemQueue", 5 },
 		{ "textMessages", 4 }, { "healthBars", 4 }, { "healthBarsGreen", 4 }, { "playerPowerEffects", 9 },
@@ -48,6 +48,8 @@ public static partial class Scenes
 		At<Renderer>("EnvironmentMaterial", Vector3.zero, Vector3.one).enabled = false;
 		At<Renderer>("EnvironmentMaterial_Props", Vector3.zero, Vector3.one).enabled = false;
 		Exit("Exit_Main", new Vector3(0, 0, -30), "map");
+		Combat();
+		Shops();
 	}
 
 	/// <summary>An exit whose trigger box faces out of the level along its forward axis.</summary>
@@ -107,6 +109,11 @@ public static partial class Scenes
 		ground.loadingIndicator = Add<LoadingIndicator>("LoadingIndicator");
 		Blank.Fill(ground, GroundSizes, "DB", "playerTarget", "projectileVictim", "randomDungeon", "arenaManager", "rasmusEvent",
 			"exitToJumpTo", "cinematicCamera", "silentAssassinEffect1", "silentAssassinEffect2", "silentAssassinSounds");
+		HUDBar(ground);
+		CombatHUD(ground);
+		HUDPaths(ground);
+		HUDPortrait(ground);
+		TrainerScreen(ground);
 	}
 
 	static Camera MainCameraLess(string name)

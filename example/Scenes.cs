@@ -19,6 +19,13 @@ public static partial class Scenes
 		PlayerLoop.RegisterScene("map", Map);
 		PlayerLoop.RegisterScene("gameCore", GameCore);
 		PlayerLoop.RegisterScene(Level, Level1);
+		PlayerLoop.RegisterScene("Conclusion", Conclusion);
+		PlayerLoop.RegisterScene(Grove, GroveLevel);
+		PlayerLoop.RegisterScene("Arena", Arena);
+		PlayerLoop.RegisterScene("Waves", WaveLevel);
+		PlayerLoop.RegisterScene(Town, Millbrook);
+		PlayerLoop.RegisterScene(DungeonLevel, RandomDungeonLevel);
+		PlayerLoop.RegisterScene("Tutorial", Tutorial);
 	}
 
 	public static T Add<T>(string name, params string[] keepNull) where T : Component

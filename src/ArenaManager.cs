@@ -198,6 +198,12 @@ public class ArenaManager : MonoBehaviour
             if (tempGuy.spawnEffect == null)
             {
                 spawnEffects[nextSpawnEffect].activate(tempGuy.myTransform.position, Quaternion.identity, null, false, string.Empty);
+                // Each spawn takes the next effect of the pool, wrapping to the first.
+                nextSpawnEffect += 1;
+                if (nextSpawnEffect >= UnityScript.Lang.Extensions.get_length(spawnEffects))
+                {
+                    nextSpawnEffect = 0;
+                }
                 // Only one spawn sound plays per wave, however many effects fire.
                 if (!spawnCheck)
                 {

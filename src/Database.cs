@@ -797,11 +797,12 @@ public class Database : MonoBehaviour {
 		// or keep the current value.
 		if(options.Length >= 12 && options[11] == "1") escapedBefore = true; else escapedBefore = false;
 
-		// Indices 12-15 hold four forceEncounter values, and 16 is skipped. The length check only
-		// proves index 12 exists, so a save that stops inside this range would throw.
-		if(options.Length >= 13) for(int i = 12; i < 16; i++) forceEncounter[i - 12] = System.Int32.Parse(options[i]);
-		if(options.Length >= 18) difficulty = float.Parse(options[17]);
-		if(options.Length >= 19) arenaRecord = System.Int32.Parse(options[18]);
+		// From index 12 come the forceEncounter values, as many as save writes, then difficulty and
+		// arenaRecord. The length check only proves index 12 exists, so a save that stops inside
+		// the forceEncounter values would throw.
+		if(options.Length >= 13) for(int i = 12; i < 12 + forceEncounter.Length; i++) forceEncounter[i - 12] = System.Int32.Parse(options[i]);
+		if(options.Length >= 13 + forceEncounter.Length) difficulty = float.Parse(options[12 + forceEncounter.Length]);
+		if(options.Length >= 14 + forceEncounter.Length) arenaRecord = System.Int32.Parse(options[13 + forceEncounter.Length]);
 
 			//skills
 		string save4 = split0[4];

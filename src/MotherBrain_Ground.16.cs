@@ -325,9 +325,9 @@ public virtual void executeFriendlyCommand ( int  whichSlot  ){
 // take appropriate action given the function configured for that button
 
 if( friendlyFunctions[whichSlot]==FriendlyFunction.thievery ){
-// Thievery only starts when a skill sits in the queued slot. It enters the special state and
+// Thievery only starts when a skill sits in the thievery slot. It enters the special state and
 // clears any attack in progress, killing that attack's effect.
-if( DB.equippedSkills[queuedAbility] != SkillName.Empty ){
+if( DB.equippedSkills[thieverySlot] != SkillName.Empty ){
 playerState=CharacterState.special;  playerAgent.updatePosition = false;
 playerAgent.updateRotation = false;
 if(playerTarget){ startedSpecialWithTarget = true; } else{ startedSpecialWithTarget = false; }

@@ -264,15 +264,14 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 		// The inventory worked on the DB reference handed to it on open. It is read back here
 		// before the skills and the player model are refreshed.
 		DB=inventoryBrain.DB;
-		inventoryBrain.activeMerchant=-1;
 		loadPlayerModel(true);
 		arrowReticleFade=true;
-		for(int i=0; i < 8; i++) {
-			DB.equippedSkills[i]=inventoryBrain.equippedSkills[i];
-		}
+		// The menu wrote the chosen skills to DB and kept those of the opening; ap rebuilds the
+		// changed ones, recalculates stats and ends merchant mode.
+		yield return new ap(this).GetEnumerator();
 		PlaySound(globalAudioClips[23], 0.8f, 1.0f);
-		// A dialog queued while the player was busy starts now. Otherwise, if no merchant is
-		// active, the view fades back after a short delay and merchant mode ends.
+		// A dialog queued while the player was busy starts now. Otherwise, if no merchant was
+		// open, the view fades back after a short delay.
 		if(queuedForceDialog != null) {
 			setPlayerColor(1, Color.black, true, true, false);
 			forceDialog(queuedForceDialog);
@@ -281,6 +280,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 			instantFade(new Color(0.5f, 0.5f, 0.5f, 0.0f), new Color(0.5f, 0.5f, 0.5f, 1.0f));
 			merchantActive=false;
 		}
+		inventoryBrain.activeMerchant=-1;
 	}
 	
 	/// <summary>

@@ -800,6 +800,51 @@ public partial class MotherBrain_Map : MonoBehaviour
 		Application.LoadLevel(Application.loadedLevelName);
 	}
 
+	/// <summary>
+	/// A tap on the options button opens the options screen and one on the portrait the equipment
+	/// screen, instead of walking; true when the ray hit either.
+	/// </summary>
+	public virtual bool screenButton(Ray tapRay)
+	{
+		if (!Physics.Raycast(tapRay, out hit, Mathf.Infinity, mainMenuMask) || (hit.transform != optionsButton && hit.transform != portraitFrame))
+		{
+			return false;
+		}
+		StartCoroutine(openScreen(hit.transform == optionsButton));
+		return true;
+	}
+
+	/// <summary>
+	/// Opens the options or the equipment screen the way their exit buttons close them: the button
+	/// pops (mapAnimation eases it back), the view fades for half a second while Transition keeps
+	/// input away, then the map's cameras give way to the screen's and its control mode starts.
+	/// </summary>
+	public virtual IEnumerator openScreen(bool options)
+	{
+		if (options)
+		{
+			optionsButton.localScale = new Vector3(1.4f, 1.4f, 1.4f);
+		}
+		else
+		{
+			portraitRenderer.material.color = Color.white;
+		}
+		PlaySound(menuSound, 1, 1);
+		fade = true;
+		fadeSpeed = 2;
+		controlMode = ControlMode.Transition;
+		yield return new WaitForSeconds(0.5f);
+		cameraLens.enabled = false;
+		cornerCameraLens.enabled = false;
+		optionsCamera.enabled = options;
+		equipMenuCamera.enabled = !options;
+		equipMenuCamera2.enabled = !options;
+		playerPreviewCamera.enabled = !options;
+		fade = false;
+		resetTouches();
+		controlMode = options ? ControlMode.Options : ControlMode.Equip;
+	}
+
 	public virtual IEnumerator playerInput()
 	{
 		// The touch count is read here each frame, as optionsInput and equipInput read theirs.
@@ -878,7 +923,7 @@ public partial class MotherBrain_Map : MonoBehaviour
 					initialTouchPosition = TouchPosition;
 					initialZoomLevel = zoomLevel;
 					ray = cameraLens.ScreenPointToRay(new Vector3(touch5.position.x, touch5.position.y, 0));
-					if ((Physics.Raycast(ray, out hit, Mathf.Infinity, inputPlaneMask)) && (true))
+					if (!screenButton(ray) && (Physics.Raycast(ray, out hit, Mathf.Infinity, inputPlaneMask)) && (true))
 					{
 						playerAgent.SetDestination(hit.point);
 						destinationX.position = new Vector3(hit.point.x, 30f, hit.point.z);
@@ -923,6 +968,8 @@ public partial class MotherBrain_Map : MonoBehaviour
 		}
 		else if (TouchCount == 0)
 		{
+			// The lifted finger's drag is over, so the next touch starts as a tap again.
+			scrollMode = false;
 			if (Input.GetKeyDown(KeyCode.Escape))
 			{
 				reload();
@@ -941,7 +988,7 @@ public partial class MotherBrain_Map : MonoBehaviour
 					else if (Input.mousePosition.x > cornerMenuMaster.position.x - 10f || showCornerMenu == false)
 					{
 						ray = cameraLens.ScreenPointToRay(Input.mousePosition);
-						if ((Physics.Raycast(ray, out hit, Mathf.Infinity, inputPlaneMask)) && (true))
+						if (!screenButton(ray) && (Physics.Raycast(ray, out hit, Mathf.Infinity, inputPlaneMask)) && (true))
 						{
 							playerAgent.SetDestination(hit.point);
 							destinationX.position = new Vector3(hit.point.x, 30f, hit.point.z);

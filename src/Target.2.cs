@@ -382,7 +382,7 @@ public partial class Target : MonoBehaviour {
 				else if(intendedProjectileVictim != null && intendedProjectileVictim.auras[47] .auraDuration <= 0) {
 					float reflectMultiplier = 1;
 					if(autoAttackProjectile.reflected) reflectMultiplier = 3;
-					intendedProjectileVictim.takeDamage(autoAttackProjectile.multiplier * power * reflectMultiplier, autoAttackProjectile.damageType, false, false, TextColor.White, TextPosition.middle, this);
+					intendedProjectileVictim.takeDamage(autoAttackProjectile.multiplier * power * reflectMultiplier, autoAttackProjectile.damageType, false, false, TextColor.White, TextPosition.middle, this, false, false, true);
 					if(usingStaff && staffHit != null)
 						motherBrain.triggerSpecialHitEffect(intendedProjectileVictim, staffHit);
 					else 

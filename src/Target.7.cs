@@ -178,8 +178,8 @@ motherBrain.displayMessage(0, DisplayType.String, false, "Can't steal now...");
 public virtual  void  dropItems (){
 if ((drops.Length > 0) && dropsAllowed && motherBrain.arenaManager == null)
 {
-// Containers get a 50 point bonus, so an entry with chance 30 drops for rolls up to -20 minus
-// nothing, meaning always, while a chance of 60 drops on rolls up to 10.
+// Containers get a 50 point bonus, so an entry with chance 30 drops on rolls up to 80, and one with
+// chance 60 or more always drops.
 var allowedBonus = 0;
 if (container)
 {
@@ -188,7 +188,7 @@ allowedBonus = 50 ;
 var j = - 1;
 for(var k= 0;k<drops.Length;k++ ){
 var chance = Random.Range(0, 101);
-if (! (chance > drops[k].chance - allowedBonus) )
+if (! (chance > drops[k].chance + allowedBonus) )
 {
 var i = k;
 j = i;

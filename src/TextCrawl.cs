@@ -23,8 +23,8 @@ public partial class TextCrawl : MonoBehaviour
             DB = (Database)SpawnDB.GetComponent(typeof(Database));
         }
         // Volume is master times music times the active track's own adjustment, e.g. 0.8 * 0.5 *
-        // 1.2 = 0.48.
-        if (DB.music) {
+        // 1.2 = 0.48. With no track chosen (empty) the music does not start, as in startMusic.
+        if (DB.music && DB.musicManager.activeTrack != MusicName.empty) {
             music.volume = DB.masterVolume * DB.musicVolume * ((DB.musicManager.musicTracks[(int)DB.musicManager.activeTrack])).volumeAdjust;
             music.Play();
         }

@@ -624,7 +624,8 @@ public class WorldEventManager : MonoBehaviour
 		}
 		else if (result.resultType == WorldEventResultType.discardKey)
 		{
-			this.DB.keyData.Data[2].acquired = false;
+			int keyIndex = UnityBuiltins.parseInt(result.argument);
+			this.DB.keyData.Data[keyIndex].acquired = false;
 		}
 		else if (result.resultType == WorldEventResultType.resetMerchantInventory)
 		{
@@ -820,7 +821,7 @@ public class WorldEventManager : MonoBehaviour
 		{
 			int keyIndex = UnityBuiltins.parseInt(result.argument);
 			this.DB.keyData.Data[keyIndex].acquired = true;
-			this.motherBrain.displayMessage(0, DisplayType.Key, false, string.Empty);
+			this.motherBrain.displayMessage(keyIndex, DisplayType.Key, false, string.Empty);
 			this.motherBrain.PlaySound(this.motherBrain.globalAudioClips[22], 1f, 1f);
 			// evaluateDoors is called after the key is marked acquired, so doors see the new key
 			// state.

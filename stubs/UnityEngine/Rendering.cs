@@ -72,7 +72,9 @@ namespace UnityEngine
 
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0];
+		Vector3[] vertexList = new Vector3[0];
+		/// <summary>A copy each way, as Unity's: a change reaches the mesh only when the array is set back.</summary>
+		public Vector3[] vertices { get { return (Vector3[])vertexList.Clone(); } set { vertexList = (Vector3[])value.Clone(); } }
 		public Bounds bounds;
 	}
 

@@ -1,0 +1,144 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A test that plays in Level1, entered from the map through the Thornwood pin.</summary>
+public abstract class InLevel : World
+{
+	protected MotherBrain_Ground ground;
+	protected Database db;
+	protected Target brigand;
+
+	/// <summary>Starts a new game and enters Level1; prepare changes the saved game on the map first.</summary>
+	protected void EnterLevel(Action<Database> prepare = null)
+	{
+		StartOnMap();
+		Database mapDB = GameObject.Find("**DATABASE").GetComponent<Database>();
+		if (prepare != null) prepare(mapDB);
+		Zone zone = Array.Find(mapDB.zones.zones, z => z.entrances[0].levelName == Scenes.Level);
+		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
+		RunUntilScene(Scenes.Level, 600);
+		PlayerLoop.Run(60);
+		ground = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+		db = ground.DB;
+		brigand = Find("Brigand");
+	}
+
+	protected static Target Find(string name)
+	{
+		return GameObject.Find(name).GetComponent<Target>();
+	}
+
+	protected static void TapGround(Vector3 point)
+	{
+		Tap(Scenes.ScreenPoint(point));
+	}
+
+	protected static void TapTarget(Target target)
+	{
+		Tap(Scenes.ScreenPoint(target.transform.position + new Vector3(0, 2, 0)));
+	}
+
+	protected void TapHUD(Transform button)
+	{
+		Tap(ground.HUDCamera.WorldToScreenPoint(button.position));
+	}
+
+	/// <summary>Runs frames until the condition holds, failing after the limit.</summary>
+	protected static void RunUntil(Func<bool> condition, int limit)
+	{
+		for (int i = 0; i < limit && !condition(); i++) PlayerLoop.Step();
+		Assert.True(condition());
+	}
+}
+
+public class CombatTests : InLevel
+{
+	[Fact]
+	public void ThePlayerWalksWhereTheGroundIsTapped()
+	{
+		EnterLevel();
+		Vector3 point = new Vector3(6, 0, -22);
+		TapGround(point);
+		Assert.Equal(CharacterState.moving, ground.playerState);
+		RunUntil(() => ground.playerState == CharacterState.idle, 120);
+		Assert.True(Vector3.Distance(ground.playerTransform.position, point) < 1);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void ATappedEnemyIsTargetedAndKilledWithAutoAttacks()
+	{
+		EnterLevel();
+		TapTarget(brigand);
+		Assert.Same(brigand, ground.playerTarget);
+		RunUntil(() => brigand.health <= 0, 900);
+		Assert.Equal(TargetState.dead, brigand.myState);
+		Assert.Equal(brigand.xpvalue, db.XP);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>Power Attack on the first action bar button; its blow, a special's, earns the kill's XP.</summary>
+	[Fact]
+	public void ASkillFromTheActionBarStrikesTheTargetAndItsKillEarnsXP()
+	{
+		EnterLevel();
+		TapTarget(brigand);
+		RunUntil(() => ground.playerState == CharacterState.attacking, 300);
+		brigand.health = 10;
+		TapHUD(ground.HUDButtons[0]);
+		Assert.Equal(CharacterState.special, ground.playerState);
+		RunUntil(() => brigand.health <= 0, 60);
+		Assert.Equal(db.cooldowns[0], db.remainingCooldowns[0], 0);
+		Assert.Equal(brigand.xpvalue, db.XP);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void APotionFromTheActionBarHeals()
+	{
+		EnterLevel();
+		db.health -= 300;
+		float health = db.health;
+		TapHUD(ground.HUDButtons[8]);
+		RunUntil(() => db.potionCount == 4, 60);
+		Assert.Equal(health + 250, db.health);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void ThePlayerDiesUnderTheEnemysBlowsAndGoesBackToTheMap()
+	{
+		EnterLevel();
+		db.health = 6;
+		TapGround(new Vector3(-2, 0, -24));
+		RunUntil(() => ground.playerState == CharacterState.dead, 600);
+		RunUntilScene("map", 600);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>The kill's XP reaches level 2; the level-up button opens the screen, and two points go to STR, one to INT.</summary>
+	[Fact]
+	public void XPFromAKillLevelsUpAndThePointsAreSpentOnStats()
+	{
+		EnterLevel(data => data.XP = data.nextLevel - 5);
+		int str = db.STR, intelligence = db.INT;
+		TapTarget(brigand);
+		RunUntil(() => db.pointsToSpend == 3, 900);
+		Assert.Equal(2, db.LVL);
+		PlayerLoop.Run(60);
+		// The button sits at the left edge of the screen.
+		Tap(ground.HUDCamera.WorldToScreenPoint(ground.levelUpButton.position + new Vector3(0.3f, 0, 0)));
+		Assert.True(ground.levelingUp);
+		PlayerLoop.Run(30);
+		TapHUD(ground.pluses[0].tran);
+		TapHUD(ground.pluses[0].tran);
+		TapHUD(ground.pluses[2].tran);
+		TapHUD(ground.levelConfirmTran);
+		RunUntil(() => !ground.levelingUp, 60);
+		Assert.Equal(str + 2, db.STR);
+		Assert.Equal(intelligence + 1, db.INT);
+		Assert.Equal(0, db.pointsToSpend);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+}

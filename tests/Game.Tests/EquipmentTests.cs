@@ -1,0 +1,135 @@
+using UnityEngine;
+using Xunit;
+
+public class EquipmentTests : World
+{
+	/// <summary>Enters Level1 from a new game and stands by the way in.</summary>
+	static MotherBrain_Ground EnterLevel()
+	{
+		StartOnMap();
+		Zone zone = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>().DB.zones.zones[0];
+		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
+		RunUntilScene(Scenes.Level, 600);
+		PlayerLoop.Run(120);
+		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+	}
+
+	/// <summary>A tap on a point of the equipment menu, then a few frames for it to settle.</summary>
+	static void TapMenu(MotherBrain_Map menu, Vector3 world)
+	{
+		Tap(menu.equipMenuCamera.WorldToScreenPoint(world));
+		PlayerLoop.Run(40);
+	}
+
+	/// <summary>A tap on the button of the menu's screen that has the name.</summary>
+	static void TapMenu(MotherBrain_Map menu, string button)
+	{
+		TapMenu(menu, System.Array.Find(menu.GetComponentsInChildren<Transform>(), t => t.name == button).position);
+	}
+
+	/// <summary>The list's slots of an item or skill, top first.</summary>
+	static InventorySlot Slot(MotherBrain_Map menu, int whichItem)
+	{
+		foreach (InventorySlot slot in menu.GetComponentsInChildren<InventorySlot>())
+			if (slot.whichItem == whichItem && !slot.category) return slot;
+		return null;
+	}
+
+	[Fact]
+	public void AWeaponAndASkillEquippedInTheMenuAreKeptAfterClosingIt()
+	{
+		MotherBrain_Ground ground = EnterLevel();
+		Database db = ground.DB;
+		db.items[18].quantity = 1;
+		db.skills[(int)SkillName.Cleave].currentRank = 0;
+		Tap(ground.HUDCamera.WorldToScreenPoint(ground.healthBarPortrait.transform.position));
+		PlayerLoop.Run(10);
+		MotherBrain_Map menu = ground.inventoryBrain;
+		Assert.True(menu.enabled);
+		TapMenu(menu, "weaponFrame");
+		TapMenu(menu, Slot(menu, 18).transform.position);
+		TapMenu(menu, Slot(menu, 18).transform.position);
+		Assert.Equal(18, db.primaryWeapon);
+		TapMenu(menu, "skillsButton");
+		TapMenu(menu, "skillFrame1");
+		InventorySlot knight = System.Array.Find(menu.GetComponentsInChildren<InventorySlot>(), s => s.category && s.whichItem == (int)CharacterClass.Knight);
+		TapMenu(menu, knight.transform.position);
+		TapMenu(menu, Slot(menu, (int)SkillName.Cleave).transform.position);
+		TapMenu(menu, Slot(menu, (int)SkillName.Cleave).transform.position);
+		Assert.Equal(SkillName.Cleave, db.equippedSkills[0]);
+		TapMenu(menu, menu.exitButton.position);
+		PlayerLoop.Run(30);
+		Assert.False(ground.merchantActive);
+		Assert.Equal(18, db.primaryWeapon);
+		Assert.Equal(SkillName.Cleave, db.equippedSkills[0]);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>Selects a friendly character and taps the action bar's first button, the command it offers.</summary>
+	static void Command(MotherBrain_Ground ground, string who, FriendlyFunction expected)
+	{
+		Tap(Scenes.ScreenPoint(GameObject.Find(who).transform.position + new Vector3(0, 2, 0)));
+		PlayerLoop.Run(30);
+		Assert.Equal(expected, ground.friendlyFunctions[0]);
+		Tap(ground.HUDCamera.WorldToScreenPoint(ground.HUDButtons[0].position));
+		PlayerLoop.Run(30);
+	}
+
+	[Fact]
+	public void AtTheMerchantBuyingAndSellingChangeGoldAndStock()
+	{
+		MotherBrain_Ground ground = EnterLevel();
+		Database db = ground.DB;
+		Command(ground, "Gilda", FriendlyFunction.buy);
+		MotherBrain_Map menu = ground.inventoryBrain;
+		Assert.Equal(0, menu.activeMerchant);
+		TapMenu(menu, "weaponFrame");
+		TapMenu(menu, "Button_Buy");
+		// The top row is the dearest: one tap shows its price, a second buys it.
+		InventorySlot top = menu.inventoryGroup.Find("slot").GetComponent<InventorySlot>();
+		int item = top.whichItem, gold = db.gold, stock = db.merchants.merchants[0].inventory[item], owned = db.items[item].quantity;
+		int price = Mathf.RoundToInt(db.priceCheck(item) * menu.CHApriceAdjust(1));
+		TapMenu(menu, top.transform.position);
+		TapMenu(menu, top.transform.position);
+		Assert.Equal(gold - price, db.gold);
+		Assert.Equal(stock - 1, db.merchants.merchants[0].inventory[item]);
+		Assert.Equal(owned + 1, db.items[item].quantity);
+		// Selling lists the player's own weapons that are not worn: the one just bought.
+		TapMenu(menu, "weaponFrame");
+		TapMenu(menu, "Button_Sell");
+		top = menu.inventoryGroup.Find("slot").GetComponent<InventorySlot>();
+		Assert.Equal(item, top.whichItem);
+		TapMenu(menu, top.transform.position);
+		TapMenu(menu, top.transform.position);
+		Assert.Equal(gold - price + Mathf.RoundToInt(db.priceCheck(item) * (db.sellValues + menu.CHApriceAdjust(0))), db.gold);
+		Assert.Equal(owned, db.items[item].quantity);
+		TapMenu(menu, menu.exitButton.position);
+		Assert.False(ground.merchantActive);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TheTrainerTeachesASkillWhoseStatsThePlayerHasForItsPrice()
+	{
+		MotherBrain_Ground ground = EnterLevel();
+		Database db = ground.DB;
+		db.gold = 200;
+		db.STR = 12;
+		Command(ground, "Aldric", FriendlyFunction.train);
+		MotherBrain_Merchants screen = ground.merchantUI;
+		Assert.True(screen.enabled);
+		// Row 1, Thrust, asks for DEX 12: not learned, nothing paid. Row 0, Cleave, asks for STR 12.
+		for (int row = 1; row >= 0; row--)
+			for (int tap = 0; tap < 2; tap++)
+			{
+				Tap(screen.trainerCamera.WorldToScreenPoint(screen.skillButtons[row].position));
+				PlayerLoop.Run(5);
+			}
+		Assert.Equal(-1, db.skills[(int)SkillName.Thrust].currentRank);
+		Assert.Equal(0, db.skills[(int)SkillName.Cleave].currentRank);
+		Assert.Equal(50, db.gold);
+		Tap(screen.trainerCamera.WorldToScreenPoint(screen.exitButton.position));
+		Assert.False(ground.merchantActive);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+}
