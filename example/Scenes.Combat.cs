@@ -1,11 +1,12 @@
-// The host's part of Level1's fights: a brigand that wakes and attacks, and two containers on
-// the target layer, a chest to open and a locked strongbox to pick (Thievery).
+// The host's part of Level1's fights: a brigand that wakes and attacks, and three containers on
+// the target layer, a chest to open, a locked strongbox to pick (Thievery) and a crate to break;
+// and gameCore's combat HUD: the action bar's borders, the level-up button and screen.
 using UnityEngine;
 
 public static partial class Scenes
 {
 	/// <summary>Where the brigand stands, ahead of the player who comes in by the main exit.</summary>
-	public static readonly Vector3 BrigandPlace = new Vector3(-4, 0, -14);
+	static readonly Vector3 BrigandPlace = new Vector3(-4, 0, -14);
 
 	/// <summary>
 	/// The brigand: a sword slash (attack 0), Crushing Blow (enemy skill 0) every few swings, and
@@ -41,6 +42,7 @@ public static partial class Scenes
 		box.hostile = false;
 		box.locked = locked;
 		box.movementSpeed = 0;
+		box.defenses = new float[] { 0, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
 		box.drops = drops;
 		return box;
 	}
@@ -55,6 +57,7 @@ public static partial class Scenes
 	{
 		for (int i = 0; i < ground.redBorders.Length; i++)
 			ground.redBorders[i].localPosition = new Vector3(0, -5, 0);
+		// The button waits at x 10, off the screen; HUDAnimation slides it in while points are left.
 		HUDBox(ground.levelUpButton, "LevelUpButton", ground.HUDTop, new Vector3(10, -2.2f, 0), 1.5f);
 		ground.levelUpMask = 1 << HUDLayer;
 		// levelUpUI shows at local y 399.6, which this anchor puts in the middle of the HUD camera.
@@ -87,13 +90,19 @@ public static partial class Scenes
 		element.gameObject.AddComponent<BoxCollider>();
 	}
 
-	/// <summary>Level1's fights: the brigand, a chest with gold and a strongbox with gold and a dagger.</summary>
+	/// <summary>Level1's fights: the brigand, a chest with gold, a locked strongbox with gold and a dagger, and a crate.</summary>
 	static void Combat()
 	{
 		Brigand(BrigandPlace);
 		Container("Chest", new Vector3(-12, 0, -32), false, new Drop { chance = 100, dropType = DropType.gold, contents = new Vector2(20, 20) });
+		// Its lock is a poor one (theftResistance below zero): any thief picks it.
 		Container("Strongbox", new Vector3(-18, 0, -26), true,
 			new Drop { chance = 100, dropType = DropType.gold, contents = new Vector2(30, 30) },
-			new Drop { chance = 100, dropType = DropType.item, contents = new Vector2(1, 0) });
+			new Drop { chance = 100, dropType = DropType.item, contents = new Vector2(1, 0) }).theftResistance = -50;
+		// A flimsy locked crate, to be broken open: its gold has an even chance, before a
+		// container's bonus.
+		Target crate = Container("Crate", new Vector3(11, 0, -31), true, new Drop { chance = 50, dropType = DropType.gold, contents = new Vector2(15, 15) });
+		crate.maxHealth = 10;
+		crate.health = 10;
 	}
 }

@@ -84,7 +84,6 @@ public static partial class Scenes
 		Transform root = Group("EquipScreen", menu.transform, new Vector3(0, 2000, 0));
 		menu.equipMenuCamera = ScreenCamera("equipMenuCamera", root.position, 4);
 		menu.mainMenuMask = 1 << MenuLayer;
-		menu.scrollingMask = 1 << MenuLayer;
 		menu.inventoryGroup = Group("inventoryGroup", root, new Vector3(-1.077f, 2.649595f, 0));
 		menu.inventoryBottom = Group("inventoryBottom", menu.inventoryGroup, Vector3.zero);
 		menu.inventoryGroup2 = Group("inventoryGroup2", root, new Vector3(-3.817f, 2.649595f, 0));

@@ -110,7 +110,7 @@ public virtual void standup(){
 
 // The calls that leave the last arguments off are the player's specials (ExecuteSpecialSequence):
 // such a hit counts as a special, and drains life and earns the kill's XP as the player's others do.
-public virtual float takeDamage(float damageIntake, DamageType damageType, bool weaponStrike, bool crit, TextColor whichColor, TextPosition numberPosition, Target hitByTarget = null, bool AOE = false, bool special = true, bool drainLifeAllowed = false){
+public virtual float takeDamage(float damageIntake, DamageType damageType, bool weaponStrike, bool crit, TextColor whichColor, TextPosition numberPosition, Target hitByTarget = null, bool AOE = false, bool special = true, bool drainLifeAllowed = true){
 // Pets only take damage from a source Target, except the 99999 sentinel that murder() sends with a
 // null attacker, so murder() can still kill a pet.
 if(!hitByTarget && pet && damageIntake != 99999){

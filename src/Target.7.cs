@@ -179,7 +179,7 @@ public virtual  void  dropItems (){
 if ((drops.Length > 0) && dropsAllowed && motherBrain.arenaManager == null)
 {
 // Containers get a 50 point bonus, so an entry with chance 30 drops on rolls up to 80, and one with
-// chance 60 or more always drops.
+// chance 50 or more always drops.
 var allowedBonus = 0;
 if (container)
 {
