@@ -57,8 +57,12 @@ public static partial class Scenes
 	{
 		for (int i = 0; i < ground.redBorders.Length; i++)
 			ground.redBorders[i].localPosition = new Vector3(0, -5, 0);
-		// The button waits at x 10, off the screen; HUDAnimation slides it in while points are left.
-		HUDBox(ground.levelUpButton, "LevelUpButton", ground.HUDTop, new Vector3(10, -2.2f, 0), 1.5f);
+		// The button waits at local x 10, past the screen's right edge; HUDAnimation slides it to 0,
+		// by the top right corner, while points are left.
+		Transform buttonAnchor = new GameObject("LevelUpButtonAnchor").transform;
+		buttonAnchor.SetParent(ground.HUDTopRight, false);
+		buttonAnchor.localPosition = new Vector3(-1.5f, 0, 0);
+		HUDBox(ground.levelUpButton, "LevelUpButton", buttonAnchor, new Vector3(10, -2.2f, 0), 1.5f);
 		ground.levelUpMask = 1 << HUDLayer;
 		// levelUpUI shows at local y 399.6, which this anchor puts in the middle of the HUD camera.
 		Transform anchor = new GameObject("LevelUpAnchor").transform;

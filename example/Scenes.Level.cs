@@ -114,6 +114,22 @@ public static partial class Scenes
 		HUDPaths(ground);
 		HUDPortrait(ground);
 		TrainerScreen(ground);
+		HealthBarClips(ground.healthBars, ground.healthBarAnimation);
+		HealthBarClips(ground.healthBarsGreen, ground.healthBarAnimationGreen);
+	}
+
+	/// <summary>
+	/// Each health bar's own show and hide clips; a hide clip holds its last frame (ClampForever),
+	/// so the bar is let go once it has played.
+	/// </summary>
+	static void HealthBarClips(HealthBar[] bars, Animation clips)
+	{
+		for (int i = 0; i < bars.Length; i++)
+		{
+			bars[i].showAnimation = "show" + i;
+			bars[i].hideAnimation = "hide" + i;
+			clips[bars[i].hideAnimation].wrapMode = WrapMode.ClampForever;
+		}
 	}
 
 	static Camera MainCameraLess(string name)

@@ -33,7 +33,8 @@ namespace UnityEngine
 		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
-		internal bool Running { get { return enabled && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || time < length); } }
+		/// <summary>Playing: a Once clip until its end, a looping or ClampForever one until stopped.</summary>
+		internal bool Running { get { return enabled && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); } }
 	}
 
 	public class Animation : Behaviour

@@ -103,6 +103,7 @@ public class ExtrasTests : World
 		ground.showDamageNumber(42, ground.playerTransform.position, false, TextColor.White);
 		Target villager = GameObject.Find("Villager").GetComponent<Target>();
 		villager.acquireHealthBar();
+		int bar = villager.activeHealthBar;
 		villager.health = villager.maxHealth / 2;
 		PlayerLoop.Run(300);
 
@@ -126,7 +127,7 @@ public class ExtrasTests : World
 		Assert.False(shard.myRenderer.enabled);
 		Assert.Contains(ground.speakers, speaker => speaker.lastPlayed == shard.shatterSound.mySounds[0].theAudio && speaker.lastVolume == DB.SFXVolume);
 		Assert.False(ground.damageNumbers[0].isActive);
-		Assert.Equal(0, ground.healthBars[villager.activeHealthBar].yellowBar.localPosition.x, 3);
+		Assert.Equal(0, ground.healthBars[bar].yellowBar.localPosition.x, 3);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 }
