@@ -8,19 +8,6 @@ public static partial class Scenes
 	/// <summary>The layer of targets that are hidden until they appear (Target.Start sets it too).</summary>
 	const int HiddenLayer = 17;
 
-	/// <summary>What every level scene holds: ground on the input layer, the environment materials and the main exit to the map.</summary>
-	static ExitVolume LevelBasics(Vector3 mainExit)
-	{
-		GameObject ground = new GameObject("Ground");
-		ground.layer = InputPlaneLayer;
-		ground.transform.position = new Vector3(0, -0.5f, 0);
-		ground.transform.localScale = new Vector3(200, 1, 200);
-		ground.AddComponent<BoxCollider>();
-		At<Renderer>("EnvironmentMaterial", Vector3.zero, Vector3.one).enabled = false;
-		At<Renderer>("EnvironmentMaterial_Props", Vector3.zero, Vector3.one).enabled = false;
-		return Exit("Exit_Main", mainExit, "map");
-	}
-
 	/// <summary>
 	/// A character as Target.Start finds it: its model ("MayaFile", with the Animation), its
 	/// shadow ("characterShadow"), the head's turning aid ("RotationHelper"), a body renderer

@@ -45,14 +45,7 @@ public static partial class Scenes
 	/// <summary>A quiet level: ground, the environment materials and the main exit, a villager, and the scene helpers.</summary>
 	static void GroveLevel()
 	{
-		GameObject ground = new GameObject("Ground");
-		ground.layer = InputPlaneLayer;
-		ground.transform.position = new Vector3(0, -0.5f, 0);
-		ground.transform.localScale = new Vector3(200, 1, 200);
-		ground.AddComponent<BoxCollider>();
-		At<Renderer>("EnvironmentMaterial", Vector3.zero, Vector3.one).enabled = false;
-		At<Renderer>("EnvironmentMaterial_Props", Vector3.zero, Vector3.one).enabled = false;
-		Exit("Exit_Main", new Vector3(0, 0, -30), "map");
+		LevelBasics(new Vector3(0, 0, -30));
 		Character("Villager", new Vector3(6, 0, -24), false).hostile = false;
 		GameObject grass = new GameObject("Grass");
 		grass.transform.position = new Vector3(6, 0, 6);

@@ -35,10 +35,11 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The level: flat ground to walk on, the environment materials MotherBrain_Ground tints and
-	/// the main exit, which leads back to the map. The player arrives through the main exit.
+	/// What every level scene holds: flat ground on the input layer, the environment materials
+	/// MotherBrain_Ground tints and the main exit, which leads back to the map. The player arrives
+	/// through the main exit.
 	/// </summary>
-	static void Level1()
+	static ExitVolume LevelBasics(Vector3 mainExit)
 	{
 		GameObject ground = new GameObject("Ground");
 		ground.layer = InputPlaneLayer;
@@ -47,7 +48,13 @@ public static partial class Scenes
 		ground.AddComponent<BoxCollider>();
 		At<Renderer>("EnvironmentMaterial", Vector3.zero, Vector3.one).enabled = false;
 		At<Renderer>("EnvironmentMaterial_Props", Vector3.zero, Vector3.one).enabled = false;
-		Exit("Exit_Main", new Vector3(0, 0, -30), "map");
+		return Exit("Exit_Main", mainExit, "map");
+	}
+
+	/// <summary>The level of the Thornwood pin: its fights, a merchant and a trainer.</summary>
+	static void Level1()
+	{
+		LevelBasics(new Vector3(0, 0, -30));
 		Combat();
 		Shops();
 	}
