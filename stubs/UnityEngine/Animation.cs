@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum AnimationBlendMode { Blend, Additive }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public class TrackedReference
 	{
@@ -41,7 +40,6 @@ namespace UnityEngine
 	{
 		public List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
 		public AnimationState this[string name]
@@ -63,29 +61,14 @@ namespace UnityEngine
 			s.clip = c;
 			if (c != null) { s.length = c.length; if (c.wrapMode != WrapMode.Default) s.wrapMode = c.wrapMode; }
 		}
-		public AnimationClip GetClip(string name) { return this[name].clip; }
-		public int GetClipCount() { return states.Count; }
-		public bool isPlaying { get { return states.Exists(s => s.Running); } }
-		public bool IsPlaying(string name) { AnimationState s = states.Find(x => x.name == name); return s != null && s.Running; }
 
 		/// <summary>Plays a state from its start unless it is running; the others of its layer stop.</summary>
 		public bool Play(string name) { Start(this[name]); return true; }
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public bool Play() { return Play(clip != null ? clip.name : states.Count > 0 ? states[0].name : "default"); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
-		public AnimationState PlayQueued(string name) { AnimationState s = this[name]; Start(s); return s; }
-		public void Blend(string name, float targetWeight = 1, float fadeLength = 0.3f)
-		{
-			AnimationState s = this[name];
-			if (!s.enabled) { s.enabled = true; s.time = 0; }
-			s.weight = targetWeight;
-		}
 		public void Stop() { foreach (AnimationState s in states) Halt(s); }
 		public void Stop(string name) { Halt(this[name]); }
-		public void Rewind(string name) { this[name].time = 0; }
-		public void Sample() { }
 
 		void Start(AnimationState s)
 		{
@@ -113,10 +96,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { float v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetBool(string name, bool value) { parameters[name] = value ? 1 : 0; }
-		public void SetTrigger(string name) { parameters[name] = 1; }
 	}
 
 	public class AudioClip : Object
@@ -128,16 +107,14 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1, time;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		/// <summary>The last sound started on this source and the volume it was started at.</summary>
 		public AudioClip lastPlayed { get; private set; }
 		public float lastVolume { get; private set; }
 
 		public void Play() { isPlaying = clip != null; time = 0; Played(clip, volume); }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { isPlaying = false; time = 0; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { Played(c, volume * volumeScale); }
 		void Played(AudioClip c, float v) { lastPlayed = c; lastVolume = v; }
@@ -150,10 +127,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1;
-	}
 }
 
 namespace UnityEngine

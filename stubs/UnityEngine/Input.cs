@@ -54,13 +54,10 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return current[index]; }
 		public static bool GetMouseButton(int button) { return mouse[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouse[button] && !mouseBefore[button]; }
-		public static bool GetMouseButtonUp(int button) { return !mouse[button] && mouseBefore[button]; }
 		public static bool GetKey(string name) { return held.Contains(name); }
 		public static bool GetKeyDown(string name) { return held.Contains(name) && !heldBefore.Contains(name); }
 		public static bool GetKeyUp(string name) { return !held.Contains(name) && heldBefore.Contains(name); }
-		public static bool GetKey(KeyCode key) { return GetKey(KeyName(key)); }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(KeyName(key)); }
-		public static bool GetKeyUp(KeyCode key) { return GetKeyUp(KeyName(key)); }
 		static string KeyName(KeyCode key) { return key.ToString().ToLowerInvariant(); }
 
 		internal static void EndFrame()
@@ -138,14 +135,12 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
 	/// <summary>Game Center is not reached: authentication always fails.</summary>
 	internal sealed class LocalUser : ILocalUser
 	{
-		public bool authenticated { get { return false; } }
 		public void Authenticate(Action<bool> callback) { callback(false); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float radius = 0.5f, height = 2, baseOffset;
 		public bool autoBraking = true, updatePosition = true, updateRotation = true;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-		public int avoidancePriority = 50;
 		Vector3 target;
 		public bool hasPath { get; private set; }
 		public bool pathPending { get { return false; } }
@@ -21,16 +20,12 @@ namespace UnityEngine
 		public Vector3 destination { get { return hasPath ? target : transform.position; } set { SetDestination(value); } }
 		public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0; } }
 		public Vector3 steeringTarget { get { return destination; } }
-		public Vector3 nextPosition { get { return transform.position; } set { } }
 
 		public bool SetDestination(Vector3 point) { target = point; hasPath = true; return true; }
 		public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
 		/// <summary>Stops the agent on its path; the next SetDestination moves it again.</summary>
 		public void Stop() { ResetPath(); }
 		public void Stop(bool stopUpdates) { ResetPath(); }
-		public void Resume() { }
-		public bool Warp(Vector3 position) { transform.position = position; ResetPath(); return true; }
-		public void Move(Vector3 offset) { transform.position += offset; }
 
 		internal override void EngineUpdate(float deltaTime)
 		{
@@ -47,7 +42,6 @@ namespace UnityEngine
 
 	public class NavMeshObstacle : Behaviour
 	{
-		public bool carving;
 		public float radius = 0.5f, height = 2;
 	}
 }

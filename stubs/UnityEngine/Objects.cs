@@ -28,10 +28,8 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null); }
 		public static void Destroy(Object o) { PlayerLoop.Destroy(o, 0); }
 		public static void Destroy(Object o, float delay) { PlayerLoop.Destroy(o, delay); }
-		public static void DestroyImmediate(Object o) { PlayerLoop.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject g = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
@@ -53,7 +51,6 @@ namespace UnityEngine
 	}
 
 	public enum Space { World, Self }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
@@ -89,11 +86,6 @@ namespace UnityEngine
 			if (value == activeSelfFlag) return;
 			activeSelfFlag = value;
 			if (value) PlayerLoop.Activated(this); else PlayerLoop.Deactivated(this);
-		}
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform child in myTransform) child.gameObject.SetActiveRecursively(value);
-			SetActive(value);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -157,8 +149,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		/// <summary>An active scene object by name, or by path "a/b/c" from a root.</summary>
 		public static GameObject Find(string name)
@@ -184,11 +174,6 @@ namespace UnityEngine
 				if (!g.destroyed && g.tag == tag && g.activeInHierarchy) return g;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return PlayerLoop.objects.FindAll(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -207,14 +192,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 
 		public Animation animation { get { return gameObject.animation; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public AudioSource audio { get { return gameObject.audio; } }
 		public Collider collider { get { return gameObject.collider; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
 		/// <summary>Engine-side work once a frame (movement of agents, animation time, sound).</summary>
 		internal virtual void EngineUpdate(float deltaTime) { }
@@ -224,7 +206,6 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -271,7 +252,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
@@ -293,7 +273,6 @@ namespace UnityEngine
 		}
 		static float SafeDiv(float a, float b) { return b == 0 ? 0 : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Transform parent
 		{
@@ -315,9 +294,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTransform) if (t == p) return true; return false; }
 		/// <summary>A child by name, or by path "a/b/c".</summary>
 		public Transform Find(string path)
 		{
@@ -331,7 +307,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
@@ -350,12 +325,6 @@ namespace UnityEngine
 		{
 			if (space == Space.Self) localRot = localRot * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 up) { LookAt(target.position, up); }

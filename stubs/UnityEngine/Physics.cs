@@ -20,13 +20,6 @@ namespace UnityEngine
 		internal override Bounds WorldBox() { return Physics.BoxOf(transform, center, size); }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Bounds WorldBox() { return Physics.BoxOf(transform, center, Vector3.one * radius * 2); }
-	}
-
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center;
@@ -34,20 +27,11 @@ namespace UnityEngine
 		internal override Bounds WorldBox() { return Physics.BoxOf(transform, center, new Vector3(radius * 2, height, radius * 2)); }
 	}
 
-	public class MeshCollider : Collider { }
 
 	public class CharacterController : CapsuleCollider
 	{
-		public bool isGrounded { get { return true; } }
 		public Vector3 velocity { get; private set; }
 		public void Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero; }
-		public void SimpleMove(Vector3 speed) { Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime); }
-	}
-
-	public class Rigidbody : Component
-	{
-		public bool isKinematic, useGravity = true;
-		public Vector3 velocity;
 	}
 
 	public struct RaycastHit
@@ -56,7 +40,6 @@ namespace UnityEngine
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.GetComponent<Rigidbody>(); } }
 	}
 
 	public struct LayerMask
@@ -64,13 +47,10 @@ namespace UnityEngine
 		public int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-		public static int NameToLayer(string name) { return -1; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
 
 		internal static Bounds BoxOf(Transform t, Vector3 center, Vector3 size)
@@ -106,15 +86,8 @@ namespace UnityEngine
 			}
 			return best < float.MaxValue;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray, out hit, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
 		{
-			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
-		{
-			RaycastHit hit;
 			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
 		}
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
@@ -122,7 +95,6 @@ namespace UnityEngine
 			RaycastHit hit;
 			return Raycast(new Ray(start, end - start), out hit, Vector3.Distance(start, end), layerMask);
 		}
-		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
 
 		/// <summary>OnTriggerEnter/OnTriggerExit to the scripts of both objects (disabled ones too, as Unity does) when a box starts or stops overlapping a trigger.</summary>
 		internal static void SendTriggers()

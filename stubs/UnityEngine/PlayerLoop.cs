@@ -347,28 +347,17 @@ namespace UnityEngine
 		internal int lastFrame = -1;
 	}
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
-	}
-
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1;
-		public static int frameCount { get { return PlayerLoop.FrameCount; } }
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
 		}
-		internal static void Reset() { deltaTime = 0; time = 0; realtimeSinceStartup = 0; timeScale = 1; }
+		internal static void Reset() { deltaTime = 0; time = 0; timeScale = 1; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -381,7 +370,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; }
 		public static bool isPlaying { get { return true; } }
 		public static void LoadLevel(string name) { PlayerLoop.RequestLoad(name, false); }
-		public static AsyncOperation LoadLevelAsync(string name) { PlayerLoop.RequestLoad(name, false); return new AsyncOperation(); }
 		public static void LoadLevelAdditive(string name) { PlayerLoop.RequestLoad(name, true); }
 		public static void Quit() { PlayerLoop.Broadcast("OnApplicationQuit"); }
 	}
@@ -389,15 +377,10 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { PlayerLoop.Log("[log] " + message); }
-		public static void LogWarning(object message) { PlayerLoop.Log("[warning] " + message); }
 		public static void LogError(object message) { PlayerLoop.Log("[error] " + message); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 }

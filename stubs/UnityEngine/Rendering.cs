@@ -22,10 +22,8 @@ namespace UnityEngine
 			set { shared = value; instanced = true; }
 		}
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
-		public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { if (value.Length > 0) sharedMaterial = value[0]; } }
 		/// <summary>A unit box at the transform, scaled by it.</summary>
 		public Bounds bounds { get { return Physics.BoxOf(transform, Vector3.zero, Vector3.one); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -37,8 +35,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Material() { }
 		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
-		public Color GetColor(string property) { return color; }
-		public void SetColor(string property, Color value) { color = value; }
 	}
 
 	public class Texture : Object
@@ -55,8 +51,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 		public Color[] GetPixels(int miplevel = 0) { return (Color[])pixels.Clone(); }
-		public Color[] GetPixels() { return GetPixels(0); }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel = 0)
 		{
 			for (int j = 0; j < blockHeight; j++)
@@ -66,7 +60,6 @@ namespace UnityEngine
 					if (px >= 0 && px < width && py >= 0 && py < height) pixels[py * width + px] = colors[j * blockWidth + i];
 				}
 		}
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void Apply(bool updateMipmaps = true) { }
 	}
 
@@ -82,45 +75,24 @@ namespace UnityEngine
 	{
 		Mesh myMesh;
 		public Mesh mesh { get { return myMesh ?? (myMesh = new Mesh()); } set { myMesh = value; } }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public float characterSize = 1;
 	}
 
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
 		public Color startColor = Color.white;
-		public float startSize = 1, startSpeed = 1, emissionRate = 10;
-		public bool enableEmission = true;
-		public bool loop = true;
 		public void Play() { isPlaying = true; }
 		public void Play(bool withChildren) { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Stop(bool withChildren) { isPlaying = false; }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
-		public void Emit(int count) { }
-	}
-
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1, range = 10;
-	}
-
-	public static class RenderSettings
-	{
-		public static Material skybox;
-		public static bool fog;
-		public static float fogDensity;
-		public static Color fogColor;
-		public static Color ambientLight;
 	}
 
 	public static class Screen
@@ -134,10 +106,6 @@ namespace UnityEngine
 		public float fieldOfView = 60;
 		public bool orthographic;
 		public float orthographicSize = 5;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000;
-		public float depth;
-		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 
 		public static Camera main
 		{
@@ -151,7 +119,7 @@ namespace UnityEngine
 
 		Vector3 ViewDirection(float nx, float ny)
 		{
-			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float t = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(nx * t * aspect, ny * t, 1);
 		}
 
@@ -178,7 +146,7 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
 			if (orthographic)
 				return new Vector3((local.x / (orthographicSize * aspect) + 1) / 2, (local.y / orthographicSize + 1) / 2, local.z);
-			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float t = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			float z = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
 			return new Vector3((local.x / (z * t * aspect) + 1) / 2, (local.y / (z * t) + 1) / 2, local.z);
 		}

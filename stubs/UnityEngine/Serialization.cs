@@ -205,7 +205,6 @@ namespace UnityEngine
 			return loaded[path] = o;
 		}
 		public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-		public static void UnloadUnusedAssets() { }
 
 		/// <summary>A blank texture of the PNG's size (read from its header); the pixels are not decoded.</summary>
 		static Texture2D LoadTexture(string file)
@@ -298,14 +297,13 @@ namespace UnityEngine
 			if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt32());
 			if (t == typeof(bool)) return e.ValueKind == JsonValueKind.Number ? e.GetInt32() != 0 : e.GetBoolean();
 			if (t.IsPrimitive) return System.Convert.ChangeType(e.GetDouble(), t, CultureInfo.InvariantCulture);
-			if (t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Quaternion))
+			if (t == typeof(Vector3) || t == typeof(Vector2) || t == typeof(Color) || t == typeof(Quaternion))
 			{
 				List<float> n = new List<float>();
 				foreach (JsonElement x in e.EnumerateArray()) n.Add(x.GetSingle());
 				while (n.Count < 4) n.Add(t == typeof(Color) && n.Count == 3 ? 1 : 0);
 				if (t == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
 				if (t == typeof(Vector2)) return new Vector2(n[0], n[1]);
-				if (t == typeof(Vector4)) return new Vector4(n[0], n[1], n[2], n[3]);
 				if (t == typeof(Color)) return new Color(n[0], n[1], n[2], n[3]);
 				return Quaternion.Euler(n[0], n[1], n[2]);
 			}

@@ -32,7 +32,7 @@ public class MapTests : World
 		// Easy raises the player's health at once.
 		Hold(map.optionsCamera, screen.Find("Easy").position, 2);
 		Assert.Equal(-1, db.difficulty);
-		Assert.Equal(Mathf.Round(health * 1.5f), db.maxHealth);
+		Assert.Equal((float)System.Math.Round(health * 1.5f), db.maxHealth);
 		Tap(map.optionsCamera.WorldToScreenPoint(map.optionButtons[0].position));
 		PlayerLoop.Run(40);
 		Assert.Equal(ControlMode.Map, map.controlMode);
