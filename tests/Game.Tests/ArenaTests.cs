@@ -10,20 +10,7 @@ public class ArenaTests : World
 	static MotherBrain_Ground EnterLevel(string level)
 	{
 		StartOnMap();
-		Database db = GameObject.Find("**DATABASE").GetComponent<Database>();
-		db.levelToLoad = level;
-		db.doorToEnter = "Exit_Main";
-		Application.LoadLevel("middleman");
-		RunUntilScene(level, 10);
-		PlayerLoop.Run(150);
-		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
-	}
-
-	/// <summary>Runs frames until the condition holds, failing after the limit.</summary>
-	static void RunUntil(Func<bool> condition, int limit)
-	{
-		for (int i = 0; i < limit && !condition(); i++) PlayerLoop.Step();
-		Assert.True(condition());
+		return EnterThroughMiddleman(level, 150);
 	}
 
 	/// <summary>Walks the player in two taps (the camera follows) to a point of the ground.</summary>
@@ -37,7 +24,7 @@ public class ArenaTests : World
 
 	static void TapButton(MotherBrain_Ground mb, int button)
 	{
-		Tap(mb.HUDCamera.WorldToScreenPoint(mb.HUDButtons[button].position));
+		TapHUD(mb, mb.HUDButtons[button]);
 	}
 
 	/// <summary>A dialog reply, once the choices are up: the first tap on its button lights it, the second picks it.</summary>

@@ -15,11 +15,7 @@ public abstract class InLevel : World
 		StartOnMap();
 		Database mapDB = GameObject.Find("**DATABASE").GetComponent<Database>();
 		if (prepare != null) prepare(mapDB);
-		Zone zone = Array.Find(mapDB.zones.zones, z => z.entrances[0].levelName == Scenes.Level);
-		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
-		RunUntilScene(Scenes.Level, 600);
-		PlayerLoop.Run(60);
-		ground = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+		ground = EnterZone(Array.FindIndex(mapDB.zones.zones, z => z.entrances[0].levelName == Scenes.Level), Scenes.Level, 60);
 		db = ground.DB;
 		brigand = Find("Brigand");
 	}
@@ -39,17 +35,6 @@ public abstract class InLevel : World
 		Tap(Scenes.ScreenPoint(target.transform.position + new Vector3(0, 2, 0)));
 	}
 
-	protected void TapHUD(Transform button)
-	{
-		Tap(ground.HUDCamera.WorldToScreenPoint(button.position));
-	}
-
-	/// <summary>Runs frames until the condition holds, failing after the limit.</summary>
-	protected static void RunUntil(Func<bool> condition, int limit)
-	{
-		for (int i = 0; i < limit && !condition(); i++) PlayerLoop.Step();
-		Assert.True(condition());
-	}
 }
 
 public class CombatTests : InLevel
@@ -86,7 +71,7 @@ public class CombatTests : InLevel
 		TapTarget(brigand);
 		RunUntil(() => ground.playerState == CharacterState.attacking, 300);
 		brigand.health = 10;
-		TapHUD(ground.HUDButtons[0]);
+		TapHUD(ground, ground.HUDButtons[0]);
 		Assert.Equal(CharacterState.special, ground.playerState);
 		RunUntil(() => brigand.health <= 0, 60);
 		Assert.Equal(db.cooldowns[0], db.remainingCooldowns[0], 0);
@@ -100,7 +85,7 @@ public class CombatTests : InLevel
 		EnterLevel();
 		db.health -= 300;
 		float health = db.health;
-		TapHUD(ground.HUDButtons[8]);
+		TapHUD(ground, ground.HUDButtons[8]);
 		RunUntil(() => db.potionCount == 4, 60);
 		Assert.Equal(health + 250, db.health);
 		Assert.Empty(PlayerLoop.Errors);
@@ -131,10 +116,10 @@ public class CombatTests : InLevel
 		Tap(ground.HUDCamera.WorldToScreenPoint(ground.levelUpButton.position + new Vector3(0.3f, 0, 0)));
 		Assert.True(ground.levelingUp);
 		PlayerLoop.Run(30);
-		TapHUD(ground.pluses[0].tran);
-		TapHUD(ground.pluses[0].tran);
-		TapHUD(ground.pluses[2].tran);
-		TapHUD(ground.levelConfirmTran);
+		TapHUD(ground, ground.pluses[0].tran);
+		TapHUD(ground, ground.pluses[0].tran);
+		TapHUD(ground, ground.pluses[2].tran);
+		TapHUD(ground, ground.levelConfirmTran);
 		RunUntil(() => !ground.levelingUp, 60);
 		Assert.Equal(str + 2, db.STR);
 		Assert.Equal(intelligence + 1, db.INT);

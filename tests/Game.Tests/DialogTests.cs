@@ -6,7 +6,7 @@ public class DialogTests : World
 	/// <summary>A tap on one of the action bar's buttons, on the HUD camera.</summary>
 	static void TapButton(MotherBrain_Ground ground, int button)
 	{
-		Tap(ground.HUDCamera.WorldToScreenPoint(ground.HUDButtons[button].position));
+		TapHUD(ground, ground.HUDButtons[button]);
 		PlayerLoop.Run(30);
 	}
 

@@ -63,7 +63,7 @@ public class EnemyTests : InLevel
 			// The player stays where they stand when they pick a target.
 			data.automaticPursuit = false;
 		});
-		TapHUD(ground.HUDButtons[1]);
+		TapHUD(ground, ground.HUDButtons[1]);
 		RunUntil(() => ground.myPet[0], 60);
 		Target wolf = ground.myPet[0];
 		TapGround(new Vector3(6, 0, -22));
@@ -87,7 +87,7 @@ public class EnemyTests : InLevel
 		TapTarget(chest);
 		PlayerLoop.Run(10);
 		Assert.Equal(FriendlyFunction.open, ground.friendlyFunctions[0]);
-		TapHUD(ground.HUDButtons[0]);
+		TapHUD(ground, ground.HUDButtons[0]);
 		PlayerLoop.Run(60);
 		Assert.True(chest.opened);
 		Assert.Equal(gold + 20, db.gold);
@@ -112,7 +112,7 @@ public class EnemyTests : InLevel
 		TapTarget(box);
 		PlayerLoop.Run(10);
 		Assert.Equal(FriendlyFunction.thievery, ground.friendlyFunctions[0]);
-		TapHUD(ground.HUDButtons[0]);
+		TapHUD(ground, ground.HUDButtons[0]);
 		PlayerLoop.Run(60);
 		Assert.True(box.opened);
 		Assert.False(box.canBeRobbed);
@@ -136,7 +136,7 @@ public class EnemyTests : InLevel
 		TapTarget(crate);
 		PlayerLoop.Run(10);
 		Assert.Equal(FriendlyFunction.attack, ground.friendlyFunctions[1]);
-		TapHUD(ground.HUDButtons[1]);
+		TapHUD(ground, ground.HUDButtons[1]);
 		RunUntil(() => crate.health <= 0, 300);
 		TapGround(crate.transform.position);
 		RunUntil(() => db.gold == gold + 15, 120);

@@ -7,11 +7,7 @@ public class EquipmentTests : World
 	static MotherBrain_Ground EnterLevel()
 	{
 		StartOnMap();
-		Zone zone = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>().DB.zones.zones[0];
-		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
-		RunUntilScene(Scenes.Level, 600);
-		PlayerLoop.Run(120);
-		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+		return EnterZone(0, Scenes.Level, 120);
 	}
 
 	/// <summary>A tap on a point of the equipment menu, then a few frames for it to settle.</summary>

@@ -8,14 +8,9 @@ public class ExtrasTests : World
 
 	static MotherBrain_Ground Ground { get { return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>(); } }
 
-	/// <summary>From the map into a level scene through middleman, as a level exit does.</summary>
 	static void EnterLevel(string level)
 	{
-		DB.levelToLoad = level;
-		DB.doorToEnter = "Exit_Main";
-		Application.LoadLevel("middleman");
-		RunUntilScene(level, 10);
-		PlayerLoop.Run(60);
+		EnterThroughMiddleman(level, 60);
 	}
 
 	[Fact]

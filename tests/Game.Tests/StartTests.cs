@@ -44,12 +44,8 @@ public class StartTests : World
 	public void TheMapEntersALevelThroughMiddlemanAndTheLevelExitLeadsBack()
 	{
 		StartOnMap();
-		MotherBrain_Map map = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>();
-		Zone zone = map.DB.zones.zones[0];
-		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
-		RunUntilScene(Scenes.Level, 600);
+		EnterZone(0, Scenes.Level, 120);
 		Assert.Equal(new[] { "middleman", Scenes.Level, "gameCore" }, PlayerLoop.LoadedScenes.GetRange(PlayerLoop.LoadedScenes.Count - 3, 3).ToArray());
-		PlayerLoop.Run(120);
 		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
 		RunUntilScene("map", 600);
 		Assert.Empty(PlayerLoop.Errors);

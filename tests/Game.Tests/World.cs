@@ -38,6 +38,41 @@ public abstract class World : IDisposable
 		PlayerLoop.Step();
 	}
 
+	/// <summary>Runs frames until the condition holds, failing after the limit.</summary>
+	protected static void RunUntil(Func<bool> condition, int limit)
+	{
+		for (int i = 0; i < limit && !condition(); i++) PlayerLoop.Step();
+		Xunit.Assert.True(condition());
+	}
+
+	/// <summary>A tap on a HUD element, through the HUD camera.</summary>
+	protected static void TapHUD(MotherBrain_Ground ground, Transform element)
+	{
+		Tap(ground.HUDCamera.WorldToScreenPoint(element.position));
+	}
+
+	/// <summary>From the map into a level scene through middleman at its main exit, as an entrance leads, then frames to settle.</summary>
+	protected static MotherBrain_Ground EnterThroughMiddleman(string level, int frames)
+	{
+		Database db = GameObject.Find("**DATABASE").GetComponent<Database>();
+		db.levelToLoad = level;
+		db.doorToEnter = "Exit_Main";
+		Application.LoadLevel("middleman");
+		RunUntilScene(level, 10);
+		PlayerLoop.Run(frames);
+		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+	}
+
+	/// <summary>From the map, a tap on a zone's pin walks there and enters its level; then frames to settle.</summary>
+	protected static MotherBrain_Ground EnterZone(int zone, string level, int frames)
+	{
+		Zone pin = GameObject.Find("**DATABASE").GetComponent<Database>().zones.zones[zone];
+		Tap(Scenes.ScreenPoint(new Vector3(pin.location.x, 0, pin.location.y)));
+		RunUntilScene(level, 600);
+		PlayerLoop.Run(frames);
+		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+	}
+
 	/// <summary>A new game in slot 1, started from the file select screen, standing on the map.</summary>
 	protected static void StartOnMap()
 	{

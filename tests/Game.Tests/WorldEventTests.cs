@@ -7,11 +7,7 @@ public class WorldEventTests : World
 	static MotherBrain_Ground EnterLevel()
 	{
 		StartOnMap();
-		Zone zone = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>().DB.zones.zones[1];
-		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
-		RunUntilScene(Scenes.Town, 600);
-		PlayerLoop.Run(120);
-		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+		return EnterZone(1, Scenes.Town, 120);
 	}
 
 	/// <summary>A tap on the ground where the named object stands, then the walk there.</summary>
