@@ -308,10 +308,10 @@ dialogTextBottom.text = targetStringBottom.Substring(0, currentCharBottom); dial
 public virtual string extractSpecialCharacters ( string  theString  ){ return DB.extractSpecialCharacters(theString); }
 /// <summary>
 /// Rebuilds the player's model from the database, only when the menu changed equipment if
-/// onlyIfChanged is set.
+/// onlyIfChanged is set; the change is then applied, so the close routine (ap) need not load it again.
 /// </summary>
 public virtual void loadPlayerModel ( bool  onlyIfChanged  ){
-if( !onlyIfChanged || inventoryBrain.equipmentChange ){ loadEquipment(); }
+if( !onlyIfChanged || inventoryBrain.equipmentChange ){ loadEquipment(); inventoryBrain.equipmentChange = false; }
 }
 /// <summary>
 /// Covers the view with toColor at once; FaderAnimation then eases it back to fromColor's alpha.
