@@ -459,7 +459,7 @@ public partial class MotherBrain_Map : MonoBehaviour
     {
         int clampedPlayerLevel = Mathf.Clamp(DB.LVL, 1, 10);
         return ((entrance.level <= clampedPlayerLevel + 1 && entrance.level >= clampedPlayerLevel - 10) || entrance.level == 0)
-            && entrance.random && !(entrance.cooldown == 1 && entrance.mustClearPrereq == -1);
+            && entrance.random && !(entrance.cooldown == 1 && entrance.mustClearPrereq == 0);
     }
 
     public virtual IEnumerator updateCornerMenu(int whichZone)
@@ -549,7 +549,7 @@ public partial class MotherBrain_Map : MonoBehaviour
         DB.requestSave();
         // Only entrances without a clear prerequisite are marked as used here, which later
         // excludes them from random picks.
-        if (DB.zones.zones[whichZone].entrances[tempChoice].mustClearPrereq == -1)
+        if (DB.zones.zones[whichZone].entrances[tempChoice].mustClearPrereq == 0)
             DB.zones.zones[whichZone].entrances[tempChoice].cooldown = 1;
 
         // The level reads activeZone (zone, entrance) when the player leaves it.

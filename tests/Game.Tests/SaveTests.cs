@@ -88,6 +88,8 @@ public class SaveTests : World
 		Assert.Equal(-1, DB.difficulty);
 		Assert.Equal(1, DB.primaryWeapon);
 		Assert.True(DB.zones.zones[0].entered);
+		PlayerLoop.Step();
+		ReenterZone(0, Scenes.Level, 10);
 		Assert.Empty(PlayerLoop.Errors);
 
 		Restart();

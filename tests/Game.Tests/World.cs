@@ -73,6 +73,15 @@ public abstract class World : IDisposable
 		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
 	}
 
+	/// <summary>Back on the map by a pin: a walk away from it first, then its tap enters the zone again.</summary>
+	protected static MotherBrain_Ground ReenterZone(int zone, string level, int frames)
+	{
+		Zone pin = GameObject.Find("**DATABASE").GetComponent<Database>().zones.zones[zone];
+		Tap(Scenes.ScreenPoint(new Vector3(pin.location.x - 40, 0, pin.location.y)));
+		PlayerLoop.Run(120);
+		return EnterZone(zone, level, frames);
+	}
+
 	/// <summary>A new game in slot 1, started from the file select screen, standing on the map.</summary>
 	protected static void StartOnMap()
 	{
