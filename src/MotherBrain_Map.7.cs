@@ -550,6 +550,8 @@ string goldItemTextToShow2 = DB.items[selectedSlot.whichItem].itemName + " purch
 								selectedSlot.priceToggle(false);
 								if(!selectedSlot.redSlot)
 	equip(selectedSlot.whichItem);
+								else
+									generateMerchantInventory(activeSlot);
 									selectedSlot = null;
 								printText(goldItemTextToShow2);
 							}else{
