@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The file select screen ("fileIO"), one SaveSlot card a save slot. Tapping a card's cog opens
 /// it and closes the others. On an open card, plus starts a new game in an empty slot or
-/// continues the saved one, delete empties the slot and close closes the card. A started or
+/// continues the saved one, copy copies the saved game into the first empty slot, delete empties
+/// the slot and close closes the card. A started or
 /// continued game goes on to the map through "middleman".
 /// </summary>
 [Serializable]
@@ -66,6 +67,16 @@ public class FileIO : MonoBehaviour
 			{
 				for (int j = 0; j < slots.Length; j++) if (j != i) slots[j].deactivate();
 				slots[i].activate();
+			}
+			else if (which == 1 && PlayerPrefs.HasKey("Data" + slots[i].mySlot))
+			{
+				SaveSlot empty = Array.Find(slots, slot => !PlayerPrefs.HasKey("Data" + slot.mySlot));
+				if (empty)
+				{
+					PlayerPrefs.SetString("Data" + empty.mySlot, PlayerPrefs.GetString("Data" + slots[i].mySlot));
+					PlayerPrefs.Save();
+					showSlot(empty);
+				}
 			}
 			else if (which == 3)
 			{

@@ -98,4 +98,22 @@ public class SaveTests : World
 		Assert.Equal("Empty", Card(1).myName.text);
 		Assert.Empty(PlayerLoop.Errors);
 	}
+
+	[Fact]
+	public void CopyPutsASavedGameInTheFirstEmptySlotWhichThenContinues()
+	{
+		PlayerLoop.LoadScene("fileIO");
+		PlayerLoop.Step();
+		DB.gold = 345;
+		DB.save(1);
+		Restart();
+		PressOnCard(1, card => card.myCopy);
+		Assert.Equal("345", Card(2).myGold.text);
+		Assert.Equal("Empty", Card(3).myName.text);
+		PressOnCard(2, card => card.myPlus);
+		RunUntilScene("map", 10);
+		Assert.Equal(2, DB.activeSaveSlot);
+		Assert.Equal(345, DB.gold);
+		Assert.Empty(PlayerLoop.Errors);
+	}
 }
