@@ -51,10 +51,12 @@ public static partial class Scenes
 	/// gameCore's combat HUD: the red borders of the action bar start off the bar (each skill ready),
 	/// the level-up button sits at the top left under the health bars, and the level-up screen
 	/// ("levelUpUI", parked out of view until shown) holds a plus and a minus per stat beside its
-	/// field and the confirm button, all on the HUD layer that taps are cast against.
+	/// field and the confirm button, all on the HUD layer that taps are cast against. The death
+	/// screen's background and text are off until DeathScreen shows them.
 	/// </summary>
 	static void CombatHUD(MotherBrain_Ground ground)
 	{
+		ground.deathScreenBG.enabled = ground.deathScreenText.enabled = false;
 		for (int i = 0; i < ground.redBorders.Length; i++)
 			ground.redBorders[i].localPosition = new Vector3(0, -5, 0);
 		// The button waits at local x 10, past the screen's right edge; HUDAnimation slides it to 0,

@@ -97,7 +97,10 @@ public class CombatTests : InLevel
 		EnterLevel();
 		db.health = 6;
 		TapGround(new Vector3(-2, 0, -24));
+		Assert.False(ground.deathScreenBG.enabled || ground.deathScreenText.enabled);
 		RunUntil(() => ground.playerState == CharacterState.dead, 600);
+		Assert.False(ground.deathScreenBG.enabled || ground.deathScreenText.enabled);
+		RunUntil(() => ground.deathScreenBG.enabled && ground.deathScreenText.enabled, 200);
 		RunUntilScene("map", 600);
 		Assert.Empty(PlayerLoop.Errors);
 	}
