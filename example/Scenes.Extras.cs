@@ -1,8 +1,8 @@
-// The host's part of the ending and of the small scene scripts: "Conclusion" (the ending text
-// crawl, its story cards and its music, which lead back to the map for NG+) and "Grove", a quiet
-// level with a villager and the helper scripts a level's scene carries (swaying grass,
-// things that turn to the player or float to them, a camera bound, a torch, a campfire, a stream's
-// ambient sound and the solar shard with its sounds).
+// The host's part of the ending and of the small scene scripts: "Credits" (the ending text crawl,
+// its story cards and its music, which lead back to the map for NG+) and "Grove", a quiet level
+// with a villager and the helper scripts a level's scene carries (swaying grass, things that turn
+// to the player or float to them, a camera bound, a torch, a campfire, a stream's ambient sound)
+// and the solar shard with its sounds, whose altar leads to the ending.
 using UnityEngine;
 
 public static partial class Scenes
@@ -13,7 +13,7 @@ public static partial class Scenes
 	/// The ending: the text crawl with its music (faded by the last card), then two story cards,
 	/// the last of which goes back to the map.
 	/// </summary>
-	static void Conclusion()
+	static void Credits()
 	{
 		MainCamera(150);
 		AudioSource music = Blank.Fill(new GameObject("Music").AddComponent<AudioSource>());
@@ -42,7 +42,11 @@ public static partial class Scenes
 		crawl.nextUp = next;
 	}
 
-	/// <summary>A quiet level: ground, the environment materials and the main exit, a villager, and the scene helpers.</summary>
+	/// <summary>
+	/// A quiet level: ground, the environment materials and the main exit, a villager, the scene
+	/// helpers, and the solar shard on its altar, whose world event, when the player steps on it,
+	/// wakes the shard, fades out as it shatters and loads the finale.
+	/// </summary>
 	static void GroveLevel()
 	{
 		LevelBasics(new Vector3(0, 0, -30));
@@ -79,5 +83,16 @@ public static partial class Scenes
 			new soundDetails { theAudio = new AudioClip { name = "hum" }, pitchRange = Vector2.one, theVolume = 0.6f } };
 		shard.myRenderer.enabled = false;
 		shard.enabled = false;
+		WorldEventManager altar = TriggerBox("ShardAltar", Vector3.zero, new Vector3(4, 2, 4)).gameObject.AddComponent<WorldEventManager>();
+		altar.events = new[] { new WorldEvent {
+			eventName = "finale",
+			conditions = new[] { new WorldEventCondition { conditionType = WorldEventConditionType.triggerEntered } },
+			results = new[] {
+				new WorldEventResult { resultType = WorldEventResultType.triggerSolarShard, @object = shard.gameObject },
+				new WorldEventResult { resultDelay = 4.5f, resultType = WorldEventResultType.fadeOut },
+				new WorldEventResult { resultDelay = 6, resultType = WorldEventResultType.loadFinale },
+			},
+		} };
+		Blank.Fill(altar, "myCube");
 	}
 }

@@ -85,8 +85,9 @@ public static partial class Scenes
 	/// The town's world, around the main exit where the player arrives: Miller Hobb and his dialog; a
 	/// trigger volume on the wolf tracks that shows a message, shuts the trap gate and has Miller
 	/// call the player over; a switch that opens the mill gate (through the world event manager);
-	/// the manager also gives the cellar key (1) while quest 1 is active and takes it back once
-	/// the quest is complete; the cellar door, locked with key 1, leads down into the random
+	/// the manager also gives the cellar key (1) and the forced encounter of the quest's place
+	/// (entrance 0, the Old Mill Cellar on the Thornwood pin) while quest 1 is active, and takes
+	/// both back once the quest is complete; the cellar door, locked with key 1, leads down into the random
 	/// dungeon; and a pair of connected exits, west and east along the south edge.
 	/// </summary>
 	static void World()
@@ -124,12 +125,18 @@ public static partial class Scenes
 			new WorldEvent {
 				eventName = "cellarKey",
 				conditions = new[] { new WorldEventCondition { conditionType = WorldEventConditionType.questActive, argument = "1" } },
-				results = new[] { new WorldEventResult { resultType = WorldEventResultType.getKey, argument = "1" } },
+				results = new[] {
+					new WorldEventResult { resultType = WorldEventResultType.getKey, argument = "1" },
+					new WorldEventResult { resultType = WorldEventResultType.addForcedEncounter, argument = "0" },
+				},
 			},
 			new WorldEvent {
 				eventName = "returnKey",
 				conditions = new[] { new WorldEventCondition { conditionType = WorldEventConditionType.questComplete, argument = "1" } },
-				results = new[] { new WorldEventResult { resultType = WorldEventResultType.discardKey, argument = "1" } },
+				results = new[] {
+					new WorldEventResult { resultType = WorldEventResultType.discardKey, argument = "1" },
+					new WorldEventResult { resultType = WorldEventResultType.removeForcedEncounter, argument = "0" },
+				},
 			},
 		};
 		Blank.Fill(events, "myCube");

@@ -19,7 +19,7 @@ public static partial class Scenes
 		PlayerLoop.RegisterScene("map", Map);
 		PlayerLoop.RegisterScene("gameCore", GameCore);
 		PlayerLoop.RegisterScene(Level, Level1);
-		PlayerLoop.RegisterScene("Conclusion", Conclusion);
+		PlayerLoop.RegisterScene("Credits", Credits);
 		PlayerLoop.RegisterScene(Grove, GroveLevel);
 		PlayerLoop.RegisterScene("Arena", Arena);
 		PlayerLoop.RegisterScene("Waves", WaveLevel);

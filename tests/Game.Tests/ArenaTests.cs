@@ -6,11 +6,11 @@ using Xunit;
 /// <summary>The arena, the scripted waves and the tutorial, each played in its own level.</summary>
 public class ArenaTests : World
 {
-	/// <summary>A new game, then into the level through middleman at its main exit.</summary>
+	/// <summary>A new game, then into the level through its pin on the map.</summary>
 	static MotherBrain_Ground EnterLevel(string level)
 	{
 		StartOnMap();
-		return EnterThroughMiddleman(level, 150);
+		return EnterZoneOf(level, 150);
 	}
 
 	/// <summary>Walks the player in two taps (the camera follows) to a point of the ground.</summary>
@@ -55,9 +55,9 @@ public class ArenaTests : World
 		Target[] first = arena.activeEnemies.ToArray();
 		Assert.All(first, t => Assert.False(t.hidden));
 		// Each spawn of the wave takes its own spawn effect, to where the fighter was summoned
-		// (11 or more from the player in the middle).
-		Assert.True(Vector3.Distance(arena.spawnEffects[0].transform.position, Vector3.zero) >= 10);
-		Assert.True(Vector3.Distance(arena.spawnEffects[1].transform.position, Vector3.zero) >= 10);
+		// (11 or more from the player, who stepped into the ring 3 from its middle).
+		Assert.True(Vector3.Distance(arena.spawnEffects[0].transform.position, Vector3.zero) >= 8);
+		Assert.True(Vector3.Distance(arena.spawnEffects[1].transform.position, Vector3.zero) >= 8);
 
 		// Clearing the wave brings the next, tougher one.
 		RunUntil(() => arena.currentWave == 3, 3000);

@@ -15,7 +15,7 @@ public abstract class InLevel : World
 		StartOnMap();
 		Database mapDB = GameObject.Find("**DATABASE").GetComponent<Database>();
 		if (prepare != null) prepare(mapDB);
-		ground = EnterZone(Array.FindIndex(mapDB.zones.zones, z => z.entrances[0].levelName == Scenes.Level), Scenes.Level, 60);
+		ground = EnterZoneOf(Scenes.Level, 60);
 		db = ground.DB;
 		brigand = Find("Brigand");
 	}

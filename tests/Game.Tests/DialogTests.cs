@@ -11,7 +11,7 @@ public class DialogTests : World
 	}
 
 	[Fact]
-	public void TalkingToMillerAndAcceptingHisRequestStartsTheQuestAndPaysOnParting()
+	public void TalkingToMillerAndAcceptingHisRequestStartsTheQuestPaysOnPartingAndLeadsToItsPlace()
 	{
 		StartOnMap();
 		Zone zone = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>().DB.zones.zones[1];
@@ -46,6 +46,13 @@ public class DialogTests : World
 		Assert.Equal(CharacterState.idle, ground.playerState);
 		Assert.Equal(gold + 25, db.gold);
 		Assert.Equal(items + 1, db.items[15].quantity);
+
+		// Back on the map, the Thornwood pin leads to the quest's place, the Old Mill Cellar.
+		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
+		RunUntilScene("map", 600);
+		PlayerLoop.Step();
+		EnterZone(0, Scenes.Level, 10);
+		Assert.Equal(Vector2.zero, db.activeZone);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 }

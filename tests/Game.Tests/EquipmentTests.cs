@@ -81,9 +81,9 @@ public class EquipmentTests : World
 		Assert.Equal(0, menu.activeMerchant);
 		TapMenu(menu, "weaponFrame");
 		TapMenu(menu, "Button_Buy");
-		// The top row is the dearest, the merchant's last greatsword, red to the new player: one tap
-		// shows its price, a second buys it, and the list no longer offers it.
-		InventorySlot top = menu.inventoryGroup.Find("slot").GetComponent<InventorySlot>();
+		// A row red to the new player, the merchant's last of that weapon: one tap shows its price, a
+		// second buys it, and the list no longer offers it.
+		InventorySlot top = System.Array.Find(menu.inventoryGroup.GetComponentsInChildren<InventorySlot>(), slot => slot.redSlot);
 		int item = top.whichItem, gold = db.gold, stock = db.merchants.merchants[0].inventory[item], owned = db.items[item].quantity;
 		int price = Mathf.RoundToInt(db.priceCheck(item) * menu.CHApriceAdjust(1));
 		TapMenu(menu, top.transform.position);
@@ -91,7 +91,6 @@ public class EquipmentTests : World
 		Assert.Equal(gold - price, db.gold);
 		Assert.Equal(stock - 1, db.merchants.merchants[0].inventory[item]);
 		Assert.Equal(owned + 1, db.items[item].quantity);
-		Assert.True(top.redSlot);
 		Assert.Equal(0, db.merchants.merchants[0].inventory[item]);
 		Assert.Null(Slot(menu, item));
 		// Selling lists the player's own weapons that are not worn: the one just bought.

@@ -8,16 +8,11 @@ public class ExtrasTests : World
 
 	static MotherBrain_Ground Ground { get { return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>(); } }
 
-	static void EnterLevel(string level)
-	{
-		EnterThroughMiddleman(level, 60);
-	}
-
 	[Fact]
 	public void AnAchievementEarnedInALevelIsKeptAfterARestart()
 	{
 		StartOnMap();
-		EnterLevel(Scenes.Level);
+		EnterZoneOf(Scenes.Level, 60);
 		DB.LVL = 9;
 		Ground.gainXP((int)DB.nextLevel);
 		PlayerLoop.Run(5);
@@ -38,14 +33,20 @@ public class ExtrasTests : World
 	}
 
 	[Fact]
-	public void TheEndingCrawlRunsToTheMapForNewGamePlus()
+	public void TheGrovesShardLeadsToTheEndingCrawlWhichRunsToTheMapForNewGamePlus()
 	{
 		StartOnMap();
-		// The epilogue before it left no track chosen (TextCrawl2.goToEpilogue).
-		DB.musicManager.activeTrack = MusicName.empty;
-		DB.levelToLoad = "Conclusion";
-		Application.LoadLevel("middleman");
-		RunUntilScene("Conclusion", 10);
+		MotherBrain_Ground ground = EnterZoneOf(Scenes.Grove, 60);
+		ShardFinale shard = GameObject.Find("SolarShard").GetComponent<ShardFinale>();
+		// Two taps up the clearing to the altar, the camera following.
+		Tap(Scenes.ScreenPoint(new Vector3(0, 0, -15)));
+		PlayerLoop.Run(90);
+		Tap(Scenes.ScreenPoint(GameObject.Find("ShardAltar").transform.position));
+		RunUntil(() => shard.myRenderer.enabled, 200);
+		RunUntil(() => !shard.enabled, 300);
+		Assert.False(shard.myRenderer.enabled);
+		Assert.Contains(ground.speakers, speaker => speaker.lastPlayed == shard.shatterSound.mySounds[0].theAudio && speaker.lastVolume == DB.SFXVolume);
+		RunUntilScene("Credits", 200);
 		PlayerLoop.Step();
 		TextCrawl crawl = GameObject.Find("TextCrawl").GetComponent<TextCrawl>();
 		Assert.Equal("And so Hero came home, and his name was sung in every hall.\nBut the road goes on.", crawl.myText.text);
@@ -90,9 +91,8 @@ public class ExtrasTests : World
 	{
 		StartOnMap();
 		Application.targetFrameRate = -1;
-		EnterLevel(Scenes.Grove);
+		EnterZoneOf(Scenes.Grove, 60);
 		MotherBrain_Ground ground = Ground;
-		GameObject.Find("SolarShard").GetComponent<ShardFinale>().enabled = true;
 		Transform wisp = GameObject.Find("Wisp").transform;
 		float wispDistance = Vector3.Distance(wisp.position, ground.playerTransform.position);
 		ground.showDamageNumber(42, ground.playerTransform.position, false, TextColor.White);
@@ -117,10 +117,6 @@ public class ExtrasTests : World
 		AmbientSound stream = GameObject.Find("Stream").GetComponent<AmbientSound>();
 		Assert.True(stream.myAudio.isPlaying);
 		Assert.Equal(stream.myVolume * DB.SFXVolume, stream.myAudio.volume, 4);
-		ShardFinale shard = GameObject.Find("SolarShard").GetComponent<ShardFinale>();
-		Assert.False(shard.enabled);
-		Assert.False(shard.myRenderer.enabled);
-		Assert.Contains(ground.speakers, speaker => speaker.lastPlayed == shard.shatterSound.mySounds[0].theAudio && speaker.lastVolume == DB.SFXVolume);
 		Assert.False(ground.damageNumbers[0].isActive);
 		Assert.Equal(0, ground.healthBars[bar].yellowBar.localPosition.x, 3);
 		Assert.Empty(PlayerLoop.Errors);

@@ -51,16 +51,11 @@ public abstract class World : IDisposable
 		Tap(ground.HUDCamera.WorldToScreenPoint(element.position));
 	}
 
-	/// <summary>From the map into a level scene through middleman at its main exit, as an entrance leads, then frames to settle.</summary>
-	protected static MotherBrain_Ground EnterThroughMiddleman(string level, int frames)
+	/// <summary>From the map, through the pin of the zone whose first entrance loads the level.</summary>
+	protected static MotherBrain_Ground EnterZoneOf(string level, int frames)
 	{
-		Database db = GameObject.Find("**DATABASE").GetComponent<Database>();
-		db.levelToLoad = level;
-		db.doorToEnter = "Exit_Main";
-		Application.LoadLevel("middleman");
-		RunUntilScene(level, 10);
-		PlayerLoop.Run(frames);
-		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
+		Zone[] zones = GameObject.Find("**DATABASE").GetComponent<Database>().zones.zones;
+		return EnterZone(Array.FindIndex(zones, z => z.entrances[0].levelName == level), level, frames);
 	}
 
 	/// <summary>From the map, a tap on a zone's pin walks there and enters its level; then frames to settle.</summary>

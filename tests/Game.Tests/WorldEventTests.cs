@@ -48,7 +48,7 @@ public class WorldEventTests : World
 	}
 
 	[Fact]
-	public void TheActiveQuestGivesTheCellarKeyWhichUnlocksTheCellarAndCompletingItTakesTheKeyBack()
+	public void TheActiveQuestGivesTheCellarKeyAndItsPlaceAndCompletingItTakesBothBack()
 	{
 		MotherBrain_Ground ground = EnterLevel();
 		ExitVolume cellar = GameObject.Find("Exit_Cellar").GetComponent<ExitVolume>();
@@ -58,11 +58,13 @@ public class WorldEventTests : World
 		Assert.True(ground.DB.keyData.Data[1].acquired);
 		Assert.True(Shown(ground, "Acquired Cavern Key"));
 		Assert.False(cellar.locked);
+		Assert.Contains(0, ground.DB.forceEncounter);
 		ground.DB.keyData.Data[2].acquired = true;
 		ground.DB.quests.quests[1].status = QuestStatus.complete;
 		PlayerLoop.Run(2);
 		Assert.False(ground.DB.keyData.Data[1].acquired);
 		Assert.True(ground.DB.keyData.Data[2].acquired);
+		Assert.DoesNotContain(0, ground.DB.forceEncounter);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
