@@ -126,6 +126,14 @@ public static partial class Scenes
 				raider.health = 8;
 				raider.power = 5;
 				raider.myAttacks = new[] { new AttackCopy { whichAttack = 0 } };
+				// The first raider of each wave leads it: tougher, with a special, Rending Claws
+				// (enemy skill 1, which leaves the Deep Wound aura), then Dark Bolt (enemy skill 2).
+				if (m == 0)
+				{
+					raider.maxHealth = 24;
+					raider.health = 24;
+					raider.mySpecials = new[] { new SpecialTrigger { whichSkill = 1 + w } };
+				}
 				waves.waves[w].members[m] = new WaveMember { theTarget = raider, timeDelay = m };
 			}
 		}

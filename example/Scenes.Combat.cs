@@ -96,15 +96,26 @@ public static partial class Scenes
 		element.gameObject.AddComponent<BoxCollider>();
 	}
 
-	/// <summary>Level1's fights: the brigand, a chest with gold, a locked strongbox with gold and a dagger, and a crate.</summary>
+	/// <summary>
+	/// Level1's fights: the brigand, a chest with gold (its opening saved as NPCData 1), a
+	/// strongbox with gold and a dagger, locked with the Rusted Key (key 2) that lies on the
+	/// ground on the way to it (its taking saved as PickupData 0), and a crate.
+	/// </summary>
 	static void Combat()
 	{
 		Brigand(BrigandPlace);
-		Container("Chest", new Vector3(-12, 0, -32), false, new Drop { chance = 100, dropType = DropType.gold, contents = new Vector2(20, 20) });
+		Container("Chest", new Vector3(-12, 0, -32), false, new Drop { chance = 100, dropType = DropType.gold, contents = new Vector2(20, 20) }).myNPCData = 1;
 		// Its lock is a poor one (theftResistance below zero): any thief picks it.
-		Container("Strongbox", new Vector3(-18, 0, -26), true,
+		Target strongbox = Container("Strongbox", new Vector3(-18, 0, -26), true,
 			new Drop { chance = 100, dropType = DropType.gold, contents = new Vector2(30, 30) },
-			new Drop { chance = 100, dropType = DropType.item, contents = new Vector2(1, 0) }).theftResistance = -50;
+			new Drop { chance = 100, dropType = DropType.item, contents = new Vector2(1, 0) });
+		strongbox.theftResistance = -50;
+		strongbox.myKey = 2;
+		Pickup key = At<Pickup>("RustedKey", new Vector3(-8, 0, -26), Vector3.one);
+		key.pickupType = DropType.key;
+		key.pickupValue = 2;
+		key.pickupData = 0;
+		key.myParticles = new[] { Child<ParticleSystem>("glow", key.transform, Vector3.zero), Child<ParticleSystem>("sparkle", key.transform, Vector3.zero) };
 		// A flimsy locked crate, to be broken open: its gold has an even chance, before a
 		// container's bonus.
 		Target crate = Container("Crate", new Vector3(11, 0, -31), true, new Drop { chance = 50, dropType = DropType.gold, contents = new Vector2(15, 15) });

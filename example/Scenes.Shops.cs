@@ -1,15 +1,24 @@
-// The host's part of Level1's shops: a merchant (Gilda's Goods, merchant 0) and a trainer (Sir
-// Aldric, trainer 0) beside the main exit where the player comes in, and gameCore's trainer screen
-// that the trainer's "train" command opens.
+// The host's part of Level1's shops: a merchant (Gilda's Goods, merchant 0) and two trainers (Sir
+// Aldric, trainer 0, and Wren the Poacher, trainer 2) beside the main exit where the player comes
+// in, and gameCore's trainer screen that a trainer's "train" command opens.
 using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>Level1's merchant and trainer, friendly characters within reach (18) of the way in.</summary>
+	/// <summary>
+	/// Level1's merchant and trainers, friendly characters within reach (18) of the way in. Gilda
+	/// carries a purse that any thief lifts (theftResistance below zero); her saved record
+	/// (NPCData 0) remembers when it is gone.
+	/// </summary>
 	static void Shops()
 	{
-		Npc("Gilda", new Vector3(8, 0, -26), -1).myMerchant = 0;
+		Target gilda = Npc("Gilda", new Vector3(8, 0, -26), -1);
+		gilda.myMerchant = 0;
+		gilda.myNPCData = 0;
+		gilda.drops = new[] { new Drop { chance = 100, dropType = DropType.gold, contents = new Vector2(10, 20) } };
+		gilda.theftResistance = -50;
 		Npc("Aldric", new Vector3(14, 0, -26), -1).myTrainer = 0;
+		Npc("Wren", new Vector3(16, 0, -32), -1).myTrainer = 2;
 	}
 
 	/// <summary>

@@ -165,10 +165,12 @@ public partial class Target : MonoBehaviour {
 			}
 			// A saved alive value of 0 removes the NPC, unless alwaysSpawn is set. Destroy only
 			// takes effect at the end of the frame, so the flag below is what stops the rest of
-			// the setup from running on this object.
+			// the setup from running on this object, and disabling it stops this frame's Update
+			// and LateUpdate, which need that setup.
 			if (this.DB.NPCData.Data[this.myNPCData].alive == 0 && !this.alwaysSpawn)
 			{
 				destroyed = true;
+				enabled = false;
 				UnityEngine.Object.Destroy (gameObject);
 			}
 			else if (this.DB.NPCData.Data[this.myNPCData].canBeRobbed == 1)

@@ -95,8 +95,12 @@ public class ArenaTests : World
 		Assert.All(waves.waves[0].members, m => Assert.False(m.theTarget.hidden));
 		Assert.True(last.hidden);
 
+		// The first wave's leader rends the player with Rending Claws: the Deep Wound aura bleeds.
+		RunUntil(() => mb.auras[1].auraStacks > 0, 1200);
 		RunUntil(() => waves.currentWave == 1, 3000);
 		RunUntil(() => !last.hidden, 60);
+		// The second wave's leader casts Dark Bolt.
+		RunUntil(() => last.myState == TargetState.special, 1500);
 		RunUntil(() => waves.complete, 3000);
 		Assert.False(waves.enabled);
 		Assert.All(waves.waves.SelectMany(w => w.members), m => Assert.True(m.theTarget.health <= 0));

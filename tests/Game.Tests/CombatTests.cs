@@ -20,6 +20,15 @@ public abstract class InLevel : World
 		brigand = Find("Brigand");
 	}
 
+	/// <summary>Out by the main exit to the map, then back into Level1 through the Thornwood pin.</summary>
+	protected void Revisit()
+	{
+		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
+		RunUntilScene("map", 600);
+		PlayerLoop.Step();
+		ground = ReenterZone(0, Scenes.Level, 60);
+	}
+
 	protected static Target Find(string name)
 	{
 		return GameObject.Find(name).GetComponent<Target>();

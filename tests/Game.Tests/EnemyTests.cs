@@ -51,19 +51,25 @@ public class EnemyTests : InLevel
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
-	/// <summary>Call Wolf on the second button summons the wolf; it keeps up with the player, and goes for the player's target on its own.</summary>
+	/// <summary>
+	/// Call Wolf, learned from Wren and equipped on the first button, summons the wolf; it keeps up
+	/// with the player, and goes for the player's target on its own.
+	/// </summary>
 	[Fact]
 	public void TheWolfFollowsThePlayerAndFightsItsTarget()
 	{
-		EnterLevel(data =>
-		{
-			data.equippedSkills[1] = SkillName.SummonPet;
-			data.skills[(int)SkillName.SummonPet].currentRank = 0;
-			data.skillCount = 2;
-			// The player stays where they stand when they pick a target.
-			data.automaticPursuit = false;
-		});
-		TapHUD(ground, ground.HUDButtons[1]);
+		// The player stays where they stand when they pick a target.
+		EnterLevel(data => data.automaticPursuit = false);
+		LearnAndEquip(ground, "Wren", 1, SkillName.SummonPet);
+		Assert.Equal(SkillName.SummonPet, db.equippedSkills[0]);
+		// Three fingers let Wren go, and the bar shows the skills again; a skill equipped in a
+		// level waits out its cooldown first.
+		Vector2 middle = new Vector2(512, 384);
+		Input.SetTouches(middle, middle, middle);
+		PlayerLoop.Step();
+		Input.SetTouches();
+		RunUntil(() => db.remainingCooldowns[0] <= 0, 3700);
+		TapHUD(ground, ground.HUDButtons[0]);
 		RunUntil(() => ground.myPet[0], 60);
 		Target wolf = ground.myPet[0];
 		TapGround(new Vector3(6, 0, -22));
@@ -91,6 +97,45 @@ public class EnemyTests : InLevel
 		PlayerLoop.Run(60);
 		Assert.True(chest.opened);
 		Assert.Equal(gold + 20, db.gold);
+		// Its saved record keeps it opened: on the next visit it is gone.
+		Revisit();
+		Assert.Null(GameObject.Find("Chest"));
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>Thievery, learned from Wren, lifts Gilda's purse; her saved record keeps it gone on the next visit.</summary>
+	[Fact]
+	public void ThieveryLiftsGildasPurseWhichStaysGoneOnTheNextVisit()
+	{
+		EnterLevel();
+		LearnAndEquip(ground, "Wren", 0, SkillName.Thievery);
+		int gold = db.gold;
+		Command(ground, "Gilda", FriendlyFunction.thievery);
+		RunUntil(() => db.gold > gold, 120);
+		Assert.InRange(db.gold, gold + 10, gold + 20);
+		Revisit();
+		Assert.False(Find("Gilda").canBeRobbed);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>The Rusted Key on the way to the strongbox is picked up and opens the strongbox; on the next visit it is not there to take again.</summary>
+	[Fact]
+	public void TheRustedKeyIsPickedUpOpensTheStrongboxAndStaysTaken()
+	{
+		EnterLevel();
+		TapGround(GameObject.Find("RustedKey").transform.position);
+		RunUntil(() => db.keyData.Data[2].acquired, 120);
+		Target box = Find("Strongbox");
+		TapGround(new Vector3(-15, 0, -27));
+		PlayerLoop.Run(60);
+		TapTarget(box);
+		PlayerLoop.Run(10);
+		Assert.Equal(FriendlyFunction.open, ground.friendlyFunctions[0]);
+		TapHUD(ground, ground.HUDButtons[0]);
+		PlayerLoop.Run(60);
+		Assert.True(box.opened);
+		Revisit();
+		Assert.True(GameObject.Find("RustedKey").GetComponent<Pickup>().alreadyAcquired);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 

@@ -10,27 +10,6 @@ public class EquipmentTests : World
 		return EnterZone(0, Scenes.Level, 120);
 	}
 
-	/// <summary>A tap on a point of the equipment menu, then a few frames for it to settle.</summary>
-	static void TapMenu(MotherBrain_Map menu, Vector3 world)
-	{
-		Tap(menu.equipMenuCamera.WorldToScreenPoint(world));
-		PlayerLoop.Run(40);
-	}
-
-	/// <summary>A tap on the button of the menu's screen that has the name.</summary>
-	static void TapMenu(MotherBrain_Map menu, string button)
-	{
-		TapMenu(menu, System.Array.Find(menu.GetComponentsInChildren<Transform>(), t => t.name == button).position);
-	}
-
-	/// <summary>The list's slots of an item or skill, top first.</summary>
-	static InventorySlot Slot(MotherBrain_Map menu, int whichItem)
-	{
-		foreach (InventorySlot slot in menu.GetComponentsInChildren<InventorySlot>())
-			if (slot.whichItem == whichItem && !slot.category) return slot;
-		return null;
-	}
-
 	[Fact]
 	public void AWeaponAndASkillEquippedInTheMenuAreKeptAfterClosingIt()
 	{
@@ -59,16 +38,6 @@ public class EquipmentTests : World
 		Assert.Equal(18, db.primaryWeapon);
 		Assert.Equal(SkillName.Cleave, db.equippedSkills[0]);
 		Assert.Empty(PlayerLoop.Errors);
-	}
-
-	/// <summary>Selects a friendly character and taps the action bar's first button, the command it offers.</summary>
-	static void Command(MotherBrain_Ground ground, string who, FriendlyFunction expected)
-	{
-		Tap(Scenes.ScreenPoint(GameObject.Find(who).transform.position + new Vector3(0, 2, 0)));
-		PlayerLoop.Run(30);
-		Assert.Equal(expected, ground.friendlyFunctions[0]);
-		Tap(ground.HUDCamera.WorldToScreenPoint(ground.HUDButtons[0].position));
-		PlayerLoop.Run(30);
 	}
 
 	[Fact]

@@ -58,6 +58,65 @@ public abstract class World : IDisposable
 		return EnterZone(Array.FindIndex(zones, z => z.entrances[0].levelName == level), level, frames);
 	}
 
+	/// <summary>A tap on a point of the equipment menu, then a few frames for it to settle.</summary>
+	protected static void TapMenu(MotherBrain_Map menu, Vector3 world)
+	{
+		Tap(menu.equipMenuCamera.WorldToScreenPoint(world));
+		PlayerLoop.Run(40);
+	}
+
+	/// <summary>A tap on the button of the menu's screen that has the name.</summary>
+	protected static void TapMenu(MotherBrain_Map menu, string button)
+	{
+		TapMenu(menu, System.Array.Find(menu.GetComponentsInChildren<Transform>(), t => t.name == button).position);
+	}
+
+	/// <summary>The list's slots of an item or skill, top first.</summary>
+	protected static InventorySlot Slot(MotherBrain_Map menu, int whichItem)
+	{
+		foreach (InventorySlot slot in menu.GetComponentsInChildren<InventorySlot>())
+			if (slot.whichItem == whichItem && !slot.category) return slot;
+		return null;
+	}
+
+	/// <summary>Selects a friendly character and taps the action bar's first button, the command it offers.</summary>
+	protected static void Command(MotherBrain_Ground ground, string who, FriendlyFunction expected)
+	{
+		Tap(Scenes.ScreenPoint(GameObject.Find(who).transform.position + new Vector3(0, 2, 0)));
+		PlayerLoop.Run(30);
+		Xunit.Assert.Equal(expected, ground.friendlyFunctions[0]);
+		Tap(ground.HUDCamera.WorldToScreenPoint(ground.HUDButtons[0].position));
+		PlayerLoop.Run(30);
+	}
+
+	/// <summary>
+	/// Learns a skill from a trainer (its row on the trainer screen tapped twice), then equips it
+	/// in the first skill slot through the equipment menu that the portrait opens.
+	/// </summary>
+	protected static void LearnAndEquip(MotherBrain_Ground ground, string trainer, int row, SkillName skill)
+	{
+		Command(ground, trainer, FriendlyFunction.train);
+		MotherBrain_Merchants screen = ground.merchantUI;
+		for (int tap = 0; tap < 2; tap++)
+		{
+			Tap(screen.trainerCamera.WorldToScreenPoint(screen.skillButtons[row].position));
+			PlayerLoop.Run(5);
+		}
+		Tap(screen.trainerCamera.WorldToScreenPoint(screen.exitButton.position));
+		PlayerLoop.Run(10);
+		TapHUD(ground, ground.healthBarPortrait.transform);
+		PlayerLoop.Run(10);
+		MotherBrain_Map menu = ground.inventoryBrain;
+		TapMenu(menu, "skillsButton");
+		TapMenu(menu, "skillFrame1");
+		CharacterClass category = ground.DB.skills[(int)skill].category;
+		TapMenu(menu, Array.Find(menu.GetComponentsInChildren<InventorySlot>(), s => s.category && s.whichItem == (int)category).transform.position);
+		TapMenu(menu, Slot(menu, (int)skill).transform.position);
+		TapMenu(menu, Slot(menu, (int)skill).transform.position);
+		TapMenu(menu, menu.exitButton.position);
+		PlayerLoop.Run(30);
+	}
+
 	/// <summary>From the map, a tap on a zone's pin walks there and enters its level; then frames to settle.</summary>
 	protected static MotherBrain_Ground EnterZone(int zone, string level, int frames)
 	{
