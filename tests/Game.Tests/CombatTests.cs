@@ -29,6 +29,17 @@ public abstract class InLevel : World
 		ground = ReenterZone(0, Scenes.Level, 60);
 	}
 
+	/// <summary>Walks near a container, selects it and taps the command its bar offers in the slot.</summary>
+	protected void UseContainer(Target box, Vector3 near, int slot, FriendlyFunction expected)
+	{
+		TapGround(near);
+		PlayerLoop.Run(60);
+		TapTarget(box);
+		PlayerLoop.Run(10);
+		Assert.Equal(expected, ground.friendlyFunctions[slot]);
+		TapHUD(ground, ground.HUDButtons[slot]);
+	}
+
 	protected static Target Find(string name)
 	{
 		return GameObject.Find(name).GetComponent<Target>();
