@@ -87,8 +87,8 @@ public static partial class Scenes
 	/// call the player over; a switch that opens the mill gate (through the world event manager);
 	/// the manager also gives the cellar key (1) and the forced encounter of the quest's place
 	/// (entrance 0, the Old Mill Cellar on the Thornwood pin) while quest 1 is active, and takes
-	/// both back once the quest is complete; the cellar door, locked with key 1, leads down into the random
-	/// dungeon; and a pair of connected exits, west and east along the south edge.
+	/// both back once the quest is complete; the cellar door, locked with key 1, leads down into
+	/// the random dungeon; and a pair of connected exits, west and east along the south edge.
 	/// </summary>
 	static void World()
 	{

@@ -5,8 +5,8 @@ using UnityEngine;
 /// The file select screen ("fileIO"), one SaveSlot card a save slot. Tapping a card's cog opens
 /// it and closes the others. On an open card, plus starts a new game in an empty slot or
 /// continues the saved one, copy copies the saved game into the first empty slot, delete empties
-/// the slot and close closes the card. A started or
-/// continued game goes on to the map through "middleman".
+/// the slot and close closes the card. A started or continued game goes on to the map through
+/// "middleman".
 /// </summary>
 [Serializable]
 public class FileIO : MonoBehaviour

@@ -23,9 +23,7 @@ public abstract class InLevel : World
 	/// <summary>Out by the main exit to the map, then back into Level1 through the Thornwood pin.</summary>
 	protected void Revisit()
 	{
-		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
-		RunUntilScene("map", 600);
-		PlayerLoop.Step();
+		LeaveByMainExit();
 		ground = ReenterZone(0, Scenes.Level, 60);
 	}
 

@@ -48,9 +48,7 @@ public class DialogTests : World
 		Assert.Equal(items + 1, db.items[15].quantity);
 
 		// Back on the map, the Thornwood pin leads to the quest's place, the Old Mill Cellar.
-		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
-		RunUntilScene("map", 600);
-		PlayerLoop.Step();
+		LeaveByMainExit();
 		EnterZone(0, Scenes.Level, 10);
 		Assert.Equal(Vector2.zero, db.activeZone);
 		Assert.Empty(PlayerLoop.Errors);

@@ -72,9 +72,7 @@ public class SaveTests : World
 		ground.gainXP(30);
 		int gold = DB.gold;
 		float xp = DB.XP;
-		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
-		RunUntilScene("map", 600);
-		PlayerLoop.Step();
+		LeaveByMainExit();
 		Assert.Empty(PlayerLoop.Errors);
 
 		Restart();

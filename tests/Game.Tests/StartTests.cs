@@ -46,9 +46,7 @@ public class StartTests : World
 		StartOnMap();
 		EnterZone(0, Scenes.Level, 120);
 		Assert.Equal(new[] { "middleman", Scenes.Level, "gameCore" }, PlayerLoop.LoadedScenes.GetRange(PlayerLoop.LoadedScenes.Count - 3, 3).ToArray());
-		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
-		RunUntilScene("map", 600);
-		PlayerLoop.Step();
+		LeaveByMainExit();
 		// A zone once visited is entered again.
 		ReenterZone(0, Scenes.Level, 10);
 		Assert.Empty(PlayerLoop.Errors);

@@ -127,6 +127,14 @@ public abstract class World : IDisposable
 		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
 	}
 
+	/// <summary>A tap on the level's main exit walks into it, back to the map.</summary>
+	protected static void LeaveByMainExit()
+	{
+		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
+		RunUntilScene("map", 600);
+		PlayerLoop.Step();
+	}
+
 	/// <summary>Back on the map by a pin: a walk away from it first, then its tap enters the zone again.</summary>
 	protected static MotherBrain_Ground ReenterZone(int zone, string level, int frames)
 	{
