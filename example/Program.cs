@@ -1,5 +1,6 @@
 // The start: loads the first scene and runs the game's frames at 1/60 s, as the engine would.
-// Usage: Example [frames] [tap@FRAME=X,Y] [key@FRAME=NAME] ...
+// Usage: Example [frames] [scene=NAME] [tap@FRAME=X,Y] [key@FRAME=NAME] ...
+//   scene=Millbrook  starts at that scene instead of the first, as playing a scene in Unity does
 //   tap@600=512,384  touches the screen at (512, 384) on frame 600 and lifts on the next frame
 //   key@900=escape   holds a key for one frame
 using System;
@@ -12,10 +13,12 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		int frames = 600;
+		string start = Scenes.First;
 		Dictionary<int, List<Action>> inputs = new Dictionary<int, List<Action>>();
 		foreach (string arg in args)
 		{
 			int at = arg.IndexOf('@'), eq = arg.IndexOf('=');
+			if (arg.StartsWith("scene=")) { start = arg.Substring(6); continue; }
 			if (at < 0) { frames = int.Parse(arg, CultureInfo.InvariantCulture); continue; }
 			int frame = int.Parse(arg.Substring(at + 1, eq - at - 1), CultureInfo.InvariantCulture);
 			string kind = arg.Substring(0, at), value = arg.Substring(eq + 1);
@@ -34,7 +37,7 @@ public static class Program
 			else { Console.Error.WriteLine("unknown argument: " + arg); return 2; }
 		}
 		Scenes.Register();
-		PlayerLoop.LoadScene(Scenes.First);
+		PlayerLoop.LoadScene(start);
 		for (int frame = 0; frame < frames; frame++)
 		{
 			List<Action> due;

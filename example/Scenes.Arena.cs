@@ -196,10 +196,10 @@ public static partial class Scenes
 		}
 	}
 
-	/// <summary>The index of a dialog in the game's data (DATABASE.json), by its name.</summary>
+	/// <summary>The index of a dialog in the game's data (the DATABASE prefab), by its name.</summary>
 	static int DialogIndex(string dialogName)
 	{
-		Database db = GameObject.Find("**DATABASE").GetComponent<Database>();
+		Database db = ((GameObject)Resources.Load("DATABASE")).GetComponent<Database>();
 		return System.Array.FindIndex(db.dialog.dialog, d => d.dialogName == dialogName);
 	}
 }

@@ -1,7 +1,9 @@
 // The host's part of the ending and of the small scene scripts: "Credits" (the ending text crawl,
-// its story cards and its music, which lead back to the map for NG+) and "Grove", a quiet level
+// its story cards and its music), the epilogue levels and "Conclusion" (the closing crawl, which
+// leads back to the map for NG+), and "Grove", a quiet level
 // with a villager and the helper scripts a level's scene carries (swaying grass, things that turn
-// to the player or float to them, a camera bound, a torch, a campfire, a stream's ambient sound)
+// to the player or float to them, a camera bound, a torch, a campfire, a stream's ambient sound, a
+// dimming corner arrow, a parked agent, an animator driven by a key)
 // and the solar shard with its sounds, whose altar leads to the ending.
 using UnityEngine;
 
@@ -10,10 +12,30 @@ public static partial class Scenes
 	public const string Grove = "Grove";
 
 	/// <summary>
-	/// The ending: the text crawl with its music (faded by the last card), then two story cards,
-	/// the last of which goes back to the map.
+	/// The ending: "Credits", the text crawl, whose last card goes on to an epilogue level
+	/// ("Epilogue" while quest 42 is active, else "Epilogue2"); each epilogue's main exit leads to
+	/// "Conclusion", the closing crawl, whose last card goes back to the map.
 	/// </summary>
 	static void Credits()
+	{
+		Crawl("And so ?name came home, and [his|her] name was sung in every hall.\\nBut the road goes on.", true);
+	}
+
+	static void Epilogue()
+	{
+		LevelBasics(new Vector3(0, 0, -30)).loadLevel = "Conclusion";
+	}
+
+	static void Conclusion()
+	{
+		Crawl("The shard's light stayed on the valley for a hundred years.\\nThe End.", false);
+	}
+
+	/// <summary>
+	/// A text crawl with its music (faded by the last card), then two story cards; the last one
+	/// goes on to the epilogue or back to the map.
+	/// </summary>
+	static void Crawl(string text, bool epilogue)
 	{
 		MainCamera(150);
 		AudioSource music = Blank.Fill(new GameObject("Music").AddComponent<AudioSource>());
@@ -23,7 +45,7 @@ public static partial class Scenes
 		crawl.myText = crawl.gameObject.AddComponent<TextMesh>();
 		crawl.myRenderer = crawl.myTextMesh = crawl.gameObject.AddComponent<MeshRenderer>();
 		crawl.music = music;
-		crawl.textCrawlContents = "And so ?name came home, and [his|her] name was sung in every hall.\\nBut the road goes on.";
+		crawl.textCrawlContents = text;
 		TextCrawl2 next = null;
 		for (int i = 1; i >= 0; i--)
 		{
@@ -34,7 +56,7 @@ public static partial class Scenes
 			card.nextUp = next;
 			if (next == null)
 			{
-				card.epilogue = false;
+				card.epilogue = epilogue;
 				card.musicToFade = fader;
 			}
 			next = card;
@@ -70,6 +92,10 @@ public static partial class Scenes
 		campfire.maxLife = -1;
 		campfire.myParticleSystems = new[] { Child<ParticleSystem>("flames", campfire.transform, Vector3.zero) };
 		Add<FloatTowardsPlayer>("Wisp").transform.position = new Vector3(-10, 3, -10);
+		CornerArrow arrow = At<MeshRenderer>("CornerArrow", new Vector3(10, 1, -20), Vector3.one).gameObject.AddComponent<CornerArrow>();
+		arrow.myRenderer = arrow.GetComponent<Renderer>();
+		At<NavMeshAgent>("Deer", new Vector3(-14, 0, 10), Vector3.one).gameObject.AddComponent<TempAgentAssist>();
+		At<Animator>("Scarecrow", new Vector3(12, 0, 8), Vector3.one).gameObject.AddComponent<MecanimTest>();
 		AmbientSound stream = Add<AmbientSound>("Stream", "DB", "motherBrain");
 		stream.myAudio.loop = true;
 		ShardFinale shard = Add<ShardFinale>("SolarShard");

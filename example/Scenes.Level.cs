@@ -37,7 +37,7 @@ public static partial class Scenes
 	/// <summary>
 	/// What every level scene holds: flat ground on the input layer, the environment materials
 	/// MotherBrain_Ground tints and the main exit, which leads back to the map. The player arrives
-	/// through the main exit.
+	/// through the main exit. LevelDebugger lets the level be started on its own.
 	/// </summary>
 	static ExitVolume LevelBasics(Vector3 mainExit)
 	{
@@ -48,6 +48,7 @@ public static partial class Scenes
 		ground.AddComponent<BoxCollider>();
 		At<Renderer>("EnvironmentMaterial", Vector3.zero, Vector3.one).enabled = false;
 		At<Renderer>("EnvironmentMaterial_Props", Vector3.zero, Vector3.one).enabled = false;
+		Add<LevelDebugger>("LevelDebugger");
 		return Exit("Exit_Main", mainExit, "map");
 	}
 
@@ -88,7 +89,9 @@ public static partial class Scenes
 		agent.speed = 11.2f;
 		CapsuleCollider body = player.AddComponent<CapsuleCollider>();
 		Animation playerAnimation = player.AddComponent<Animation>();
+		Add<TestScript>("DestinationMarker").playerAgent = agent;
 		MotherBrain_Ground ground = new GameObject("**MOTHERBRAIN").AddComponent<MotherBrain_Ground>();
+		ground.testEnvironment = Level;
 		ground.cameraLens = cam;
 		ground.cameraTransform = rig;
 		ground.HUDCamera = hud;

@@ -5,13 +5,15 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	public const string First = "splash";
+	/// <summary>The first scene the program loads: it holds Startup, which loads the splash screen.</summary>
+	public const string First = "startup";
 
 	public static void Register()
 	{
 		Blank.Fillable.Add(typeof(EffectScript));
 		Blank.Fillable.Add(typeof(SoundMachine));
-		PlayerLoop.RegisterScene(First, Splash);
+		PlayerLoop.RegisterScene(First, () => Add<Startup>("Startup").levelToLoad = "splash");
+		PlayerLoop.RegisterScene("splash", Splash);
 		PlayerLoop.RegisterScene("BOOT", Boot);
 		PlayerLoop.RegisterScene("title", TitleScene);
 		PlayerLoop.RegisterScene("fileIO", FileSelect);
@@ -20,6 +22,9 @@ public static partial class Scenes
 		PlayerLoop.RegisterScene("gameCore", GameCore);
 		PlayerLoop.RegisterScene(Level, Level1);
 		PlayerLoop.RegisterScene("Credits", Credits);
+		PlayerLoop.RegisterScene("Epilogue", Epilogue);
+		PlayerLoop.RegisterScene("Epilogue2", Epilogue);
+		PlayerLoop.RegisterScene("Conclusion", Conclusion);
 		PlayerLoop.RegisterScene(Grove, GroveLevel);
 		PlayerLoop.RegisterScene("Arena", Arena);
 		PlayerLoop.RegisterScene("Waves", WaveLevel);
@@ -66,7 +71,7 @@ public static partial class Scenes
 		db.name = "**DATABASE";
 	}
 
-	/// <summary>The first scene: the splash screen with its fader and camera.</summary>
+	/// <summary>The splash screen with its fader and camera.</summary>
 	static void Splash()
 	{
 		SplashScreen splash = Add<SplashScreen>("SplashScreen");

@@ -32,28 +32,50 @@ public class ExtrasTests : World
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
-	[Fact]
-	public void TheGrovesShardLeadsToTheEndingCrawlWhichRunsToTheMapForNewGamePlus()
+	/// <summary>From the map into the Grove, two taps up the clearing to the shard's altar, the camera following.</summary>
+	static ShardFinale WalkToTheAltar()
 	{
-		StartOnMap();
-		MotherBrain_Ground ground = EnterZoneOf(Scenes.Grove, 60);
-		ShardFinale shard = GameObject.Find("SolarShard").GetComponent<ShardFinale>();
-		// Two taps up the clearing to the altar, the camera following.
+		EnterZoneOf(Scenes.Grove, 60);
 		Tap(Scenes.ScreenPoint(new Vector3(0, 0, -15)));
 		PlayerLoop.Run(90);
 		Tap(Scenes.ScreenPoint(GameObject.Find("ShardAltar").transform.position));
+		return GameObject.Find("SolarShard").GetComponent<ShardFinale>();
+	}
+
+	[Fact]
+	public void TheGrovesShardLeadsThroughTheCreditsAndAnEpilogueToTheConclusionAndTheMapForNewGamePlus()
+	{
+		StartOnMap();
+		ShardFinale shard = WalkToTheAltar();
 		RunUntil(() => shard.myRenderer.enabled, 200);
 		RunUntil(() => !shard.enabled, 300);
 		Assert.False(shard.myRenderer.enabled);
-		Assert.Contains(ground.speakers, speaker => speaker.lastPlayed == shard.shatterSound.mySounds[0].theAudio && speaker.lastVolume == DB.SFXVolume);
+		Assert.Contains(Ground.speakers, speaker => speaker.lastPlayed == shard.shatterSound.mySounds[0].theAudio && speaker.lastVolume == DB.SFXVolume);
 		RunUntilScene("Credits", 200);
 		PlayerLoop.Step();
 		TextCrawl crawl = GameObject.Find("TextCrawl").GetComponent<TextCrawl>();
 		Assert.Equal("And so Hero came home, and his name was sung in every hall.\nBut the road goes on.", crawl.myText.text);
+		RunUntilScene("Epilogue2", 6000);
+		PlayerLoop.Run(60);
+		Assert.NotNull(GameObject.Find("**MOTHERBRAIN"));
+		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
+		RunUntilScene("Conclusion", 600);
+		Assert.NotEqual(QuestStatus.complete, DB.quests.quests[76].status);
 		RunUntilScene("map", 6000);
 		Assert.Equal(QuestStatus.complete, DB.quests.quests[76].status);
 		Assert.Equal(1, PlayerPrefs.GetInt("NG+"));
 		Assert.Equal(((int)QuestStatus.complete).ToString(), PlayerPrefs.GetString("Data1").Split('~')[6].Split('|')[76]);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	[Fact]
+	public void TheCreditsLeadToTheFirstEpilogueWhileQuest42IsActive()
+	{
+		StartOnMap();
+		DB.quests.quests[42].status = QuestStatus.active;
+		WalkToTheAltar();
+		RunUntilScene("Credits", 800);
+		RunUntilScene("Epilogue", 6000);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
@@ -114,6 +136,8 @@ public class ExtrasTests : World
 		Assert.True(GameObject.Find("Torch").GetComponent<LinkEffectToRenderer>().particle.isPlaying);
 		Assert.True(GameObject.Find("Campfire").GetComponent<EffectScript>().myParticleSystems[0].isPlaying);
 		Assert.True(Vector3.Distance(wisp.position, ground.playerTransform.position) < wispDistance - 4);
+		Assert.Equal(new Color(0.25f, 0.25f, 0.25f, 1), GameObject.Find("CornerArrow").GetComponent<Renderer>().material.color);
+		Assert.Equal(ground.playerAgent.destination, GameObject.Find("DestinationMarker").transform.position);
 		AmbientSound stream = GameObject.Find("Stream").GetComponent<AmbientSound>();
 		Assert.True(stream.myAudio.isPlaying);
 		Assert.Equal(stream.myVolume * DB.SFXVolume, stream.myAudio.volume, 4);

@@ -4,11 +4,28 @@ using Xunit;
 public class StartTests : World
 {
 	[Fact]
-	public void SplashRunsThroughBootToTitle()
+	public void TheStartRunsThroughSplashAndBootToTitle()
 	{
 		PlayerLoop.LoadScene(Scenes.First);
 		RunUntilScene("title", 600);
-		Assert.Equal(new[] { Scenes.First, "BOOT", "title" }, PlayerLoop.LoadedScenes.ToArray());
+		Assert.Equal(new[] { Scenes.First, "splash", "BOOT", "title" }, PlayerLoop.LoadedScenes.ToArray());
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
+	/// <summary>A level, or gameCore with its test level, started on its own as playing its scene does.</summary>
+	[Theory]
+	[InlineData(Scenes.Town, Scenes.Town)]
+	[InlineData("gameCore", Scenes.Level)]
+	public void ALevelStartedOnItsOwnMakesItsDatabaseAndComesBackWithGameCore(string scene, string level)
+	{
+		PlayerLoop.LoadScene(scene);
+		RunUntilScene("middleman", 1);
+		// Its scripts throw in the frame before middleman, gameCore not being there yet.
+		PlayerLoop.Errors.Clear();
+		PlayerLoop.Run(60);
+		Assert.Equal(new[] { scene, "middleman", level, "gameCore" }, PlayerLoop.LoadedScenes.ToArray());
+		Assert.Equal(level, GameObject.Find("**DATABASE").GetComponent<Database>().levelToLoad);
+		Assert.NotNull(GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>());
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
