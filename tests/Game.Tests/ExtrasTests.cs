@@ -58,8 +58,7 @@ public class ExtrasTests : World
 		RunUntilScene("Epilogue2", 6000);
 		PlayerLoop.Run(60);
 		Assert.NotNull(GameObject.Find("**MOTHERBRAIN"));
-		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
-		RunUntilScene("Conclusion", 600);
+		LeaveByMainExit("Conclusion");
 		Assert.NotEqual(QuestStatus.complete, DB.quests.quests[76].status);
 		RunUntilScene("map", 6000);
 		Assert.Equal(QuestStatus.complete, DB.quests.quests[76].status);
@@ -85,11 +84,8 @@ public class ExtrasTests : World
 		StartOnMap();
 		DB.musicVolume = 0.5f;
 		DB.SFXVolume = 0.4f;
-		MotherBrain_Map map = GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Map>();
-		Zone zone = map.DB.zones.zones[0];
-		Tap(Scenes.ScreenPoint(new Vector3(zone.location.x, 0, zone.location.y)));
-		RunUntilScene(Scenes.Level, 600);
-		PlayerLoop.Run(30);
+		EnterZone(0, Scenes.Level, 30);
+		Zone zone = DB.zones.zones[0];
 		MusicTrack track = DB.musicManager.musicTracks[(int)DB.musicManager.activeTrack];
 		Assert.Equal(zone.entrances[0].music, DB.musicManager.activeTrack);
 		Assert.Equal(track.trackName, Ground.musicTrack.clip.name);

@@ -127,11 +127,11 @@ public abstract class World : IDisposable
 		return GameObject.Find("**MOTHERBRAIN").GetComponent<MotherBrain_Ground>();
 	}
 
-	/// <summary>A tap on the level's main exit walks into it, back to the map.</summary>
-	protected static void LeaveByMainExit()
+	/// <summary>A tap on the level's main exit walks into it, to the scene it leads to (the map).</summary>
+	protected static void LeaveByMainExit(string scene = "map")
 	{
 		Tap(Scenes.ScreenPoint(GameObject.Find("Exit_Main").transform.position));
-		RunUntilScene("map", 600);
+		RunUntilScene(scene, 600);
 		PlayerLoop.Step();
 	}
 
