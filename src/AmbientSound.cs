@@ -41,12 +41,12 @@ public class AmbientSound : MonoBehaviour
         }
         else if (DB.SFXVolume != 0)
         {
-            if (!motherBrain.musicFade)
+            if (!motherBrain.musicFade || !linkedToMusicFade)
             {
                 // The fade-in rate is the target volume per second, so any target takes about one
                 // second. For example, myVolume 0.5 and SFXVolume 0.8 give a target of 0.4,
                 // reached in one second.
-                if (linkedToMusicFade && !(myAudio.volume >= myVolume * DB.SFXVolume))
+                if (!(myAudio.volume >= myVolume * DB.SFXVolume))
                 {
                     myAudio.volume += Time.deltaTime * myVolume * DB.SFXVolume;
                     // Clamp the overshoot from the last frame so the volume settles exactly on the
