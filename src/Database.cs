@@ -747,10 +747,10 @@ public class Database : MonoBehaviour {
 		string[] stats = save2.Split ('|');
 		LVL = System.Int32.Parse(stats[0]);
 		gold = System.Int32.Parse(stats[1]);
-		// XP and nextLevel are floats but are parsed as ints here, so a save holding a fractional
-		// XP will fail to parse.
-		XP = System.Int32.Parse(stats[2]);
-		nextLevel = System.Int32.Parse(stats[3]);
+		// XP and nextLevel are floats and are parsed as floats, so fractional values load as
+		// saved.
+		XP = float.Parse(stats[2]);
+		nextLevel = float.Parse(stats[3]);
 		STR = System.Int32.Parse(stats[4]);
 		DEX = System.Int32.Parse(stats[5]);
 		SKL = System.Int32.Parse(stats[6]);
