@@ -101,7 +101,14 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 						healthBarsGreen[i].animationRoot.position = new Vector3(healthBarsGreen[i].animationRoot.position.x, 500, healthBarsGreen[i].animationRoot.position.z);
 					}
 				}
-			} 
+			} else {
+				// A bar whose target is gone is forced to zero life and hidden once; the life
+				// check keeps the animation from restarting every frame.
+				if (healthBarsGreen[i].life > 0) {
+					healthBarsGreen[i].life = 0;
+					healthBarAnimationGreen.Play(healthBarsGreen[i].hideAnimation);
+				}
+			}
 		}
 	}
 	/// <summary>
