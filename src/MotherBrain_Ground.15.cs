@@ -598,7 +598,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 				//BLIND AI targets too!
 				for(var zii=0;zii<targetArray.Length;zii++){
 			
-					if(targetArray[zii] && validTarget(targetArray[zii]) && Vector3.Distance(targetArray[zii].myTransform.position, playerPowerEffects[smokeSlot].effects[zi].myTransform.position) <= 6.3f){
+					if(playerPowerEffects[smokeSlot].effects[zi].enabled && targetArray[zii] && validTarget(targetArray[zii]) && Vector3.Distance(targetArray[zii].myTransform.position, playerPowerEffects[smokeSlot].effects[zi].myTransform.position) <= 6.3f){
 						
 						// Targets within 6.3 units of each smoke are blinded again on every frame.
 						targetArray[zii].applyAura(47, 0, 0);
