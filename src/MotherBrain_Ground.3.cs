@@ -406,8 +406,8 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			if (teleportSlot != -1)
 			{
 				playerPowerSounds[teleportSlot].playSound(0);
+				playerPowerEffects[teleportSlot].effects[0].activate(playerTransform.position, Quaternion.identity, null, false, string.Empty);
 			}
-			playerPowerEffects[teleportSlot].effects[0].activate(playerTransform.position, Quaternion.identity, null, false, string.Empty);
 			cloneColor = new Color(1f, 1f, 1f);
 		}
 		else
@@ -451,7 +451,10 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		playerAgent.enabled = true;
 		if (!shadowstep)
 		{
-			playerPowerEffects[teleportSlot].effects[1].activate(playerTransform.position, Quaternion.identity, null, false, string.Empty);
+			if (teleportSlot != -1)
+			{
+				playerPowerEffects[teleportSlot].effects[1].activate(playerTransform.position, Quaternion.identity, null, false, string.Empty);
+			}
 			setPlayerColor(1.5f, new Color(0.75f, 0.75f, 0.75f), true, false, false);
 		}
 		else

@@ -97,6 +97,26 @@ public class CombatTests : InLevel
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
+	/// <summary>Teleport's charge outlasts the skill: swapped out in the menu, the next tap on the ground still blinks there.</summary>
+	[Fact]
+	public void ATeleportChargeKeptAfterTheSkillIsSwappedOutStillBlinks()
+	{
+		EnterLevel(data =>
+		{
+			data.skills[(int)SkillName.Teleport].currentRank = 0;
+			data.skills[(int)SkillName.Cleave].currentRank = 0;
+			data.equippedSkills[0] = SkillName.Teleport;
+		});
+		TapHUD(ground, ground.HUDButtons[0]);
+		PlayerLoop.Run(60);
+		Equip(ground, SkillName.Cleave);
+		Vector3 point = new Vector3(6, 0, -22);
+		TapGround(point);
+		PlayerLoop.Run(30);
+		Assert.True(Vector3.Distance(ground.playerTransform.position, point) < 1);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
 	[Fact]
 	public void APotionFromTheActionBarHeals()
 	{

@@ -104,6 +104,12 @@ public abstract class World : IDisposable
 		}
 		Tap(screen.trainerCamera.WorldToScreenPoint(screen.exitButton.position));
 		PlayerLoop.Run(10);
+		Equip(ground, skill);
+	}
+
+	/// <summary>Equips a learned skill in the first skill slot through the equipment menu that the portrait opens.</summary>
+	protected static void Equip(MotherBrain_Ground ground, SkillName skill)
+	{
 		TapHUD(ground, ground.healthBarPortrait.transform);
 		PlayerLoop.Run(10);
 		MotherBrain_Map menu = ground.inventoryBrain;
