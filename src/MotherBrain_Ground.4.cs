@@ -91,6 +91,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					targetArray[i].combineDamage = true;
 					targetArray[i].takeDamage(weaponDamage(DB.primaryWeapon, false, false) * power, dType, true, crit, TextColor.Yellow, TextPosition.middle, null, true, true, true);
 					
+					power = DB.skills[34].power[DB.skills[34].currentRank];
 					dType = checkWeaponDamageType(DB.offhand);
 					crit = checkWeaponCrit(DB.offhand, true);
 					
@@ -510,7 +511,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		else
 		{
 			if(glowingAuraParticle.isPlaying)
-				glowingAura.position = playerChest.position = playerChest.position - new Vector3(0.0f, 3.0f, 0.0f);
+				glowingAura.position = playerChest.position - new Vector3(0.0f, 3.0f, 0.0f);
 		}
 		
 		// Aura of Disease
