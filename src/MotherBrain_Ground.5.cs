@@ -218,7 +218,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 			
 			// The look speed ramps from 7 up to 45 at 20 per second while a hostile target is
 			// held; any other state snaps it back to 7.
-			if(playerTarget && playerTarget.hostile && lookSpeed < 45){ lookSpeed += Time.deltaTime*20; if(lookSpeed > 45){ lookSpeed = 45; } }
+			if(playerTarget && playerTarget.hostile){ if(lookSpeed < 45){ lookSpeed += Time.deltaTime*20; if(lookSpeed > 45){ lookSpeed = 45; } } }
 			else { lookSpeed = 7; }
 			
 			float maxAngle = 0;
