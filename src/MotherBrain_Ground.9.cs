@@ -177,6 +177,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			else if(DB.items[mainhand].itemType == ItemType.dagger)
 			{
 				CopyAttack(1);
+				CopyAttack(3);
 				CopyAttack(0);
 				CopyAttack(4);
 				CopyAttack(2);

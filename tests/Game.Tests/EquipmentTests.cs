@@ -10,21 +10,25 @@ public class EquipmentTests : World
 		return EnterZone(0, Scenes.Level, 120);
 	}
 
-	[Fact]
-	public void AWeaponAndASkillEquippedInTheMenuAreKeptAfterClosingIt()
+	/// <summary>The weapon sets the player's attack slots: with fists the second is the hook; with a dagger alone, as with a sword, the third sword attack.</summary>
+	[Theory]
+	[InlineData(18, "unarmed_hook")]
+	[InlineData(1, "sword_attack3")]
+	public void AWeaponAndASkillEquippedInTheMenuAreKeptAfterClosingIt(int weapon, string secondAttack)
 	{
 		MotherBrain_Ground ground = EnterLevel();
 		Database db = ground.DB;
-		db.items[18].quantity = 1;
+		db.items[weapon].quantity = 1;
+		db.DEX = 11;
 		db.skills[(int)SkillName.Cleave].currentRank = 0;
 		Tap(ground.HUDCamera.WorldToScreenPoint(ground.healthBarPortrait.transform.position));
 		PlayerLoop.Run(10);
 		MotherBrain_Map menu = ground.inventoryBrain;
 		Assert.True(menu.enabled);
 		TapMenu(menu, "weaponFrame");
-		TapMenu(menu, Slot(menu, 18).transform.position);
-		TapMenu(menu, Slot(menu, 18).transform.position);
-		Assert.Equal(18, db.primaryWeapon);
+		TapMenu(menu, Slot(menu, weapon).transform.position);
+		TapMenu(menu, Slot(menu, weapon).transform.position);
+		Assert.Equal(weapon, db.primaryWeapon);
 		TapMenu(menu, "skillsButton");
 		TapMenu(menu, "skillFrame1");
 		InventorySlot knight = System.Array.Find(menu.GetComponentsInChildren<InventorySlot>(), s => s.category && s.whichItem == (int)CharacterClass.Knight);
@@ -35,8 +39,9 @@ public class EquipmentTests : World
 		TapMenu(menu, menu.exitButton.position);
 		PlayerLoop.Run(30);
 		Assert.False(ground.merchantActive);
-		Assert.Equal(18, db.primaryWeapon);
+		Assert.Equal(weapon, db.primaryWeapon);
 		Assert.Equal(SkillName.Cleave, db.equippedSkills[0]);
+		Assert.Equal(secondAttack, ground.playerAttacks[1].animationName);
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
