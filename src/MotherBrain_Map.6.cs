@@ -384,6 +384,9 @@ public partial class MotherBrain_Map : MonoBehaviour
                 else if (DB.items[DB.primaryWeapon].itemType == ItemType.staff && !DB.passiveEquipped(49))
                 {
                     DB.primaryWeapon = -1;
+                    if (!onMapScreen)
+                        equipmentChange = true;
+
                     loadPlayerModel();
                 }
             }
