@@ -48,7 +48,6 @@ public partial class Target : MonoBehaviour {
 			// Only pets and charmed targets that are alive, visible, within 7 units, in the front
 			// arc and not already under aura 63 are struck.
 			for(var zZz = 0; zZz < motherBrain.targetArray.Length; zZz++) if((motherBrain.targetArray[zZz] && motherBrain.targetArray[zZz].pet) || (motherBrain.targetArray[zZz] && motherBrain.targetArray[zZz].charmed)) if(motherBrain.targetArray[zZz].health > 0 && !motherBrain.targetArray[zZz].hidden && Vector3.Distance(motherBrain.targetArray[zZz].myTransform.position, myTransform.position) < 7.0f && motherBrain.targetArray[zZz].auras[63].auraDuration <= 0 && Vector3.Angle(motherBrain.targetArray[zZz].myTransform.position - myTransform.position, myTransform.forward) < 110) {
-				motherBrain.targetArray[zZz].takeDamage(damageAmt, DB.enemySkills.skills[mySpecials[chargeIndex].whichSkill].damageType, false, false, TextColor.White, TextPosition.middle, this, true, false, true);
 				damageAmt = DB.enemySkills.skills[mySpecials[chargeIndex].whichSkill].power;
 				motherBrain.targetArray[zZz].takeDamage(power * damageAmt, DamageType.crushing, false, false, TextColor.White, TextPosition.middle, this, true, false, true);
 				motherBrain.targetArray[zZz].applyAura(63, 0, 0);
@@ -342,7 +341,7 @@ public partial class Target : MonoBehaviour {
 			} else if(myState == TargetState.attacking) {
 				AutoAttack();
 				if(myAgent.enabled) myAgent.SetDestination(myTransform.position);
-				if(!movementLocked) if(Vector3.Distance(myTransform.position, myTargetTransform.position) > attackRange || (!hasLOS && autoAttackProjectile.myTransform) || (autoAttackProjectile.myTransform && disarmed && meleeOnlyWhileDisarmed && Vector3.Distance(myTransform.position, myTargetTransform.position) > meleeRange) || tempRangedLockout > 0) {
+				if(!movementLocked && myTargetTransform) if(Vector3.Distance(myTransform.position, myTargetTransform.position) > attackRange || (!hasLOS && autoAttackProjectile.myTransform) || (autoAttackProjectile.myTransform && disarmed && meleeOnlyWhileDisarmed && Vector3.Distance(myTransform.position, myTargetTransform.position) > meleeRange) || tempRangedLockout > 0) {
 					myState = TargetState.pursuit;
 					swingTimer = 0;
 					currentAttack = -1;
@@ -359,7 +358,7 @@ public partial class Target : MonoBehaviour {
 				// && binds tighter than ||. Free units face the target, and ranged units on their
 				// first attack also face it if no lockout is running. Otherwise they hold the
 				// locked-in facing.
-				if(!movementLocked && pursuitLockout <= 0 || (currentAttack == 0 && autoAttackProjectile.myTransform && pursuitLockout <= 0)) myTransform.rotation = Quaternion.Lerp(myTransform.rotation, Quaternion.LookRotation(myTargetTransform.position - myTransform.position), 9 * Time.deltaTime);
+				if(myTargetTransform && (!movementLocked && pursuitLockout <= 0 || (currentAttack == 0 && autoAttackProjectile.myTransform && pursuitLockout <= 0))) myTransform.rotation = Quaternion.Lerp(myTransform.rotation, Quaternion.LookRotation(myTargetTransform.position - myTransform.position), 9 * Time.deltaTime);
 				else myTransform.rotation = Quaternion.Lerp(myTransform.rotation, lockedInRotation, 9 * Time.deltaTime);
 			} else if(myState == TargetState.special) {
 				if(!movementLocked) myTransform.rotation = Quaternion.Lerp(myTransform.rotation, Quaternion.LookRotation(myTargetTransform.position - myTransform.position), 9 * Time.deltaTime);
@@ -405,7 +404,7 @@ public partial class Target : MonoBehaviour {
 			}
 			// Within 15 units, non-necro pets move at half the player's speed. Otherwise, and
 			// always for necro pets, the speed modifier is 1.
-			if(!necroPet && speedMod != 0.5f * DB.playerSpeed  && Vector3.Distance(myTransform.position, motherBrain.playerTransform.position) < 15) speedMod = 0.5f * DB.playerSpeed;
+			if(!necroPet && Vector3.Distance(myTransform.position, motherBrain.playerTransform.position) < 15) { if(speedMod != 0.5f * DB.playerSpeed) speedMod = 0.5f * DB.playerSpeed; }
 			else if(speedMod != 1 || speedMod > 1 || necroPet) speedMod = 1;
 		} else if(pet && myState == TargetState.aggro) {
 			if(myAgent.updateRotation == true) myAgent.updateRotation = false;

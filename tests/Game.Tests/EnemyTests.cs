@@ -75,6 +75,8 @@ public class EnemyTests : InLevel
 		TapGround(new Vector3(6, 0, -22));
 		PlayerLoop.Run(120);
 		Assert.InRange(Vector3.Distance(wolf.transform.position, ground.playerTransform.position), 0, 8);
+		// Near the player it keeps to half the player's speed, frame after frame.
+		for (int frame = 0; frame < 2; frame++, PlayerLoop.Step()) Assert.Equal(0.5f * db.playerSpeed, wolf.speedMod);
 		TapTarget(brigand);
 		RunUntil(() => brigand.health < brigand.maxHealth, 300);
 		Assert.Same(brigand, wolf.myTarget);
