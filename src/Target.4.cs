@@ -573,9 +573,9 @@ public partial class Target : MonoBehaviour
             // you've got to choose an alternate target
             double checkDistance = Vector3.Distance(this.myTransform.position, myTargetTransform.position); // find the closest target
             for (var i = 0; i < motherBrain.targetArray.Length; i++)
-                if (motherBrain.targetArray[i] && motherBrain.targetArray[i].health > 0 // CURRENTLY CHECKING DISTANCE FROM CURRENT TARGET, SUBTRACT IF YOU WANT
+                if (motherBrain.targetArray[i] && (motherBrain.targetArray[i].health > 0 // CURRENTLY CHECKING DISTANCE FROM CURRENT TARGET, SUBTRACT IF YOU WANT
                     && motherBrain.targetArray[i].charmed || motherBrain.targetArray[i].health > 0 && motherBrain.targetArray[i].pet ||
-                    motherBrain.targetArray[i].health > 0 && motherBrain.targetArray[i].allyMode)
+                    motherBrain.targetArray[i].health > 0 && motherBrain.targetArray[i].allyMode))
                 {
                     if ((myTarget) && myTarget.myTransform == myTargetTransform && myTarget.health <= 0)
                     {
