@@ -627,7 +627,7 @@ if(!(auras[33].auraDuration <= 0)){ howMuch = (int)(howMuch * DB.auras[33].auraP
 health += howMuch;
 if(!(health <= maxHealth)){health = maxHealth;}
 if(activeHealthBar == -1){acquireHealthBar();}
-if(activeHealthBar != -1 && !pet){
+if(activeHealthBar != -1 && !pet && !allyMode){
 
 if(!(health <= 0)){
 motherBrain.healthBars[activeHealthBar].life = 1.5f;
@@ -637,7 +637,7 @@ motherBrain.healthBars[activeHealthBar].life = 1;
 if(!(motherBrain.healthBars[activeHealthBar].showRed > 0)){ motherBrain.healthBars[activeHealthBar].showRed = 0.25f; }
 if(!(motherBrain.healthBars[activeHealthBar].hideState.weight <= 0)){ motherBrain.healthBarAnimation.Play(motherBrain.healthBars[activeHealthBar].showAnimation); }
 
-}else if(activeHealthBar != -1 && pet){
+}else if(activeHealthBar != -1 && pet || activeHealthBar != -1 && allyMode){
 if(!(health <= 0)){
 motherBrain.healthBarsGreen[activeHealthBar].life = 1.5f;
 }else{
