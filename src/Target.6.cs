@@ -175,11 +175,12 @@ public partial class Target : MonoBehaviour
 		else if (auras[22].auraDuration > 0 || auras[34].auraStacks > 0 || auras[66].auraDuration > 0)
 		{
 			// Animations are rescaled only when the modifier changes, not every frame.
-			if (attackSpeedMod != 0.5f)
+			float slowedMod = boss ? 0.8f : 0.5f;
+			if (attackSpeedMod != slowedMod)
 			{
-				scaleAllAttackAnims(0.5f);
+				scaleAllAttackAnims(slowedMod);
 			}
-			attackSpeedMod = 0.5f;
+			attackSpeedMod = slowedMod;
 		}
 		else
 		{
