@@ -308,7 +308,8 @@ dialogTextBottom.text = targetStringBottom.Substring(0, currentCharBottom); dial
 public virtual string extractSpecialCharacters ( string  theString  ){ return DB.extractSpecialCharacters(theString); }
 /// <summary>
 /// Rebuilds the player's model from the database, only when the menu changed equipment if
-/// onlyIfChanged is set; the change is then applied, so the close routine (ap) need not load it again.
+/// onlyIfChanged is set; the change is then applied, so the close routine
+/// (CloseInventoryGenerator) need not load it again.
 /// </summary>
 public virtual void loadPlayerModel ( bool  onlyIfChanged  ){
 if( !onlyIfChanged || inventoryBrain.equipmentChange ){ loadEquipment(); inventoryBrain.equipmentChange = false; }

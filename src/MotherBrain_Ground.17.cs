@@ -266,9 +266,10 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 		DB=inventoryBrain.DB;
 		loadPlayerModel(true);
 		arrowReticleFade=true;
-		// The menu wrote the chosen skills to DB and kept those of the opening; ap rebuilds the
-		// changed ones, recalculates stats and ends merchant mode.
-		yield return new ap(this).GetEnumerator();
+		// The menu wrote the chosen skills to DB and kept those of the opening;
+		// CloseInventoryGenerator rebuilds the changed ones, recalculates stats and ends merchant
+		// mode.
+		yield return new CloseInventoryGenerator(this).GetEnumerator();
 		PlaySound(globalAudioClips[23], 0.8f, 1.0f);
 		// A dialog queued while the player was busy starts now. Otherwise, if no merchant was
 		// open, the view fades back after a short delay.

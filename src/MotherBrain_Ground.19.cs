@@ -570,38 +570,38 @@ public partial class MotherBrain_Ground : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed partial class ap : GenericGenerator<WaitForSeconds>
+	internal sealed partial class CloseInventoryGenerator : GenericGenerator<WaitForSeconds>
 	{
-		internal MotherBrain_Ground gx;
+		internal MotherBrain_Ground self;
 
-		public ap(MotherBrain_Ground self_)
+		public CloseInventoryGenerator(MotherBrain_Ground self_)
 		{
-			gx = self_;
+			self = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new aq(gx);
+			return new CloseInventoryEnumerator(self);
 		}
 
 		[Serializable]
-		internal sealed partial class aq : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class CloseInventoryEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int gy;
+			internal int slot;
 
-			internal bool gz;
+			internal bool slotChanged;
 
-			internal bool ha;
+			internal bool effectMissing;
 
-			internal int hb;
+			internal int scanIndex;
 
-			internal int hc;
+			internal int effectIndex;
 
-			internal MotherBrain_Ground hd;
+			internal MotherBrain_Ground self;
 
-			public aq(MotherBrain_Ground self_)
+			public CloseInventoryEnumerator(MotherBrain_Ground self_)
 			{
-				hd = self_;
+				self = self_;
 			}
 		}
 	}

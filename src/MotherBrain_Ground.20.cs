@@ -7,9 +7,9 @@ using UnityScript.Lang;
 
 public partial class MotherBrain_Ground : MonoBehaviour
 {
-    internal sealed partial class ap : GenericGenerator<WaitForSeconds>
+    internal sealed partial class CloseInventoryGenerator : GenericGenerator<WaitForSeconds>
     {
-        internal sealed partial class aq : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+        internal sealed partial class CloseInventoryEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
         {
             /// <summary>
             /// Coroutine state machine: state 0 restores speed and gear then waits 0.05s, state 2
@@ -26,11 +26,11 @@ public partial class MotherBrain_Ground : MonoBehaviour
                 {
                     // Speed is rebuilt from the base 11.2 times the stat multiplier, so a
                     // multiplier of 1.5 gives 16.8; it is also stored as the default agent speed.
-                    hd.playerAgent.speed = 11.2f * hd.DB.playerSpeed;
-                    hd.defaultAgentSpeed = hd.playerAgent.speed;
-                    if (hd.inventoryBrain.equipmentChange)
+                    self.playerAgent.speed = 11.2f * self.DB.playerSpeed;
+                    self.defaultAgentSpeed = self.playerAgent.speed;
+                    if (self.inventoryBrain.equipmentChange)
                     {
-                        hd.loadEquipment();
+                        self.loadEquipment();
                     }
                     // The short wait lets loadEquipment take effect before skill slots are
                     // compared below.
@@ -39,110 +39,110 @@ public partial class MotherBrain_Ground : MonoBehaviour
 
                 // Exactly 8 skill slots are processed; playerPowerEffects, playerPowerSounds and
                 // both equippedSkills arrays must hold at least 8 entries.
-                for (gy = 0; gy < 8; gy++)
+                for (slot = 0; slot < 8; slot++)
                 {
-                    gz = false;
-                    ha = false;
-                    for (hb = 0; hb < hd.playerPowerEffects[gy].effects.Length; hb++)
+                    slotChanged = false;
+                    effectMissing = false;
+                    for (scanIndex = 0; scanIndex < self.playerPowerEffects[slot].effects.Length; scanIndex++)
                     {
                         // A destroyed or missing effect forces this slot to be rebuilt even if the
-                        // skill did not change; setting hb to 999 ends the scan early.
-                        if (hd.playerPowerEffects[gy].effects[hb] == null)
+                        // skill did not change; setting scanIndex to 999 ends the scan early.
+                        if (self.playerPowerEffects[slot].effects[scanIndex] == null)
                         {
-                            ha = true;
-                            hb = 999;
+                            effectMissing = true;
+                            scanIndex = 999;
                         }
                     }
 
-                    if (hd.inventoryBrain.equippedSkills[gy] != hd.DB.equippedSkills[gy] || ha)
+                    if (self.inventoryBrain.equippedSkills[slot] != self.DB.equippedSkills[slot] || effectMissing)
                     {
                         // Cooldowns reset only on a real skill change, so a rebuild caused just by
                         // a missing effect keeps the current cooldown.
-                        if (!ha)
+                        if (!effectMissing)
                         {
-                            if (hd.DB.equippedSkills[gy] != SkillName.Empty)
+                            if (self.DB.equippedSkills[slot] != SkillName.Empty)
                             {
                                 // A newly equipped skill starts on its full cooldown for its
                                 // current rank.
-                                hd.DB.remainingCooldowns[gy] = hd.DB.skills[(int)hd.DB.equippedSkills[gy]].cooldown[hd.DB.skills[(int)hd.DB.equippedSkills[gy]].currentRank];
+                                self.DB.remainingCooldowns[slot] = self.DB.skills[(int)self.DB.equippedSkills[slot]].cooldown[self.DB.skills[(int)self.DB.equippedSkills[slot]].currentRank];
                             }
                             else
                             {
-                                hd.DB.remainingCooldowns[gy] = 0;
-                                hd.DB.cooldowns[gy] = 0;
+                                self.DB.remainingCooldowns[slot] = 0;
+                                self.DB.cooldowns[slot] = 0;
                             }
                         }
 
-                        gz = true;
-                        for (hc = 0; hc < hd.playerPowerEffects[gy].effects.Length; hc++)
+                        slotChanged = true;
+                        for (effectIndex = 0; effectIndex < self.playerPowerEffects[slot].effects.Length; effectIndex++)
                         {
-                            if (hd.playerPowerEffects[gy].effects[hc])
+                            if (self.playerPowerEffects[slot].effects[effectIndex])
                             {
-                                UnityEngine.Object.Destroy(hd.playerPowerEffects[gy].effects[hc].gameObject);
+                                UnityEngine.Object.Destroy(self.playerPowerEffects[slot].effects[effectIndex].gameObject);
                             }
                         }
 
-                        if (hd.DB.equippedSkills[gy] != SkillName.Empty)
+                        if (self.DB.equippedSkills[slot] != SkillName.Empty)
                         {
                             // The effect array is resized to the skill's effect list, and each
                             // instance starts deactivated until the skill fires.
-                            hd.playerPowerEffects[gy].effects = new EffectScript[hd.DB.skills[(int)hd.DB.equippedSkills[gy]].effectNames.Length];
-                            for (hc = 0; hc < hd.playerPowerEffects[gy].effects.Length; hc++)
+                            self.playerPowerEffects[slot].effects = new EffectScript[self.DB.skills[(int)self.DB.equippedSkills[slot]].effectNames.Length];
+                            for (effectIndex = 0; effectIndex < self.playerPowerEffects[slot].effects.Length; effectIndex++)
                             {
-                                hd.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(hd.DB.skills[(int)hd.DB.equippedSkills[gy]].effectNames[hc]));
-                                hd.playerPowerEffects[gy].effects[hc] = (EffectScript)hd.tempGO.GetComponent(typeof(EffectScript));
-                                hd.playerPowerEffects[gy].effects[hc].deactivate();
+                                self.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(self.DB.skills[(int)self.DB.equippedSkills[slot]].effectNames[effectIndex]));
+                                self.playerPowerEffects[slot].effects[effectIndex] = (EffectScript)self.tempGO.GetComponent(typeof(EffectScript));
+                                self.playerPowerEffects[slot].effects[effectIndex].deactivate();
                             }
                         }
 
-                        if (hd.playerPowerSounds[gy])
+                        if (self.playerPowerSounds[slot])
                         {
-                            UnityEngine.Object.Destroy(hd.playerPowerSounds[gy].gameObject);
+                            UnityEngine.Object.Destroy(self.playerPowerSounds[slot].gameObject);
                         }
 
                         // A skill with an empty soundPrefab keeps no sound object, so the slot's
                         // sound stays destroyed.
-                        if (hd.DB.equippedSkills[gy] != SkillName.Empty && hd.DB.skills[(int)hd.DB.equippedSkills[gy]].soundPrefab != string.Empty)
+                        if (self.DB.equippedSkills[slot] != SkillName.Empty && self.DB.skills[(int)self.DB.equippedSkills[slot]].soundPrefab != string.Empty)
                         {
-                            hd.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(hd.DB.skills[(int)hd.DB.equippedSkills[gy]].soundPrefab));
-                            hd.playerPowerSounds[gy] = (SoundMachine)hd.tempGO.GetComponent(typeof(SoundMachine));
+                            self.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(self.DB.skills[(int)self.DB.equippedSkills[slot]].soundPrefab));
+                            self.playerPowerSounds[slot] = (SoundMachine)self.tempGO.GetComponent(typeof(SoundMachine));
                         }
                     }
 
-                    if (gz)
+                    if (slotChanged)
                     {
-                        hd.ConstructActionBarTexture();
+                        self.ConstructActionBarTexture();
                     }
                 }
 
-                for (gy = 0; gy < hd.DB.equippedPassives.Length; gy++)
+                for (slot = 0; slot < self.DB.equippedPassives.Length; slot++)
                 {
                     // The null check keeps repeated shop visits from spawning duplicate stealth
                     // effects and sounds.
-                    if (hd.DB.equippedPassives[gy] == PassiveName.SilentAssassin && hd.silentAssassinEffect1 == null)
+                    if (self.DB.equippedPassives[slot] == PassiveName.SilentAssassin && self.silentAssassinEffect1 == null)
                     {
-                        hd.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/Shadowstep"));
-                        hd.silentAssassinEffect1 = (EffectScript)hd.tempGO.GetComponent(typeof(EffectScript));
-                        hd.silentAssassinEffect1.deactivate();
-                        hd.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/Shadowstep2"));
-                        hd.silentAssassinEffect2 = (EffectScript)hd.tempGO.GetComponent(typeof(EffectScript));
-                        hd.silentAssassinEffect2.deactivate();
-                        hd.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SoundMachines/SilentAssassinSounds"));
-                        hd.silentAssassinSounds = (SoundMachine)hd.tempGO.GetComponent(typeof(SoundMachine));
+                        self.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/Shadowstep"));
+                        self.silentAssassinEffect1 = (EffectScript)self.tempGO.GetComponent(typeof(EffectScript));
+                        self.silentAssassinEffect1.deactivate();
+                        self.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/Shadowstep2"));
+                        self.silentAssassinEffect2 = (EffectScript)self.tempGO.GetComponent(typeof(EffectScript));
+                        self.silentAssassinEffect2.deactivate();
+                        self.tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SoundMachines/SilentAssassinSounds"));
+                        self.silentAssassinSounds = (SoundMachine)self.tempGO.GetComponent(typeof(SoundMachine));
                     }
                 }
 
                 // Derived stats are recalculated only after gear and skills are in place.
-                hd.DB.calculateDerivedStats();
-                hd.HUDCamera.enabled = true;
-                hd.cameraLens.enabled = true;
-                hd.cameraLensOverlay.enabled = true;
-                hd.merchantActive = false;
-                hd.inventoryBrain.enabled = false;
-                hd.ShowActionBar();
+                self.DB.calculateDerivedStats();
+                self.HUDCamera.enabled = true;
+                self.cameraLens.enabled = true;
+                self.cameraLensOverlay.enabled = true;
+                self.merchantActive = false;
+                self.inventoryBrain.enabled = false;
+                self.ShowActionBar();
                 // Post-processing is disabled, and the skill slots are set up again after 0.1s.
-                hd.disablePPE = true;
-                hd.StartCoroutine_Auto(hd.checkCooldownReset(0.1f));
+                self.disablePPE = true;
+                self.StartCoroutine_Auto(self.checkCooldownReset(0.1f));
                 YieldDefault(1);
                 return false;
             }
