@@ -1,5 +1,5 @@
-// A near-copy of optionsInput under the name that the equipment menu's handler (MotherBrain_Map.7)
-// takes, moved here unchanged and left out of the build (see README.md).
+// A near-copy of optionsInput under the name that the equipment menu's handler
+// (MotherBrain_Map.EquipInput) takes, moved here unchanged and left out of the build (see README.md).
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
