@@ -167,11 +167,11 @@ public partial class MotherBrain_Ground : MonoBehaviour
         var tempStacks = DB.auras[whichAura].auraStacks;
         if (DB.auras[whichAura].damageType != DamageType.empty)
         {
-            if (passiveEquipped(16))
+            if (passiveEquipped((int)PassiveName.Grit))
             {
                 // Passive 16's rank is treated as a fraction of stacks removed, truncated by the
                 // int cast. For example, 5 stacks at rank 0.3 gives (int)3.5 = 3.
-                tempStacks = (int)(tempStacks * (1 - passiveRank(16)));
+                tempStacks = (int)(tempStacks * (1 - passiveRank((int)PassiveName.Grit)));
                 tempStacks = Mathf.RoundToInt(tempStacks);
             }
         }
@@ -232,7 +232,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
             for (var s = 0; s < DB.equippedSkills.Length; s++)
             {
                 if (DB.remainingCooldowns[s] > 0)
-                    DB.remainingCooldowns[s] -= DB.passives[47].power[DB.passives[47].currentRank];
+                    DB.remainingCooldowns[s] -= DB.passives[(int)PassiveName.ImpendingDoom].power[DB.passives[(int)PassiveName.ImpendingDoom].currentRank];
             }
         }
     }
@@ -242,7 +242,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
         var tempDamageType = checkWeaponDamageType(DB.primaryWeapon);
         var tempCrit = checkWeaponCrit(DB.primaryWeapon, false);
         var calcDamage = weaponDamage(DB.primaryWeapon, false, false);
-        calcDamage *= DB.skills[31].power[DB.skills[31].currentRank];
+        calcDamage *= DB.skills[(int)SkillName.Revenge].power[DB.skills[(int)SkillName.Revenge].currentRank];
 
         // Reflected damage is raised by 20% and then capped at 7 times one weapon roll before
         // being added. Example: 100 reflected becomes 120, and with a weapon roll of 10 it is

@@ -163,11 +163,11 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 								}
 								// Procs apply to playerTarget on every damage event, including the
 								// wrath and cone branches.
-								if(passiveEquipped(15)){ playerTarget.applyAura(0,0,0); } //VENOM PROC
-								if(passiveEquipped(35)){ playerTarget.applyAura(2,0,0); } //FIRE BOMB PROC
+								if(passiveEquipped((int)PassiveName.SunderingStrikes)){ playerTarget.applyAura(0,0,0); } //VENOM PROC
+								if(passiveEquipped((int)PassiveName.CripplingBlows)){ playerTarget.applyAura(2,0,0); } //FIRE BOMB PROC
 								// Random.Range(0,101) returns 0 to 100, so a rank of 20 triggers
 								// on 20 of 101 rolls.
-								if(passiveEquipped(44) && Random.Range(0,101) < passiveRank(44)){ 
+								if(passiveEquipped((int)PassiveName.TwinDisciplines) && Random.Range(0,101) < passiveRank((int)PassiveName.TwinDisciplines)){ 
 									setPlayerColor(1.8f, new Color(0.75f,0.75f,0.75f), true, false, false); 
 									PlaySound(globalAudioClips[19], 1, 1); 
 									applyAura(11, 0); 

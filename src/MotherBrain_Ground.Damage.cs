@@ -153,7 +153,7 @@ public float weaponDamage(int whichWeapon, bool ignoreImbue = false, bool ignore
 	// Passive 13 temporarily adds defenses[0] times its rank to STR so the stat scaling below sees
 	// it; the same amount is subtracted again after the random roll, so any early return added
 	// between the two would leave STR permanently raised.
-	if(passiveEquipped(13)){ DB.STR = DB.STR + Mathf.RoundToInt(DB.defenses[0] * passiveRank(13)); }
+	if(passiveEquipped((int)PassiveName.Might)){ DB.STR = DB.STR + Mathf.RoundToInt(DB.defenses[0] * passiveRank((int)PassiveName.Might)); }
 	
 	var weaponDamage = 0.0f;
 	// Unarmed (-1) uses the average of STR and DEX scaled by 0.65, e.g. STR 20 and DEX 10 give 15
@@ -171,7 +171,7 @@ public float weaponDamage(int whichWeapon, bool ignoreImbue = false, bool ignore
 		weaponDamage += DB.CHA * DB.items[whichWeapon].scaling.CHA;
 	}
 	
-	if(passiveEquipped(16)){ weaponDamage += 0.5f * DB.END; }
+	if(passiveEquipped((int)PassiveName.Grit)){ weaponDamage += 0.5f * DB.END; }
 	
 	if(!ignoreImbue)
 	{
@@ -199,22 +199,22 @@ public float weaponDamage(int whichWeapon, bool ignoreImbue = false, bool ignore
 	
 	// Must mirror the addition at the top exactly; both use RoundToInt of the same product, so STR
 	// returns to its prior value as long as defenses[0] and the rank did not change in between.
-	if(passiveEquipped(13)){ DB.STR = DB.STR - Mathf.RoundToInt(DB.defenses[0] * passiveRank(13)); }
+	if(passiveEquipped((int)PassiveName.Might)){ DB.STR = DB.STR - Mathf.RoundToInt(DB.defenses[0] * passiveRank((int)PassiveName.Might)); }
 
 	var bonusMod = 1.0f;
-	if(whichWeapon != -1 && passiveEquipped(1))
+	if(whichWeapon != -1 && passiveEquipped((int)PassiveName.Armsman))
 	{
 		if(DB.items[whichWeapon].itemType == ItemType.sword || DB.items[whichWeapon].itemType == ItemType.dagger || DB.items[whichWeapon].itemType == ItemType.axe || DB.items[whichWeapon].itemType == ItemType.sword2 || DB.items[whichWeapon].itemType == ItemType.axe2)
 		{
-			bonusMod += passiveRank(1);
+			bonusMod += passiveRank((int)PassiveName.Armsman);
 		}
 	}
 	
-	if(passiveEquipped(2))
+	if(passiveEquipped((int)PassiveName.ThunderingBlows))
 	{
 		if(whichWeapon == -1 || DB.items[whichWeapon].itemType == ItemType.mace || DB.items[whichWeapon].itemType == ItemType.mace2 || DB.items[whichWeapon].itemType == ItemType.fist)
 		{
-			bonusMod += passiveRank(2);
+			bonusMod += passiveRank((int)PassiveName.ThunderingBlows);
 		}
 	}
 	
@@ -278,31 +278,31 @@ public bool checkWeaponCrit(int whichWeapon, bool specialAttack)
 	randomRoll = Random.Range(1, 101);
 	if(auras[40].auraDuration > 0){ randomRoll -= 10; }
 	
-	if(passiveEquipped(0) && whichWeapon > -1)
+	if(passiveEquipped((int)PassiveName.LethalEdge) && whichWeapon > -1)
 	{
 		if(DB.items[whichWeapon].itemType == ItemType.sword || DB.items[whichWeapon].itemType == ItemType.sword2 || DB.items[whichWeapon].itemType == ItemType.dagger)
 		{
-			randomRoll -= DB.passives[0].power[DB.passives[0].currentRank];
+			randomRoll -= DB.passives[(int)PassiveName.LethalEdge].power[DB.passives[(int)PassiveName.LethalEdge].currentRank];
 		}
 	}
 	
 	if(auras[26].auraDuration > 0){ randomRoll -= 50; }
 	
-	if(passiveEquipped(3) && whichWeapon > -1)
+	if(passiveEquipped((int)PassiveName.Slaughter) && whichWeapon > -1)
 	{
 		if(DB.items[whichWeapon].itemType == ItemType.axe || DB.items[whichWeapon].itemType == ItemType.axe2)
 		{
-			randomRoll -= DB.passives[3].power[DB.passives[3].currentRank];
+			randomRoll -= DB.passives[(int)PassiveName.Slaughter].power[DB.passives[(int)PassiveName.Slaughter].currentRank];
 		}
 	}
 	
 	// The greater-than -2 check admits unarmed (-1), unlike the sword and axe passives above,
 	// which require a real weapon index.
-	if(passiveEquipped(4) && whichWeapon > -2)
+	if(passiveEquipped((int)PassiveName.Punishment) && whichWeapon > -2)
 	{
 		if(whichWeapon == -1 || DB.items[whichWeapon].itemType == ItemType.fist || DB.items[whichWeapon].itemType == ItemType.mace || DB.items[whichWeapon].itemType == ItemType.mace2)
 		{
-			randomRoll -= DB.passives[4].power[DB.passives[4].currentRank];
+			randomRoll -= DB.passives[(int)PassiveName.Punishment].power[DB.passives[(int)PassiveName.Punishment].currentRank];
 		}
 	}
 	
@@ -511,9 +511,9 @@ public void harmPlayer(int damageIntake, DamageType damageType, Target whoHitMe,
 		if(whoHitMe && whoHitMe.auras[27].auraDuration > 0){ mod -= DB.auras[27].auraPower; }
 		if(auras[3].auraDuration > 0){ mod -= DB.auras[3].auraPower; }
 		if(whoHitMe && whoHitMe.auras[56].auraDuration > 0){ mod -= DB.auras[56].auraPower; }
-		if(auras[14].auraDuration > 0){ mod -= DB.skills[16].power[DB.skills[16].currentRank]; }
+		if(auras[14].auraDuration > 0){ mod -= DB.skills[(int)SkillName.SongOfWar].power[DB.skills[(int)SkillName.SongOfWar].currentRank]; }
 			
-		if(auras[29].auraDuration > 0){ mod += DB.skills[37].power[DB.skills[37].currentRank]; }			//MARKED MOD
+		if(auras[29].auraDuration > 0){ mod += DB.skills[(int)SkillName.Enrage].power[DB.skills[(int)SkillName.Enrage].currentRank]; }			//MARKED MOD
 			
 		// All reductions together can cut damage to no less than 5 percent.
 		if(mod < 0.05f){ mod = 0.05f; }
@@ -533,7 +533,7 @@ public void harmPlayer(int damageIntake, DamageType damageType, Target whoHitMe,
 	// and stealth break below still happen.
 	if(!transitioning)
 	{
-		if(magic && passiveEquipped(50) && Random.Range(1, 101) <= passiveRank(50))
+		if(magic && passiveEquipped((int)PassiveName.SpellEater) && Random.Range(1, 101) <= passiveRank((int)PassiveName.SpellEater))
 		{
 			absorbTheHit = true;
 			healPlayer(damageIntake);
@@ -693,7 +693,7 @@ public void AuraOfDisease()
 			{
 				// Each pulse hits every valid target within 12 units for (CHA + INT + spellpower)
 				// times the rank of passive 45, as poison.
-				targetArray[i].takeDamage((DB.CHA + DB.INT + DB.spellpower) * passiveRank(45), DamageType.poison, false, false, TextColor.Yellow, TextPosition.middle, null, true, false, true);
+				targetArray[i].takeDamage((DB.CHA + DB.INT + DB.spellpower) * passiveRank((int)PassiveName.AuraOfDisease), DamageType.poison, false, false, TextColor.Yellow, TextPosition.middle, null, true, false, true);
 			}
 		}
 	}

@@ -63,7 +63,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 								var bearTrapCrit = checkWeaponCrit(-2, false);
 			
 								//Generate damage for single target instant effective attack
-								var bearTrapDamage = ((DB.skills[51].power[DB.skills[51].currentRank] + ((DB.INT + DB.STR + DB.DEX + DB.spellpower) * 0.4f))*Random.Range(0.9f,1.1f));
+								var bearTrapDamage = ((DB.skills[(int)SkillName.BearTrap].power[DB.skills[(int)SkillName.BearTrap].currentRank] + ((DB.INT + DB.STR + DB.DEX + DB.spellpower) * 0.4f))*Random.Range(0.9f,1.1f));
 
 								//Apply crit bonus
 								if(bearTrapCrit){
@@ -74,7 +74,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 								}
 
 								//Apply Bleeding
-								targetArray[j].applyAura(35, DB.skills[51].power2[DB.skills[51].currentRank], 0);
+								targetArray[j].applyAura(35, DB.skills[(int)SkillName.BearTrap].power2[DB.skills[(int)SkillName.BearTrap].currentRank], 0);
 
 								//Apply damage
 								targetArray[j].takeDamage(bearTrapDamage, DamageType.bleed, false, bearTrapCrit, TextColor.Yellow, TextPosition.middle, null, true, false, true);
@@ -560,7 +560,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 								var caltropCrit = checkWeaponCrit(DB.primaryWeapon, false);
 			
 								//Generate damage for single target instant effective attack
-								var caltropDamage = weaponDamage(DB.primaryWeapon, true, false) * DB.skills[75].power[DB.skills[75].currentRank];
+								var caltropDamage = weaponDamage(DB.primaryWeapon, true, false) * DB.skills[(int)SkillName.Caltrops].power[DB.skills[(int)SkillName.Caltrops].currentRank];
 
 								//Apply crit bonus
 								if(caltropCrit){
@@ -731,7 +731,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 			if(projectileTarget && Vector3.Distance(projectileTarget.myTransform.position, playerPowerEffects[kiShotSlot].effects[0].myTransform.position) <= 5.0f){
 
 				//Generate damage for single target instant effective attack
-				var kiShotDamage = UnityBuiltins.parseFloat(DB.skills[73].power[DB.skills[73].currentRank])*weaponDamage(DB.primaryWeapon, true, true);
+				var kiShotDamage = UnityBuiltins.parseFloat(DB.skills[(int)SkillName.KiShot].power[DB.skills[(int)SkillName.KiShot].currentRank])*weaponDamage(DB.primaryWeapon, true, true);
 			
 				//Check for crit
 				var kiShotCrit = checkWeaponCrit(DB.primaryWeapon, true);
@@ -774,7 +774,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 				if(playerPowerEffects[shurikenSlot].effects[i+2] && playerPowerEffects[shurikenSlot].effects[i+2].enabled && shurikenTarget[i] && Vector3.Distance(shurikenTarget[i].myTransform.position, playerPowerEffects[shurikenSlot].effects[i+2].myTransform.position) <= 6.0f){
 
 					//Generate damage for single target instant effective attack
-					var shurikenDamage = UnityBuiltins.parseFloat(DB.skills[77].power[DB.skills[77].currentRank])*weaponDamage(DB.primaryWeapon, true, true);
+					var shurikenDamage = UnityBuiltins.parseFloat(DB.skills[(int)SkillName.Shuriken].power[DB.skills[(int)SkillName.Shuriken].currentRank])*weaponDamage(DB.primaryWeapon, true, true);
 			
 					//Check for crit
 					var shurikenCrit = checkWeaponCrit(-2, true);
@@ -1024,7 +1024,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 				projectileTarget.takeDamage(tranqDamage, DamageType.poison, false, tranqCrit, TextColor.Yellow, TextPosition.middle, null, true, true, true);
 
 				//Sleep!
-				projectileTarget.sleep(DB.skills[74].power[DB.skills[74].currentRank]);
+				projectileTarget.sleep(DB.skills[(int)SkillName.TranqDart].power[DB.skills[(int)SkillName.TranqDart].currentRank]);
 
 				//Deactivate projectile
 				playerPowerEffects[tranqSlot].effects[0].deactivate();

@@ -79,7 +79,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				{
 					targetArray[i].applyAura(23, 0.0f, 0);
 					playerPowerSounds[bladeRushSlot].playSound(3);
-					float power = DB.skills[34].power[DB.skills[34].currentRank];
+					float power = DB.skills[(int)SkillName.BladeRush].power[DB.skills[(int)SkillName.BladeRush].currentRank];
 					DamageType dType = checkWeaponDamageType(DB.primaryWeapon);
 					bool crit = checkWeaponCrit(DB.primaryWeapon, true);
 					
@@ -91,7 +91,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					targetArray[i].combineDamage = true;
 					targetArray[i].takeDamage(weaponDamage(DB.primaryWeapon, false, false) * power, dType, true, crit, TextColor.Yellow, TextPosition.middle, null, true, true, true);
 					
-					power = DB.skills[34].power[DB.skills[34].currentRank];
+					power = DB.skills[(int)SkillName.BladeRush].power[DB.skills[(int)SkillName.BladeRush].currentRank];
 					dType = checkWeaponDamageType(DB.offhand);
 					crit = checkWeaponCrit(DB.offhand, true);
 					
@@ -173,7 +173,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		else if(auras[9].auraDuration > 0)
 			newSpeed = 1.5f;
 		else if(auras[43].auraDuration > 0)
-			newSpeed = DB.skills[65].power2[DB.skills[65].currentRank];
+			newSpeed = DB.skills[(int)SkillName.SpiritTrance].power2[DB.skills[(int)SkillName.SpiritTrance].currentRank];
 		
 		// Slows apply only outside both rushes. For example, aura 9 (1.5) with aura 64 (0.7) gives
 		// 1.05.
@@ -236,7 +236,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 						power *= DB.meleeCritMultiplier;
 					
 					// Apply Hawkwise
-					if(passiveEquipped(55))
+					if(passiveEquipped((int)PassiveName.SuppressingFire))
 						projectileVictim.applyAura(32, 0.0f, 0);
 						
 					projectileVictim.takeDamage(power, dType, true, crit, TextColor.White, TextPosition.middle, null, false, false, true);
@@ -253,7 +253,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 						playerPowerSounds[thunderingWeaponSlot].playSound(1);
 						
 					// Sniper effect
-					if(passiveEquipped(44) && !(Random.Range(0, 101) >= passiveRank(44)))
+					if(passiveEquipped((int)PassiveName.TwinDisciplines) && !(Random.Range(0, 101) >= passiveRank((int)PassiveName.TwinDisciplines)))
 					{
 						setPlayerColor(1.8f, new Color(0.75f, 0.75f, 0.75f), true, false, false);
 						PlaySound(globalAudioClips[19], 1, 1);
@@ -455,7 +455,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		{
 			// This restores maxHealth × power × 0.1 per second. For example, 1000 max health with
 			// power 0.5 gives 50 per second.
-			DB.health += DB.maxHealth*DB.skills[65].power[DB.skills[65].currentRank]*0.1f * Time.deltaTime;
+			DB.health += DB.maxHealth*DB.skills[(int)SkillName.SpiritTrance].power[DB.skills[(int)SkillName.SpiritTrance].currentRank]*0.1f * Time.deltaTime;
 			
 			if(DB.health > DB.maxHealth)
 				DB.health = DB.maxHealth;
@@ -466,7 +466,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		{
 			// This restores power plus half of CHA per second. For example, power 5 with CHA 20
 			// gives 15 per second.
-			DB.health += (DB.skills[15].power[DB.skills[15].currentRank] + DB.CHA*0.5f) * Time.deltaTime;
+			DB.health += (DB.skills[(int)SkillName.SongOfVigor].power[DB.skills[(int)SkillName.SongOfVigor].currentRank] + DB.CHA*0.5f) * Time.deltaTime;
 			
 			if(DB.health > DB.maxHealth)
 				DB.health = DB.maxHealth;
@@ -515,7 +515,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		}
 		
 		// Aura of Disease
-		if(passiveEquipped(45) && auraOfDisease.position != playerTransform.position){
+		if(passiveEquipped((int)PassiveName.AuraOfDisease) && auraOfDisease.position != playerTransform.position){
 			auraOfDisease.position = playerTransform.position;
 			
 			if(!auraOfDiseaseParticle.isPlaying)

@@ -387,7 +387,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 							myPet[summonSlot].defenses[0] = DB.defenses[0] * 0.8f;
 							myPet[summonSlot].maxHealth = (int)(DB.maxHealth * 0.3f);
 							
-							if (passiveEquipped(59))
+							if (passiveEquipped((int)PassiveName.ArmyOfDoom))
 								myPet[summonSlot].petDuration = 15f;
 							else
 								myPet[summonSlot].petDuration = 10f;
@@ -396,13 +396,13 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 						
 						// Passive 57 scales both power and health. Passive 59 scales health again
 						// (and extends skeletons to 15s above), so both multiply together.
-						if (passiveEquipped(57)) {
-							myPet[summonSlot].power = (int)(myPet[summonSlot].power * DB.passives[57].power[DB.passives[57].currentRank]);
-							myPet[summonSlot].maxHealth = (int)(myPet[summonSlot].maxHealth * DB.passives[57].power[DB.passives[57].currentRank]);
+						if (passiveEquipped((int)PassiveName.Leader)) {
+							myPet[summonSlot].power = (int)(myPet[summonSlot].power * DB.passives[(int)PassiveName.Leader].power[DB.passives[(int)PassiveName.Leader].currentRank]);
+							myPet[summonSlot].maxHealth = (int)(myPet[summonSlot].maxHealth * DB.passives[(int)PassiveName.Leader].power[DB.passives[(int)PassiveName.Leader].currentRank]);
 						}
 						
-						if (passiveEquipped(59)) {
-							myPet[summonSlot].maxHealth = (int)(myPet[summonSlot].maxHealth * DB.passives[59].power[DB.passives[59].currentRank]);
+						if (passiveEquipped((int)PassiveName.ArmyOfDoom)) {
+							myPet[summonSlot].maxHealth = (int)(myPet[summonSlot].maxHealth * DB.passives[(int)PassiveName.ArmyOfDoom].power[DB.passives[(int)PassiveName.ArmyOfDoom].currentRank]);
 						}
 						
 						// Health is set after every multiplier, so the pet spawns at full health.
@@ -1888,7 +1888,7 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 					} else
 						healPlayer(int.Parse(DB.skills[(int)DB.equippedSkills[currentSpecial]].events[currentSpecialState].argument));
 					
-					if (passiveEquipped(38)) {
+					if (passiveEquipped((int)PassiveName.WordOfRetribution)) {
 						applyAura(4,0);
 					}
 					

@@ -209,7 +209,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					}
 				}
 			}
-			if (passiveEquipped(58))
+			if (passiveEquipped((int)PassiveName.SilentAssassin))
 			{
 				tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/Shadowstep"));
 				silentAssassinEffect1 = (EffectScript)tempGO.GetComponent(typeof(EffectScript));

@@ -335,7 +335,7 @@ public partial class MotherBrain_Map : MonoBehaviour
             // checks see the reduced gear.
             if (DB.offhand != -1)
             {
-                if (DB.items[DB.offhand].itemType == ItemType.shield && !DB.passiveEquipped(36))
+                if (DB.items[DB.offhand].itemType == ItemType.shield && !DB.passiveEquipped((int)PassiveName.ShieldTraining))
                 {
                     DB.offhand = -1;
                     if (!onMapScreen)
@@ -343,7 +343,7 @@ public partial class MotherBrain_Map : MonoBehaviour
 
                     loadPlayerModel();
                 }
-                else if (DB.items[DB.offhand].itemType == ItemType.bow && !DB.passiveEquipped(32))
+                else if (DB.items[DB.offhand].itemType == ItemType.bow && !DB.passiveEquipped((int)PassiveName.Archery))
                 {
                     DB.offhand = -1;
                     if (!onMapScreen)
@@ -355,7 +355,7 @@ public partial class MotherBrain_Map : MonoBehaviour
                 }
                 else if (DB.items[DB.offhand].itemType == ItemType.sword || DB.items[DB.offhand].itemType == ItemType.axe || DB.items[DB.offhand].itemType == ItemType.dagger || DB.items[DB.offhand].itemType == ItemType.mace)
                 {
-                    if (!DB.passiveEquipped(40))
+                    if (!DB.passiveEquipped((int)PassiveName.DualWield))
                     {
                         DB.offhand = -1;
                         if (!onMapScreen)
@@ -372,7 +372,7 @@ public partial class MotherBrain_Map : MonoBehaviour
             {
                 if (DB.items[DB.primaryWeapon].itemType == ItemType.sword2 || DB.items[DB.primaryWeapon].itemType == ItemType.axe2 || DB.items[DB.primaryWeapon].itemType == ItemType.mace2)
                 {
-                    if (!DB.passiveEquipped(39))
+                    if (!DB.passiveEquipped((int)PassiveName.ColossalWeapons))
                     {
                         DB.primaryWeapon = -1;
                         if (!onMapScreen)
@@ -381,7 +381,7 @@ public partial class MotherBrain_Map : MonoBehaviour
                         loadPlayerModel();
                     }
                 }
-                else if (DB.items[DB.primaryWeapon].itemType == ItemType.staff && !DB.passiveEquipped(49))
+                else if (DB.items[DB.primaryWeapon].itemType == ItemType.staff && !DB.passiveEquipped((int)PassiveName.StaffMaster))
                 {
                     DB.primaryWeapon = -1;
                     if (!onMapScreen)

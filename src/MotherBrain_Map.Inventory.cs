@@ -273,8 +273,8 @@ public partial class MotherBrain_Map : MonoBehaviour
 						}else if(((DB.items[i].itemType == ItemType.sword2 || 
 								DB.items[i].itemType == ItemType.axe2 ||
 								DB.items[i].itemType == ItemType.mace2) &&
-								DB.passiveEquipped(39)) ||				//39
-								(DB.items[i].itemType == ItemType.staff && DB.passiveEquipped(49)) ||				//49
+								DB.passiveEquipped((int)PassiveName.ColossalWeapons)) ||				//39
+								(DB.items[i].itemType == ItemType.staff && DB.passiveEquipped((int)PassiveName.StaffMaster)) ||				//49
 								DB.debugMode){
 							
 							status = 2;	
@@ -294,12 +294,12 @@ public partial class MotherBrain_Map : MonoBehaviour
 					
 					status = 1;
 					if (prereqCheck(i)){
-						if ((DB.items[i].itemType == ItemType.bow && DB.passiveEquipped(32))||					//32
-							DB.items[i].itemType == ItemType.shield && DB.passiveEquipped(36)||					//36
-							DB.items[i].itemType == ItemType.sword && DB.passiveEquipped(40)||					//40
-							DB.items[i].itemType == ItemType.mace && DB.passiveEquipped(40)||					//40
-							DB.items[i].itemType == ItemType.axe && DB.passiveEquipped(40)||					//40
-							DB.items[i].itemType == ItemType.dagger && DB.passiveEquipped(40) ||				//40
+						if ((DB.items[i].itemType == ItemType.bow && DB.passiveEquipped((int)PassiveName.Archery))||					//32
+							DB.items[i].itemType == ItemType.shield && DB.passiveEquipped((int)PassiveName.ShieldTraining)||					//36
+							DB.items[i].itemType == ItemType.sword && DB.passiveEquipped((int)PassiveName.DualWield)||					//40
+							DB.items[i].itemType == ItemType.mace && DB.passiveEquipped((int)PassiveName.DualWield)||					//40
+							DB.items[i].itemType == ItemType.axe && DB.passiveEquipped((int)PassiveName.DualWield)||					//40
+							DB.items[i].itemType == ItemType.dagger && DB.passiveEquipped((int)PassiveName.DualWield) ||				//40
 							DB.debugMode){
 							
 							status = 2;
@@ -472,8 +472,8 @@ public partial class MotherBrain_Map : MonoBehaviour
 						}else if(((DB.items[i].itemType == ItemType.sword2 || 
 								DB.items[i].itemType == ItemType.axe2 ||
 								DB.items[i].itemType == ItemType.mace2) &&
-								DB.passiveEquipped(39)) ||				//39
-								(DB.items[i].itemType == ItemType.staff && DB.passiveEquipped(49))){				//49
+								DB.passiveEquipped((int)PassiveName.ColossalWeapons)) ||				//39
+								(DB.items[i].itemType == ItemType.staff && DB.passiveEquipped((int)PassiveName.StaffMaster))){				//49
 							
 							status = 2;	
 						}						
@@ -492,12 +492,12 @@ public partial class MotherBrain_Map : MonoBehaviour
 					
 					status = 1;
 					if (prereqCheck(i)){
-						if ((DB.items[i].itemType == ItemType.bow && DB.passiveEquipped(32))||					//32
-							DB.items[i].itemType == ItemType.shield && DB.passiveEquipped(36)||					//36
-							DB.items[i].itemType == ItemType.sword && DB.passiveEquipped(40)||					//40
-							DB.items[i].itemType == ItemType.mace && DB.passiveEquipped(40)||					//40
-							DB.items[i].itemType == ItemType.axe && DB.passiveEquipped(40)||					//40
-							DB.items[i].itemType == ItemType.dagger && DB.passiveEquipped(40)){					//40
+						if ((DB.items[i].itemType == ItemType.bow && DB.passiveEquipped((int)PassiveName.Archery))||					//32
+							DB.items[i].itemType == ItemType.shield && DB.passiveEquipped((int)PassiveName.ShieldTraining)||					//36
+							DB.items[i].itemType == ItemType.sword && DB.passiveEquipped((int)PassiveName.DualWield)||					//40
+							DB.items[i].itemType == ItemType.mace && DB.passiveEquipped((int)PassiveName.DualWield)||					//40
+							DB.items[i].itemType == ItemType.axe && DB.passiveEquipped((int)PassiveName.DualWield)||					//40
+							DB.items[i].itemType == ItemType.dagger && DB.passiveEquipped((int)PassiveName.DualWield)){					//40
 							
 							status = 2;
 							
@@ -637,7 +637,7 @@ public partial class MotherBrain_Map : MonoBehaviour
 		
 		float modifier = 1;
 		
-		if (DB.passiveEquipped(54)){modifier -= DB.passiveRank(54);}//54: minthanian insight
+		if (DB.passiveEquipped((int)PassiveName.Generalist)){modifier -= DB.passiveRank((int)PassiveName.Generalist);}//54: minthanian insight
 		
 		// Each requirement is scaled and then rounded before comparing. With a rank of 0.25 the
 		// modifier is 0.75, so STR 10 needs round(7.5) = 8.

@@ -558,9 +558,9 @@ public virtual void showItemRequirements (int whichItem) {
 	// PASSIVE, WE LEAVE IT AT 1.0.
 	float requirementReducer = 1.0f;
 
-	if (DB.passiveEquipped(54)) {
+	if (DB.passiveEquipped((int)PassiveName.Generalist)) {
 	
-		requirementReducer -= DB.passiveRank(54);
+		requirementReducer -= DB.passiveRank((int)PassiveName.Generalist);
 	
 	}
 

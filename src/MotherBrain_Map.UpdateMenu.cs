@@ -127,17 +127,17 @@ public partial class MotherBrain_Map : MonoBehaviour
         // Adds rank-scaled crit bonuses from passives 0, 3 and 4 that depend on the shown weapon
         // type. Passive 4 also applies with no weapon at all.
         var totalDepthBonus = 0;
-        if (DB.passiveEquipped(0) && wep != -1 && (DB.items[wep].itemType == ItemType.sword || DB.items[wep].itemType == ItemType.sword2 || DB.items[wep].itemType == ItemType.dagger))
+        if (DB.passiveEquipped((int)PassiveName.LethalEdge) && wep != -1 && (DB.items[wep].itemType == ItemType.sword || DB.items[wep].itemType == ItemType.sword2 || DB.items[wep].itemType == ItemType.dagger))
         {
-            totalDepthBonus = (int)(totalDepthBonus + DB.passives[0].power[DB.passives[0].currentRank]);
+            totalDepthBonus = (int)(totalDepthBonus + DB.passives[(int)PassiveName.LethalEdge].power[DB.passives[(int)PassiveName.LethalEdge].currentRank]);
         }
-        if (DB.passiveEquipped(3) && wep != -1 && (DB.items[wep].itemType == ItemType.axe || DB.items[wep].itemType == ItemType.axe2))
+        if (DB.passiveEquipped((int)PassiveName.Slaughter) && wep != -1 && (DB.items[wep].itemType == ItemType.axe || DB.items[wep].itemType == ItemType.axe2))
         {
-            totalDepthBonus = (int)(totalDepthBonus + DB.passives[3].power[DB.passives[3].currentRank]);
+            totalDepthBonus = (int)(totalDepthBonus + DB.passives[(int)PassiveName.Slaughter].power[DB.passives[(int)PassiveName.Slaughter].currentRank]);
         }
-        if (DB.passiveEquipped(4) && (wep == -1 || DB.items[wep].itemType == ItemType.fist || DB.items[wep].itemType == ItemType.mace || DB.items[wep].itemType == ItemType.mace2))
+        if (DB.passiveEquipped((int)PassiveName.Punishment) && (wep == -1 || DB.items[wep].itemType == ItemType.fist || DB.items[wep].itemType == ItemType.mace || DB.items[wep].itemType == ItemType.mace2))
         {
-            totalDepthBonus = (int)(totalDepthBonus + DB.passives[4].power[DB.passives[4].currentRank]);
+            totalDepthBonus = (int)(totalDepthBonus + DB.passives[(int)PassiveName.Punishment].power[DB.passives[(int)PassiveName.Punishment].currentRank]);
         }
         statFields[6].text = Mathf.RoundToInt(DB.meleeCritChance + totalDepthBonus) + "%";
         statColors[6].material = whiteText;
@@ -253,19 +253,19 @@ public partial class MotherBrain_Map : MonoBehaviour
                 {
                     // Each offhand type is only kept while its enabling passive is still equipped
                     // after the swap.
-                    if (DB.items[DB.offhand].itemType == ItemType.shield && !DB.passiveEquipped(36))
+                    if (DB.items[DB.offhand].itemType == ItemType.shield && !DB.passiveEquipped((int)PassiveName.ShieldTraining))
                     {
                         offHolder = DB.offhand;
                         DB.offhand = -1;
                     }
-                    else if (DB.items[DB.offhand].itemType == ItemType.bow && !DB.passiveEquipped(32))
+                    else if (DB.items[DB.offhand].itemType == ItemType.bow && !DB.passiveEquipped((int)PassiveName.Archery))
                     {
                         offHolder = DB.offhand;
                         DB.offhand = -1;
                     }
                     else if (DB.items[DB.offhand].itemType == ItemType.sword || DB.items[DB.offhand].itemType == ItemType.axe || DB.items[DB.offhand].itemType == ItemType.dagger || DB.items[DB.offhand].itemType == ItemType.mace)
                     {
-                        if (!DB.passiveEquipped(40))
+                        if (!DB.passiveEquipped((int)PassiveName.DualWield))
                         {
                             offHolder = DB.offhand;
                             DB.offhand = -1;
@@ -276,13 +276,13 @@ public partial class MotherBrain_Map : MonoBehaviour
                 {
                     if (DB.items[DB.primaryWeapon].itemType == ItemType.sword2 || DB.items[DB.primaryWeapon].itemType == ItemType.axe2 || DB.items[DB.primaryWeapon].itemType == ItemType.mace2)
                     {
-                        if (!DB.passiveEquipped(39))
+                        if (!DB.passiveEquipped((int)PassiveName.ColossalWeapons))
                         {
                             weapHolder = DB.primaryWeapon;
                             DB.primaryWeapon = -1;
                         }
                     }
-                    else if (DB.items[DB.primaryWeapon].itemType == ItemType.staff && !DB.passiveEquipped(49))
+                    else if (DB.items[DB.primaryWeapon].itemType == ItemType.staff && !DB.passiveEquipped((int)PassiveName.StaffMaster))
                     {
                         weapHolder = DB.primaryWeapon;
                         DB.primaryWeapon = -1;
@@ -381,17 +381,17 @@ public partial class MotherBrain_Map : MonoBehaviour
         // keys on the shown power slot instead of the primary weapon so both sides of the
         // comparison agree.
         var totalDepthBonus = 0;
-        if (DB.passiveEquipped(0) && equipped1stSlot != -1 && (DB.items[equipped1stSlot].itemType == ItemType.sword || DB.items[equipped1stSlot].itemType == ItemType.sword2 || DB.items[equipped1stSlot].itemType == ItemType.dagger))
+        if (DB.passiveEquipped((int)PassiveName.LethalEdge) && equipped1stSlot != -1 && (DB.items[equipped1stSlot].itemType == ItemType.sword || DB.items[equipped1stSlot].itemType == ItemType.sword2 || DB.items[equipped1stSlot].itemType == ItemType.dagger))
         {
-            totalDepthBonus = (int)(totalDepthBonus + DB.passives[0].power[DB.passives[0].currentRank]);
+            totalDepthBonus = (int)(totalDepthBonus + DB.passives[(int)PassiveName.LethalEdge].power[DB.passives[(int)PassiveName.LethalEdge].currentRank]);
         }
-        if (DB.passiveEquipped(3) && equipped1stSlot != -1 && (DB.items[equipped1stSlot].itemType == ItemType.axe || DB.items[equipped1stSlot].itemType == ItemType.axe2))
+        if (DB.passiveEquipped((int)PassiveName.Slaughter) && equipped1stSlot != -1 && (DB.items[equipped1stSlot].itemType == ItemType.axe || DB.items[equipped1stSlot].itemType == ItemType.axe2))
         {
-            totalDepthBonus = (int)(totalDepthBonus + DB.passives[3].power[DB.passives[3].currentRank]);
+            totalDepthBonus = (int)(totalDepthBonus + DB.passives[(int)PassiveName.Slaughter].power[DB.passives[(int)PassiveName.Slaughter].currentRank]);
         }
-        if (DB.passiveEquipped(4) && (equipped1stSlot == -1 || DB.items[equipped1stSlot].itemType == ItemType.fist || DB.items[equipped1stSlot].itemType == ItemType.mace || DB.items[equipped1stSlot].itemType == ItemType.mace2))
+        if (DB.passiveEquipped((int)PassiveName.Punishment) && (equipped1stSlot == -1 || DB.items[equipped1stSlot].itemType == ItemType.fist || DB.items[equipped1stSlot].itemType == ItemType.mace || DB.items[equipped1stSlot].itemType == ItemType.mace2))
         {
-            totalDepthBonus = (int)(totalDepthBonus + DB.passives[4].power[DB.passives[4].currentRank]);
+            totalDepthBonus = (int)(totalDepthBonus + DB.passives[(int)PassiveName.Punishment].power[DB.passives[(int)PassiveName.Punishment].currentRank]);
         }
         // Compares rounded whole percentages. For example, a shown "12%" against a new 12.4 gives
         // no color change.
@@ -620,21 +620,21 @@ public partial class MotherBrain_Map : MonoBehaviour
             equipIcons[1].enabled = false;
             // An empty offhand shows the label for whichever offhand type a passive allows,
             // checked in the order 36, 40, 32; otherwise a default label is shown.
-            if (DB.passiveEquipped(36))
+            if (DB.passiveEquipped((int)PassiveName.ShieldTraining))
             {
                 equipLabelIcons[1].enabled = false;
                 equipLabelIcons[2].enabled = true;
                 equipLabelIcons[3].enabled = false;
                 equipLabelIcons[4].enabled = false;
             }
-            else if (DB.passiveEquipped(40))
+            else if (DB.passiveEquipped((int)PassiveName.DualWield))
             {
                 equipLabelIcons[1].enabled = true;
                 equipLabelIcons[2].enabled = false;
                 equipLabelIcons[3].enabled = false;
                 equipLabelIcons[4].enabled = false;
             }
-            else if (DB.passiveEquipped(32))
+            else if (DB.passiveEquipped((int)PassiveName.Archery))
             {
                 equipLabelIcons[1].enabled = false;
                 equipLabelIcons[2].enabled = false;

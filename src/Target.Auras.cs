@@ -53,7 +53,7 @@ public partial class Target : MonoBehaviour
 		// While aura 19 is running, aura 8 cannot be applied at all.
 		if (whichAura == 8 && auras[19].auraDuration > 0) return;
 		int reverb = 0;
-		if (motherBrain.passiveEquipped(28)) reverb = (int)motherBrain.passiveRank(28);
+		if (motherBrain.passiveEquipped((int)PassiveName.LastingAffliction)) reverb = (int)motherBrain.passiveRank((int)PassiveName.LastingAffliction);
 		bool existingPoisonStrong = false;
 		// For damage-over-time auras, the caster's aura 53 boosts the power, e.g. power 10 with
 		// aura 53 power 0.5 becomes 15.
@@ -137,7 +137,7 @@ public partial class Target : MonoBehaviour
 				bool critted = false;
 				float realBaseDamage = auras[a].auraPower;
 				int reverb = 0;
-				if (motherBrain.passiveEquipped(24)) reverb = (int)motherBrain.passiveRank(24);
+				if (motherBrain.passiveEquipped((int)PassiveName.Withering)) reverb = (int)motherBrain.passiveRank((int)PassiveName.Withering);
 				if (!DB.auras[a].magic)
 				{
 					// Range(0, 101) over ints gives 0 to 100, so chance is in percent. A remaining

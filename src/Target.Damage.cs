@@ -183,17 +183,17 @@ if(hitByTarget == null){
 			motherBrain.currentImbueHitEffect = 5;
 		}
 	}
-	if(motherBrain.passiveEquipped(48)){
+	if(motherBrain.passiveEquipped((int)PassiveName.DragonStyle)){
 		if(DB.playerArmor == -1 || DB.items[DB.playerArmor].itemType == ItemType.lightArmor){
-			bonusMultiplier += motherBrain.passiveRank(48);
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.DragonStyle);
 		}
 	}
-	if(motherBrain.passiveEquipped(56)){ applyAura(33, 0, 0); }
+	if(motherBrain.passiveEquipped((int)PassiveName.MortalWounds)){ applyAura(33, 0, 0); }
 	if(motherBrain.stealth){
-		bonusMultiplier += DB.skills[63].power[DB.skills[63].currentRank];
+		bonusMultiplier += DB.skills[(int)SkillName.Stealth].power[DB.skills[(int)SkillName.Stealth].currentRank];
 	}
 	if(crit){
-		if(motherBrain.passiveEquipped(47)){
+		if(motherBrain.passiveEquipped((int)PassiveName.ImpendingDoom)){
 			motherBrain.impendingDoom();
 		}
 	}
@@ -213,61 +213,61 @@ if(hitByTarget == null){
 			}
 		}
 	}
-	if(motherBrain.passiveEquipped(14)){
+	if(motherBrain.passiveEquipped((int)PassiveName.DeathWish)){
 		// This scales with the player's missing health fraction. At 30 of 100 health and rank 0.5
 		// it adds 0.5 × 0.7 = 0.35.
-		bonusMultiplier += motherBrain.passiveRank(14)*Mathf.Abs((DB.health/DB.maxHealth)-1.0f);
+		bonusMultiplier += motherBrain.passiveRank((int)PassiveName.DeathWish)*Mathf.Abs((DB.health/DB.maxHealth)-1.0f);
 	}
 	if(AOE){
-		if(motherBrain.passiveEquipped(46)){
-			bonusMultiplier += motherBrain.passiveRank(46);
+		if(motherBrain.passiveEquipped((int)PassiveName.MassDestruction)){
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.MassDestruction);
 		}
 	}
-	if(!(motherBrain.auras[29].auraDuration <= 0)){ bonusMultiplier += motherBrain.DB.skills[37].power[motherBrain.DB.skills[37].currentRank]; }
-	if(motherBrain.passiveEquipped(20)){
+	if(!(motherBrain.auras[29].auraDuration <= 0)){ bonusMultiplier += motherBrain.DB.skills[(int)SkillName.Enrage].power[motherBrain.DB.skills[(int)SkillName.Enrage].currentRank]; }
+	if(motherBrain.passiveEquipped((int)PassiveName.TwistTheBlade)){
 		// One rank is added for each damage-over-time aura (an aura with a damage type) that has
 		// stacks, so several such auras add up.
 		for(int i = 0; i < auras.Length; i++){
 			if(DB.auras[i].damageType != DamageType.empty){
 				if(auras[i].auraStacks > 0){
-					bonusMultiplier += motherBrain.passiveRank(20);
+					bonusMultiplier += motherBrain.passiveRank((int)PassiveName.TwistTheBlade);
 				}
 			}
 		}
 	}
 	if(!(auras[32].auraDuration <= 0)){ bonusMultiplier += DB.auras[32].auraPower*auras[32].auraStacks; }
-	if(motherBrain.passiveEquipped(22)){
+	if(motherBrain.passiveEquipped((int)PassiveName.Elementalist)){
 		if(damageType == DamageType.fire || damageType == DamageType.ice || damageType == DamageType.lightning){
-			bonusMultiplier += motherBrain.passiveRank(22);
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.Elementalist);
 		}
 	}
-	if(motherBrain.passiveEquipped(23)){
+	if(motherBrain.passiveEquipped((int)PassiveName.DarkArts)){
 		if(damageType == DamageType.unholy || damageType == DamageType.poison){
-			bonusMultiplier += motherBrain.passiveRank(23);
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.DarkArts);
 		}
 	}
-	if(motherBrain.passiveEquipped(43)){
+	if(motherBrain.passiveEquipped((int)PassiveName.CoupDeGrace)){
 		if(auras[8].auraDuration > 0 || auras[10].auraDuration > 0 || auras[19].auraDuration > 0 || auras[24].auraDuration > 0 || auras[55].auraDuration > 0){
-		bonusMultiplier += motherBrain.passiveRank(43);
+		bonusMultiplier += motherBrain.passiveRank((int)PassiveName.CoupDeGrace);
 		}
 	}
-	if(motherBrain.passiveEquipped(29)){
+	if(motherBrain.passiveEquipped((int)PassiveName.Devout)){
 		if(damageType == DamageType.holy){
-			bonusMultiplier += motherBrain.passiveRank(29);
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.Devout);
 		}
 	}
 	if(enemyType == EnemyType.beast){
-		if(motherBrain.passiveEquipped(30)){
-			bonusMultiplier += motherBrain.passiveRank(30);
+		if(motherBrain.passiveEquipped((int)PassiveName.Huntsman)){
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.Huntsman);
 		}
 	}
 	if(enemyType == EnemyType.undead || enemyType == EnemyType.construct){
-		if(motherBrain.passiveEquipped(31)){
-			bonusMultiplier += motherBrain.passiveRank(31);
+		if(motherBrain.passiveEquipped((int)PassiveName.CursedKnowledge)){
+			bonusMultiplier += motherBrain.passiveRank((int)PassiveName.CursedKnowledge);
 		}
 	}
 	if(!(motherBrain.auras[4].auraDuration <= 0)){ bonusMultiplier += DB.auras[4].auraPower; }
-	if(!(motherBrain.auras[14].auraDuration <= 0)){ bonusMultiplier += DB.skills[16].power[DB.skills[16].currentRank]; }
+	if(!(motherBrain.auras[14].auraDuration <= 0)){ bonusMultiplier += DB.skills[(int)SkillName.SongOfWar].power[DB.skills[(int)SkillName.SongOfWar].currentRank]; }
 	if(!(motherBrain.auras[6].auraDuration <= 0)){ bonusMultiplier += DB.auras[6].auraPower; }
 	if(!(motherBrain.auras[51].auraDuration <= 0)){ bonusMultiplier += DB.auras[51].auraPower; }
 	if(!(auras[57].auraDuration <= 0)){ bonusMultiplier += DB.auras[57].auraPower; }
@@ -279,12 +279,12 @@ if(hitByTarget == null){
 		}
 	}
 	if(crit){
-		if(motherBrain.passiveEquipped(41)){
+		if(motherBrain.passiveEquipped((int)PassiveName.Concussion)){
 			if(damageType == DamageType.crushing){
 				if(weaponStrike){
 					if(Random.Range(0,2) == 0){
-						if(!(auras[8].auraDuration >= motherBrain.passiveRank(41))){
-							applyAura(8, motherBrain.passiveRank(41), 0);
+						if(!(auras[8].auraDuration >= motherBrain.passiveRank((int)PassiveName.Concussion))){
+							applyAura(8, motherBrain.passiveRank((int)PassiveName.Concussion), 0);
 						}
 					}
 				}
@@ -292,8 +292,8 @@ if(hitByTarget == null){
 		}
 	}
 }else if(hitByTarget.charmed){
-	if(motherBrain.passiveEquipped(51)){
-		bonusMultiplier += motherBrain.passiveRank(51);
+	if(motherBrain.passiveEquipped((int)PassiveName.SlyWink)){
+		bonusMultiplier += motherBrain.passiveRank((int)PassiveName.SlyWink);
 		}
 	}
 	if(!(auras[0].auraDuration <= 0)){ bonusMultiplier += DB.auras[0].auraPower*auras[0].auraStacks; }
@@ -303,11 +303,11 @@ if(hitByTarget == null){
 	if(!(damageIntake >= 1)){damageIntake = 1;}
 	if(hitByTarget == null){
 	if(crit){
-		if(motherBrain.passiveEquipped(21)){
+		if(motherBrain.passiveEquipped((int)PassiveName.DeepWounds)){
 			if(DB.primaryWeapon != -1){
 				if(damageType == DamageType.slashing || damageType == DamageType.piercing){
 					if(DB.items[DB.primaryWeapon].itemType == ItemType.sword || DB.items[DB.primaryWeapon].itemType == ItemType.sword2 || DB.items[DB.primaryWeapon].itemType == ItemType.axe || DB.items[DB.primaryWeapon].itemType == ItemType.axe || DB.items[DB.primaryWeapon].itemType == ItemType.dagger){
-						applyAura(1, (damageIntake*motherBrain.passiveRank(21)), 0);
+						applyAura(1, (damageIntake*motherBrain.passiveRank((int)PassiveName.DeepWounds)), 0);
 					}
 				}
 			}
@@ -517,13 +517,13 @@ if(health <= 0 && myState != TargetState.dead){
 		myAnimation.enabled = true;
 		}
 	}
-	if(motherBrain.passiveEquipped(42)){
+	if(motherBrain.passiveEquipped((int)PassiveName.AdrenalineRush)){
 		if(hitByTarget == null){
 			motherBrain.healPlayer(DB.maxHealth*0.05f);
 			motherBrain.applyAura(9, 0);
 		}
 	}
-	if(motherBrain.passiveEquipped(58)){
+	if(motherBrain.passiveEquipped((int)PassiveName.SilentAssassin)){
 		if(hitByTarget == null){
 			motherBrain.silentAssassin = true;
 		}

@@ -859,7 +859,7 @@ public partial class Target : MonoBehaviour
                         if (UnityEngine.Random.Range(0, 101) <= dodgeChance || motherBrain.auras[44].auraDuration > 0)
                         {
                             // A dodge triggers a counterattack only when passive 33 is equipped.
-                            if (motherBrain.passiveEquipped(33))
+                            if (motherBrain.passiveEquipped((int)PassiveName.CounterStrike))
                             {
                                 motherBrain.counterAttack(this);
                             }

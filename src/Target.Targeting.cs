@@ -247,7 +247,7 @@ public partial class Target : MonoBehaviour
                             // forces a dodge.
                             if (UnityEngine.Random.Range(0, 101) <= whichDodgeChance || motherBrain.auras[44].auraDuration > 0) // Dodge
                             {
-                                if (motherBrain.passiveEquipped(33))
+                                if (motherBrain.passiveEquipped((int)PassiveName.CounterStrike))
                                     motherBrain.counterAttack(this);
 
                                 motherBrain.showDodgeMessage();

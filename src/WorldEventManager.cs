@@ -785,15 +785,15 @@ public class WorldEventManager : MonoBehaviour
 				GameObject petObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(result.argument), spawnPosition, player.rotation);
 				Target pet = (Target)petObject.GetComponent(typeof(Target));
 				this.motherBrain.myPet[petSlot] = pet;
-				if (this.motherBrain.passiveEquipped(57))
+				if (this.motherBrain.passiveEquipped((int)PassiveName.Leader))
 				{
 					// When passive 57 is equipped, power is multiplied by that passive's value for
 					// its current rank. For example, 10 × 1.5 gives 15, truncated to an int.
-					pet.power = (int)(pet.power * this.DB.passives[57].power[this.DB.passives[57].currentRank]);
+					pet.power = (int)(pet.power * this.DB.passives[(int)PassiveName.Leader].power[this.DB.passives[(int)PassiveName.Leader].currentRank]);
 				}
-				if (this.motherBrain.passiveEquipped(59))
+				if (this.motherBrain.passiveEquipped((int)PassiveName.ArmyOfDoom))
 				{
-					pet.maxHealth = (int)(pet.maxHealth * this.DB.passives[59].power[this.DB.passives[59].currentRank]);
+					pet.maxHealth = (int)(pet.maxHealth * this.DB.passives[(int)PassiveName.ArmyOfDoom].power[this.DB.passives[(int)PassiveName.ArmyOfDoom].currentRank]);
 				}
 				// Health is filled only after any maxHealth scaling, so the pet starts at its full
 				// scaled health.
