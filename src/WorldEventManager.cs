@@ -42,256 +42,256 @@ public class WorldEventManager : MonoBehaviour
 		// every event is checked on every frame.
 		if (this.startupDelay <= 0)
 		{
-			int num = 0;
-			int length = (this.events).Length;
-			while (num < length)
+			int eventIndex = 0;
+			int eventCount = (this.events).Length;
+			while (eventIndex < eventCount)
 			{
-				if (!this.events[num].fired || this.events[num].canRefire)
+				if (!this.events[eventIndex].fired || this.events[eventIndex].canRefire)
 				{
 					// startup is true only during the first frame on which events are evaluated,
 					// because it is cleared after the loop. An onlyFireOnStart event therefore
 					// gets exactly one chance to fire.
-					if (!this.events[num].onlyFireOnStart || (this.events[num].onlyFireOnStart && this.startup))
+					if (!this.events[eventIndex].onlyFireOnStart || (this.events[eventIndex].onlyFireOnStart && this.startup))
 					{
-						// flag2 begins true, and any failing condition clears it. All conditions
+						// conditionsMet begins true, and any failing condition clears it. All conditions
 						// of an event must therefore hold together (logical AND).
-						bool flag2 = true;
-						int num2 = 0;
-						int length2 = (this.events[num].conditions).Length;
-						while (num2 < length2)
+						bool conditionsMet = true;
+						int conditionIndex = 0;
+						int conditionCount = (this.events[eventIndex].conditions).Length;
+						while (conditionIndex < conditionCount)
 						{
-							if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.targetHealth)
+							if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.targetHealth)
 							{
 								// This passes only when the target exists and its health divided
 								// by maxHealth is at or below the parsed argument. With argument
 								// "0.5", a target at 40 of 100 passes, and one at 60 of 100 fails.
-								if ((this.events[num].conditions[num2].myTarget && this.events[num].conditions[num2].myTarget.health / this.events[num].conditions[num2].myTarget.maxHealth > UnityBuiltins.parseFloat(this.events[num].conditions[num2].argument)) || this.events[num].conditions[num2].myTarget == null)
+								if ((this.events[eventIndex].conditions[conditionIndex].myTarget && this.events[eventIndex].conditions[conditionIndex].myTarget.health / this.events[eventIndex].conditions[conditionIndex].myTarget.maxHealth > UnityBuiltins.parseFloat(this.events[eventIndex].conditions[conditionIndex].argument)) || this.events[eventIndex].conditions[conditionIndex].myTarget == null)
 								{
-									flag2 = false;
+									conditionsMet = false;
 								}
 							}
 							else
 							{
-								if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.questUnavailable)
+								if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.questUnavailable)
 								{
-									if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[num].conditions[num2].argument)].status != QuestStatus.unavailable)
+									if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument)].status != QuestStatus.unavailable)
 									{
-										flag2 = false;
+										conditionsMet = false;
 									}
 								}
 								else
 								{
-									if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.questAvailable)
+									if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.questAvailable)
 									{
-										if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[num].conditions[num2].argument)].status != QuestStatus.available)
+										if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument)].status != QuestStatus.available)
 										{
-											flag2 = false;
+											conditionsMet = false;
 										}
 									}
 									else
 									{
-										if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.questActive)
+										if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.questActive)
 										{
-											if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[num].conditions[num2].argument)].status != QuestStatus.active)
+											if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument)].status != QuestStatus.active)
 											{
-												flag2 = false;
+												conditionsMet = false;
 											}
 										}
 										else
 										{
-											if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.questComplete)
+											if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.questComplete)
 											{
-												if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[num].conditions[num2].argument)].status != QuestStatus.complete)
+												if (this.DB.quests.quests[UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument)].status != QuestStatus.complete)
 												{
-													flag2 = false;
+													conditionsMet = false;
 												}
 											}
 											else
 											{
-												if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.containerOpened)
+												if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.containerOpened)
 												{
 													// A missing target fails this condition, and so does
 													// a container that is not yet opened.
-													if ((this.events[num].conditions[num2].myTarget && !this.events[num].conditions[num2].myTarget.opened) || !this.events[num].conditions[num2].myTarget)
+													if ((this.events[eventIndex].conditions[conditionIndex].myTarget && !this.events[eventIndex].conditions[conditionIndex].myTarget.opened) || !this.events[eventIndex].conditions[conditionIndex].myTarget)
 													{
-														flag2 = false;
+														conditionsMet = false;
 													}
 												}
 												else
 												{
-													if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.playerLevel)
+													if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.playerLevel)
 													{
-														int num3 = UnityBuiltins.parseInt(this.events[num].conditions[num2].argument);
+														int requiredLevel = UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument);
 														// This passes when the player's level is at least
 														// the argument. playerLevelLessThan below is the
 														// strict opposite.
-														if (this.DB.LVL < num3)
+														if (this.DB.LVL < requiredLevel)
 														{
-															flag2 = false;
+															conditionsMet = false;
 														}
 													}
 													else
 													{
-														if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.enemyAggro)
+														if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.enemyAggro)
 														{
 															// This fails only when the target exists and its
 															// state is neither aggro nor ambush.
-															if ((this.events[num].conditions[num2].myTarget && this.events[num].conditions[num2].myTarget.myState != TargetState.aggro) && (this.events[num].conditions[num2].myTarget && this.events[num].conditions[num2].myTarget.myState != TargetState.ambush))
+															if ((this.events[eventIndex].conditions[conditionIndex].myTarget && this.events[eventIndex].conditions[conditionIndex].myTarget.myState != TargetState.aggro) && (this.events[eventIndex].conditions[conditionIndex].myTarget && this.events[eventIndex].conditions[conditionIndex].myTarget.myState != TargetState.ambush))
 															{
-																flag2 = false;
+																conditionsMet = false;
 															}
 														}
 														else
 														{
-															if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.notInCombat)
+															if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.notInCombat)
 															{
 																// Only targets within 80 units of the player that
 																// validTarget accepts are considered. Any one of
 																// them that is aimed at the player, or that has a
 																// charmed, allied or pet target, means the player is
 																// still in combat.
-																int num4 = 0;
-																int length3 = (this.motherBrain.targetArray).Length;
-																while (num4 < length3)
+																int targetIndex = 0;
+																int targetCount = (this.motherBrain.targetArray).Length;
+																while (targetIndex < targetCount)
 																{
-																	if ((this.motherBrain.targetArray[num4] && this.motherBrain.targetArray[num4].myTransform && this.motherBrain.validTarget(this.motherBrain.targetArray[num4])) && !(Vector3.Distance(this.motherBrain.targetArray[num4].myTransform.position, this.motherBrain.playerTransform.position) >= 80))
+																	if ((this.motherBrain.targetArray[targetIndex] && this.motherBrain.targetArray[targetIndex].myTransform && this.motherBrain.validTarget(this.motherBrain.targetArray[targetIndex])) && !(Vector3.Distance(this.motherBrain.targetArray[targetIndex].myTransform.position, this.motherBrain.playerTransform.position) >= 80))
 																	{
-																		if (this.motherBrain.targetArray[num4].myTargetTransform == this.motherBrain.playerTransform)
+																		if (this.motherBrain.targetArray[targetIndex].myTargetTransform == this.motherBrain.playerTransform)
 																		{
-																			flag2 = false;
+																			conditionsMet = false;
 																		}
-																		if (this.motherBrain.targetArray[num4].myTarget && this.motherBrain.targetArray[num4].myTarget.charmed)
+																		if (this.motherBrain.targetArray[targetIndex].myTarget && this.motherBrain.targetArray[targetIndex].myTarget.charmed)
 																		{
-																			flag2 = false;
+																			conditionsMet = false;
 																		}
-																		if (this.motherBrain.targetArray[num4].myTarget && this.motherBrain.targetArray[num4].myTarget.allyMode)
+																		if (this.motherBrain.targetArray[targetIndex].myTarget && this.motherBrain.targetArray[targetIndex].myTarget.allyMode)
 																		{
-																			flag2 = false;
+																			conditionsMet = false;
 																		}
-																		int num5 = 0;
-																		int length4 = (this.motherBrain.myPet).Length;
-																		while (num5 < length4)
+																		int petIndex = 0;
+																		int petCount = (this.motherBrain.myPet).Length;
+																		while (petIndex < petCount)
 																		{
-																			if (this.motherBrain.myPet[num5] && this.motherBrain.targetArray[num4].myTarget == this.motherBrain.myPet[num5])
+																			if (this.motherBrain.myPet[petIndex] && this.motherBrain.targetArray[targetIndex].myTarget == this.motherBrain.myPet[petIndex])
 																			{
-																				flag2 = false;
+																				conditionsMet = false;
 																			}
-																			num5++;
+																			petIndex++;
 																		}
 																	}
-																	num4++;
+																	targetIndex++;
 																}
 															}
 															else
 															{
-																if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.playerLevelLessThan)
+																if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.playerLevelLessThan)
 																{
-																	int num6 = UnityBuiltins.parseInt(this.events[num].conditions[num2].argument);
-																	if (this.DB.LVL >= num6)
+																	int levelLimit = UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument);
+																	if (this.DB.LVL >= levelLimit)
 																	{
-																		flag2 = false;
+																		conditionsMet = false;
 																	}
 																}
 																else
 																{
-																	if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.isAlly)
+																	if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.isAlly)
 																	{
-																		if ((this.events[num].conditions[num2].myTarget && !this.events[num].conditions[num2].myTarget.allyMode) || this.events[num].conditions[num2].myTarget == null)
+																		if ((this.events[eventIndex].conditions[conditionIndex].myTarget && !this.events[eventIndex].conditions[conditionIndex].myTarget.allyMode) || this.events[eventIndex].conditions[conditionIndex].myTarget == null)
 																		{
-																			flag2 = false;
+																			conditionsMet = false;
 																		}
 																	}
 																	else
 																	{
-																		if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.targetExchange)
+																		if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.targetExchange)
 																		{
 																			// A missing target fails. Otherwise the target's
 																			// currentExchange must equal the parsed argument
 																			// exactly.
-																			if (this.events[num].conditions[num2].myTarget == null || (this.events[num].conditions[num2].myTarget && this.events[num].conditions[num2].myTarget.currentExchange != UnityBuiltins.parseInt(this.events[num].conditions[num2].argument)))
+																			if (this.events[eventIndex].conditions[conditionIndex].myTarget == null || (this.events[eventIndex].conditions[conditionIndex].myTarget && this.events[eventIndex].conditions[conditionIndex].myTarget.currentExchange != UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument)))
 																			{
-																				flag2 = false;
+																				conditionsMet = false;
 																			}
 																		}
 																		else
 																		{
-																			if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.haveKey)
+																			if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.haveKey)
 																			{
-																				int num7 = UnityBuiltins.parseInt(this.events[num].conditions[num2].argument);
-																				if (!this.DB.keyData.Data[num7].acquired)
+																				int keyIndex = UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument);
+																				if (!this.DB.keyData.Data[keyIndex].acquired)
 																				{
-																					flag2 = false;
+																					conditionsMet = false;
 																				}
 																			}
 																			else
 																			{
-																				if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.noKey)
+																				if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.noKey)
 																				{
-																					int num8 = UnityBuiltins.parseInt(this.events[num].conditions[num2].argument);
-																					if (this.DB.keyData.Data[num8].acquired == true)
+																					int keyIndex = UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument);
+																					if (this.DB.keyData.Data[keyIndex].acquired == true)
 																					{
-																						flag2 = false;
+																						conditionsMet = false;
 																					}
 																				}
 																				else
 																				{
-																					if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.NPCalive)
+																					if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.NPCalive)
 																					{
-																						int num9 = UnityBuiltins.parseInt(this.events[num].conditions[num2].argument);
+																						int npcIndex = UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument);
 																						// An alive value of 0 means dead. Any nonzero value
 																						// counts as alive here, and NPCdead below requires
 																						// exactly 0.
-																						if (this.DB.NPCData.Data[num9].alive != 0)
+																						if (this.DB.NPCData.Data[npcIndex].alive != 0)
 																						{
 																						}
 																						else
 																						{
-																							flag2 = false;
+																							conditionsMet = false;
 																						}
 																					}
 																					else
 																					{
-																						if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.NPCdead)
+																						if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.NPCdead)
 																						{
-																							int num10 = UnityBuiltins.parseInt(this.events[num].conditions[num2].argument);
-																							if (this.DB.NPCData.Data[num10].alive != 0)
+																							int npcIndex = UnityBuiltins.parseInt(this.events[eventIndex].conditions[conditionIndex].argument);
+																							if (this.DB.NPCData.Data[npcIndex].alive != 0)
 																							{
-																								flag2 = false;
+																								conditionsMet = false;
 																							}
 																						}
 																						else
 																						{
-																							if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.targetCloseToObject)
+																							if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.targetCloseToObject)
 																							{
-																								if ((this.events[num].conditions[num2].@object == null || this.events[num].conditions[num2].myTarget == null) || this.events[num].conditions[num2].myTarget.myTransform == null)
+																								if ((this.events[eventIndex].conditions[conditionIndex].@object == null || this.events[eventIndex].conditions[conditionIndex].myTarget == null) || this.events[eventIndex].conditions[conditionIndex].myTarget.myTransform == null)
 																								{
-																									flag2 = false;
+																									conditionsMet = false;
 																								}
 																								else
 																								{
 																									// The target must be within 1 unit of the object.
 																									// crystalCloseToPlayer uses a 4-unit radius around
 																									// the player instead.
-																									if (this.events[num].conditions[num2].myTarget && this.events[num].conditions[num2].myTarget.myTransform && this.events[num].conditions[num2].@object && !(Vector3.Distance(this.events[num].conditions[num2].@object.transform.position, this.events[num].conditions[num2].myTarget.myTransform.position) <= 1))
+																									if (this.events[eventIndex].conditions[conditionIndex].myTarget && this.events[eventIndex].conditions[conditionIndex].myTarget.myTransform && this.events[eventIndex].conditions[conditionIndex].@object && !(Vector3.Distance(this.events[eventIndex].conditions[conditionIndex].@object.transform.position, this.events[eventIndex].conditions[conditionIndex].myTarget.myTransform.position) <= 1))
 																									{
-																										flag2 = false;
+																										conditionsMet = false;
 																									}
 																								}
 																							}
 																							else
 																							{
-																								if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.crystalCloseToPlayer)
+																								if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.crystalCloseToPlayer)
 																								{
-																									if (this.events[num].conditions[num2].@object == null)
+																									if (this.events[eventIndex].conditions[conditionIndex].@object == null)
 																									{
-																										flag2 = false;
+																										conditionsMet = false;
 																									}
 																									else
 																									{
-																										Transform transform = this.events[num].conditions[num2].@object.transform;
-																										if (!(Vector3.Distance(transform.position, this.motherBrain.playerTransform.position) <= 4))
+																										Transform crystalTransform = this.events[eventIndex].conditions[conditionIndex].@object.transform;
+																										if (!(Vector3.Distance(crystalTransform.position, this.motherBrain.playerTransform.position) <= 4))
 																										{
-																											flag2 = false;
+																											conditionsMet = false;
 																										}
 																									}
 																								}
@@ -300,26 +300,26 @@ public class WorldEventManager : MonoBehaviour
 																									// This condition never passes on a per-frame check.
 																									// Such an event can only be started by
 																									// OnTriggerEnter, which handles events[0] alone.
-																									if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.triggerEntered)
+																									if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.triggerEntered)
 																									{
-																										flag2 = false;
+																										conditionsMet = false;
 																									}
 																									else
 																									{
-																										if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.notMidSpecial)
+																										if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.notMidSpecial)
 																										{
 																											if (this.motherBrain.playerState == CharacterState.special)
 																											{
-																												flag2 = false;
+																												conditionsMet = false;
 																											}
 																										}
 																										else
 																										{
-																											if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.corpseConsumed)
+																											if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.corpseConsumed)
 																											{
-																												if ((this.events[num].conditions[num2].myTarget && !this.events[num].conditions[num2].myTarget.corpseConsumed) || RuntimeServices.EqualityOperator(this.events[num].conditions[num2].myTarget, false))
+																												if ((this.events[eventIndex].conditions[conditionIndex].myTarget && !this.events[eventIndex].conditions[conditionIndex].myTarget.corpseConsumed) || RuntimeServices.EqualityOperator(this.events[eventIndex].conditions[conditionIndex].myTarget, false))
 																												{
-																													flag2 = false;
+																													conditionsMet = false;
 																												}
 																											}
 																											else
@@ -327,20 +327,20 @@ public class WorldEventManager : MonoBehaviour
 																												// The object test is part of the branch selection. A
 																												// switchFlipped condition with no object falls
 																												// through the remaining branches without clearing
-																												// flag2.
-																												if (this.events[num].conditions[num2].@object && this.events[num].conditions[num2].conditionType == WorldEventConditionType.switchFlipped)
+																												// conditionsMet.
+																												if (this.events[eventIndex].conditions[conditionIndex].@object && this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.switchFlipped)
 																												{
-																													Switch @switch = (Switch)this.events[num].conditions[num2].@object.GetComponent(typeof(Switch));
+																													Switch @switch = (Switch)this.events[eventIndex].conditions[conditionIndex].@object.GetComponent(typeof(Switch));
 																													if (!@switch.switched)
 																													{
-																														flag2 = false;
+																														conditionsMet = false;
 																													}
 																												}
 																												else
 																												{
-																													if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.haveUnarmedWeapon)
+																													if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.haveUnarmedWeapon)
 																													{
-																														if (this.events[num].conditions[num2].argument == "yes")
+																														if (this.events[eventIndex].conditions[conditionIndex].argument == "yes")
 																														{
 																															// Unarmed means either both hands are empty (-1), or
 																															// the primary weapon's item type is fist. An
@@ -351,46 +351,46 @@ public class WorldEventManager : MonoBehaviour
 																															}
 																															else
 																															{
-																																flag2 = false;
+																																conditionsMet = false;
 																															}
 																														}
 																														else
 																														{
-																															if (this.events[num].conditions[num2].argument == "no")
+																															if (this.events[eventIndex].conditions[conditionIndex].argument == "no")
 																															{
 																																if ((this.DB.primaryWeapon == -1 && this.DB.offhand == -1) || (this.DB.primaryWeapon != -1 && this.DB.items[this.DB.primaryWeapon].itemType == ItemType.fist))
 																																{
-																																	flag2 = false;
+																																	conditionsMet = false;
 																																}
 																															}
 																														}
 																													}
 																													else
 																													{
-																														if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.wavesComplete)
+																														if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.wavesComplete)
 																														{
-																															WaveManager waveManager = (WaveManager)this.events[num].conditions[num2].@object.GetComponent(typeof(WaveManager));
+																															WaveManager waveManager = (WaveManager)this.events[eventIndex].conditions[conditionIndex].@object.GetComponent(typeof(WaveManager));
 																															if (!waveManager.complete)
 																															{
-																																flag2 = false;
+																																conditionsMet = false;
 																															}
 																														}
 																														else
 																														{
-																															if (this.events[num].conditions[num2].conditionType == WorldEventConditionType.leavingZone)
+																															if (this.events[eventIndex].conditions[conditionIndex].conditionType == WorldEventConditionType.leavingZone)
 																															{
 																																// "chaostower" requires randomDungeon to be cleared.
 																																// Any other argument passes only while autopilot is
 																																// heading to the "map" level or the player's health
 																																// is zero or below.
-																																if (this.events[num].conditions[num2].argument == "chaostower")
+																																if (this.events[eventIndex].conditions[conditionIndex].argument == "chaostower")
 																																{
 																																	if (this.motherBrain.randomDungeon.cleared)
 																																	{
 																																	}
 																																	else
 																																	{
-																																		flag2 = false;
+																																		conditionsMet = false;
 																																	}
 																																}
 																																else
@@ -400,7 +400,7 @@ public class WorldEventManager : MonoBehaviour
 																																	}
 																																	else
 																																	{
-																																		flag2 = false;
+																																		conditionsMet = false;
 																																	}
 																																}
 																															}
@@ -428,27 +428,27 @@ public class WorldEventManager : MonoBehaviour
 									}
 								}
 							}
-							num2++;
+							conditionIndex++;
 						}
 						// An event with no conditions fires as soon as its other checks allow.
-						if (flag2 || (this.events[num].conditions).Length == 0)
+						if (conditionsMet || (this.events[eventIndex].conditions).Length == 0)
 						{
-							int num11 = 0;
-							int length5 = (this.events[num].results).Length;
-							while (num11 < length5)
+							int resultIndex = 0;
+							int resultCount = (this.events[eventIndex].results).Length;
+							while (resultIndex < resultCount)
 							{
 								// Each result runs in its own coroutine and waits for its own
 								// resultDelay. Results of one event can therefore finish in any
 								// order relative to their list order.
-								this.StartCoroutine_Auto(this.executeResult(num, num11));
+								this.StartCoroutine_Auto(this.executeResult(eventIndex, resultIndex));
 								// fired is set only while at least one result is being started.
-								this.events[num].fired = true;
-								num11++;
+								this.events[eventIndex].fired = true;
+								resultIndex++;
 							}
 						}
 					}
 				}
-				num++;
+				eventIndex++;
 			}
 			// Cleared after the first full pass so that onlyFireOnStart events are excluded from
 			// then on.
@@ -466,12 +466,12 @@ public class WorldEventManager : MonoBehaviour
 	{
 		if (other.transform.name == "Player" && !this.events[0].fired)
 		{
-			int num = 0;
-			int length = (this.events[0].results).Length;
-			while (num < length)
+			int resultIndex = 0;
+			int resultCount = (this.events[0].results).Length;
+			while (resultIndex < resultCount)
 			{
-				this.StartCoroutine_Auto(this.executeResult(0, num));
-				num++;
+				this.StartCoroutine_Auto(this.executeResult(0, resultIndex));
+				resultIndex++;
 			}
 			this.events[0].fired = true;
 		}
