@@ -207,13 +207,13 @@ public partial class MotherBrain_Map : MonoBehaviour
 			randomEncounterTimer = UnityEngine.Random.Range(3f, 21f);
 			// Reuses an existing database object, or creates one from Resources and gives it the
 			// searched name so later lookups find it.
-			if ((bool)GameObject.Find("**DATABASE"))
+			if (GameObject.Find("**DATABASE"))
 			{
 				DB = (Database)GameObject.Find("**DATABASE").GetComponent(typeof(Database));
 			}
 			else
 			{
-				tempGO = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)Resources.Load("DATABASE"));
+				tempGO = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("DATABASE"));
 				tempGO.transform.name = "**DATABASE";
 				DB = (Database)tempGO.GetComponent(typeof(Database));
 			}
@@ -238,21 +238,19 @@ public partial class MotherBrain_Map : MonoBehaviour
 			{
 				zoomLevel = 1;
 				initialZoomLevel = 1;
-				int num2 = 1300;
-				Vector3 vector2 = cameraTransform.position;
-				vector2.y = (num2);
-				cameraTransform.position = vector2;
-				cornerCameraLens.orthographicSize = (3f);
+				Vector3 cameraPosition = cameraTransform.position;
+				cameraPosition.y = 1300;
+				cameraTransform.position = cameraPosition;
+				cornerCameraLens.orthographicSize = 3f;
 			}
 			else
 			{
 				zoomLevel = 0;
 				initialZoomLevel = 0;
-				int num3 = 840;
-				Vector3 vector3 = cameraTransform.position;
-				vector3.y = (num3);
-				cameraTransform.position = vector3;
-				cornerCameraLens.orthographicSize = (2.6f);
+				Vector3 cameraPosition = cameraTransform.position;
+				cameraPosition.y = 840;
+				cameraTransform.position = cameraPosition;
+				cornerCameraLens.orthographicSize = 2.6f;
 			}
 			// The anchor is read after the corner camera's size is set, because that size changes
 			// where the viewport corner lands in world space.
@@ -260,24 +258,22 @@ public partial class MotherBrain_Map : MonoBehaviour
 			cornerAnchor = cornerMenuMaster.position.x;
 			// Starts the corner menu in its hidden spot, 2.8 left of the anchor at the corner
 			// camera's top-right.
-			float num4 = cornerMenuMaster.position.x - 2.8f;
-			Vector3 vector4 = cornerMenuMaster.position;
-			vector4.x = (num4);
-			cornerMenuMaster.position = vector4;
+			float hiddenCornerX = cornerMenuMaster.position.x - 2.8f;
+			Vector3 cornerPosition = cornerMenuMaster.position;
+			cornerPosition.x = hiddenCornerX;
+			cornerMenuMaster.position = cornerPosition;
 			// The agent is switched off while the player is placed at the saved spot, because an
 			// enabled NavMeshAgent keeps its own position and would override a direct transform
 			// write.
 			playerAgent.enabled = false;
 			// returnLocation is a Vector2 whose x holds world x and whose y holds world z,
 			// matching how startEncounter writes it.
-			float num5 = DB.returnLocation.x;
-			Vector3 vector5 = playerTransform.position;
-			vector5.x = (num5);
-			playerTransform.position = vector5;
-			float num6 = DB.returnLocation.y;
-			Vector3 vector6 = playerTransform.position;
-			vector6.z = (num6);
-			playerTransform.position = vector6;
+			Vector3 playerPosition = playerTransform.position;
+			playerPosition.x = DB.returnLocation.x;
+			playerTransform.position = playerPosition;
+			Vector3 playerPositionWithZ = playerTransform.position;
+			playerPositionWithZ.z = DB.returnLocation.y;
+			playerTransform.position = playerPositionWithZ;
 			playerAgent.enabled = true;
 			// Snaps the camera straight above the player at the current height. The call below
 			// then clamps it to the map bounds before the first frame draws.
@@ -374,12 +370,10 @@ public partial class MotherBrain_Map : MonoBehaviour
 			{
 				// Each dot loses 0.4 alpha per second, so a fresh dot disappears in 2.5 s and its
 				// renderer is then switched off.
-				float num = pathDots[i].myRenderer.material.color.a - Time.deltaTime * 0.4f;
-				Color color = pathDots[i].myRenderer.material.color;
-				float num2 = num;
-				color.a = num2;
-				Color color2 = color;
-				pathDots[i].myRenderer.material.color = color2;
+				float alpha = pathDots[i].myRenderer.material.color.a - Time.deltaTime * 0.4f;
+				Color dotColor = pathDots[i].myRenderer.material.color;
+				dotColor.a = alpha;
+				pathDots[i].myRenderer.material.color = dotColor;
 				if (pathDots[i].myRenderer.material.color.a <= 0f)
 				{
 					pathDots[i].myRenderer.enabled = false;
@@ -398,12 +392,9 @@ public partial class MotherBrain_Map : MonoBehaviour
 			}
 			pathDots[currentDot].myTransform.position = playerTransform.position + new Vector3(0f, -2f, 0f);
 			pathDots[currentDot].myRenderer.enabled = true;
-			float num3 = 1f;
-			Color color3 = pathDots[currentDot].myRenderer.material.color;
-			float num4 = num3;
-			color3.a = num4;
-			Color color4 = color3;
-			pathDots[currentDot].myRenderer.material.color = color4;
+			Color dotColor = pathDots[currentDot].myRenderer.material.color;
+			dotColor.a = 1f;
+			pathDots[currentDot].myRenderer.material.color = dotColor;
 		}
 	}
 
@@ -413,116 +404,101 @@ public partial class MotherBrain_Map : MonoBehaviour
 		{
 			// The difficulty slider knob eases toward a fixed offset per setting in steps of
 			// 0.3885: 0 at centre, −1 and −2 to the positive side, 1 and 2 to the negative side.
-			float num = Mathf.Lerp(optionSliders[0].localPosition.x, 0f, 16 * Time.deltaTime);
+			float sliderX = Mathf.Lerp(optionSliders[0].localPosition.x, 0f, 16 * Time.deltaTime);
 			Vector3 localPosition = optionSliders[0].localPosition;
-			localPosition.x = (num);
+			localPosition.x = sliderX;
 			optionSliders[0].localPosition = localPosition;
 		}
 		else if (DB.difficulty == -1)
 		{
-			float num2 = Mathf.Lerp(optionSliders[0].localPosition.x, 0.3885f, 16 * Time.deltaTime);
-			Vector3 localPosition2 = optionSliders[0].localPosition;
-			localPosition2.x = (num2);
-			optionSliders[0].localPosition = localPosition2;
+			float sliderX = Mathf.Lerp(optionSliders[0].localPosition.x, 0.3885f, 16 * Time.deltaTime);
+			Vector3 localPosition = optionSliders[0].localPosition;
+			localPosition.x = sliderX;
+			optionSliders[0].localPosition = localPosition;
 		}
 		else if (DB.difficulty == -2)
 		{
-			float num3 = Mathf.Lerp(optionSliders[0].localPosition.x, 0.777f, 16 * Time.deltaTime);
-			Vector3 localPosition3 = optionSliders[0].localPosition;
-			localPosition3.x = (num3);
-			optionSliders[0].localPosition = localPosition3;
+			float sliderX = Mathf.Lerp(optionSliders[0].localPosition.x, 0.777f, 16 * Time.deltaTime);
+			Vector3 localPosition = optionSliders[0].localPosition;
+			localPosition.x = sliderX;
+			optionSliders[0].localPosition = localPosition;
 		}
 		else if (DB.difficulty == 1)
 		{
-			float num4 = Mathf.Lerp(optionSliders[0].localPosition.x, -0.3885f, 16 * Time.deltaTime);
-			Vector3 localPosition4 = optionSliders[0].localPosition;
-			localPosition4.x = (num4);
-			optionSliders[0].localPosition = localPosition4;
+			float sliderX = Mathf.Lerp(optionSliders[0].localPosition.x, -0.3885f, 16 * Time.deltaTime);
+			Vector3 localPosition = optionSliders[0].localPosition;
+			localPosition.x = sliderX;
+			optionSliders[0].localPosition = localPosition;
 		}
 		else if (DB.difficulty == 2)
 		{
-			float num5 = Mathf.Lerp(optionSliders[0].localPosition.x, -0.777f, 16 * Time.deltaTime);
-			Vector3 localPosition5 = optionSliders[0].localPosition;
-			localPosition5.x = (num5);
-			optionSliders[0].localPosition = localPosition5;
+			float sliderX = Mathf.Lerp(optionSliders[0].localPosition.x, -0.777f, 16 * Time.deltaTime);
+			Vector3 localPosition = optionSliders[0].localPosition;
+			localPosition.x = sliderX;
+			optionSliders[0].localPosition = localPosition;
 		}
 		if (mapExitButton.localScale.x != 1)
 		{
-			float num6 = Mathf.Lerp(mapExitButton.localScale.x, (1), 5 * Time.deltaTime);
+			float scaleX = Mathf.Lerp(mapExitButton.localScale.x, 1, 5 * Time.deltaTime);
 			Vector3 localScale = mapExitButton.localScale;
-			localScale.x = (num6);
+			localScale.x = scaleX;
 			mapExitButton.localScale = localScale;
-			float num7 = mapExitButton.localScale.x;
-			Vector3 localScale2 = mapExitButton.localScale;
-			localScale2.y = (num7);
-			mapExitButton.localScale = localScale2;
-			float num8 = mapExitButton.localScale.x;
-			Vector3 localScale3 = mapExitButton.localScale;
-			localScale3.z = (num8);
-			mapExitButton.localScale = localScale3;
+			Vector3 localScaleWithY = mapExitButton.localScale;
+			localScaleWithY.y = mapExitButton.localScale.x;
+			mapExitButton.localScale = localScaleWithY;
+			Vector3 localScaleWithZ = mapExitButton.localScale;
+			localScaleWithZ.z = mapExitButton.localScale.x;
+			mapExitButton.localScale = localScaleWithZ;
 		}
 		if (optionsButton.localScale.x != 1)
 		{
-			float num9 = Mathf.Lerp(optionsButton.localScale.x, (1), 5 * Time.deltaTime);
-			Vector3 localScale4 = optionsButton.localScale;
-			localScale4.x = (num9);
-			optionsButton.localScale = localScale4;
-			float num10 = optionsButton.localScale.x;
-			Vector3 localScale5 = optionsButton.localScale;
-			localScale5.y = (num10);
-			optionsButton.localScale = localScale5;
-			float num11 = optionsButton.localScale.x;
-			Vector3 localScale6 = optionsButton.localScale;
-			localScale6.z = (num11);
-			optionsButton.localScale = localScale6;
+			float scaleX = Mathf.Lerp(optionsButton.localScale.x, 1, 5 * Time.deltaTime);
+			Vector3 localScale = optionsButton.localScale;
+			localScale.x = scaleX;
+			optionsButton.localScale = localScale;
+			Vector3 localScaleWithY = optionsButton.localScale;
+			localScaleWithY.y = optionsButton.localScale.x;
+			optionsButton.localScale = localScaleWithY;
+			Vector3 localScaleWithZ = optionsButton.localScale;
+			localScaleWithZ.z = optionsButton.localScale.x;
+			optionsButton.localScale = localScaleWithZ;
 		}
 		for (int i = 0; i < UnityScript.Lang.Extensions.get_length(clouds); i++)
 		{
-			float num12 = clouds[i].position.x - Time.deltaTime * 5f;
+			float cloudX = clouds[i].position.x - Time.deltaTime * 5f;
 			Vector3 position = clouds[i].position;
-			position.x = (num12);
+			position.x = cloudX;
 			clouds[i].position = position;
 			// Clouds drift at 5 units per second and jump back 6 local units once past 2.8, giving
 			// an endless scroll.
 			if (clouds[i].localPosition.x > 2.8f)
 			{
-				float num13 = clouds[i].localPosition.x - 6f;
-				Vector3 localPosition6 = clouds[i].localPosition;
-				localPosition6.x = (num13);
-				clouds[i].localPosition = localPosition6;
+				float wrappedX = clouds[i].localPosition.x - 6f;
+				Vector3 localPosition = clouds[i].localPosition;
+				localPosition.x = wrappedX;
+				clouds[i].localPosition = localPosition;
 			}
 		}
 		// The portrait darkens by 2 per second down to a floor of 0.25, with green and blue copied
 		// from red so it stays grey. Once exactly 0.25, this block stops running.
 		if (portraitRenderer.material.color.r != 0.25f)
 		{
-			float num14 = portraitRenderer.material.color.r - Time.deltaTime * 2f;
-			Color color = portraitRenderer.material.color;
-			float num15 = num14;
-			color.r = num15;
-			Color color2 = color;
-			portraitRenderer.material.color = color2;
+			float red = portraitRenderer.material.color.r - Time.deltaTime * 2f;
+			Color portraitColor = portraitRenderer.material.color;
+			portraitColor.r = red;
+			portraitRenderer.material.color = portraitColor;
 			if (!(portraitRenderer.material.color.r >= 0.25f))
 			{
-				float num16 = 0.25f;
-				Color color3 = portraitRenderer.material.color;
-				float num17 = num16;
-				color3.r = num17;
-				Color color4 = color3;
-				portraitRenderer.material.color = color4;
+				Color flooredColor = portraitRenderer.material.color;
+				flooredColor.r = 0.25f;
+				portraitRenderer.material.color = flooredColor;
 			}
-			float num18 = portraitRenderer.material.color.r;
-			Color color5 = portraitRenderer.material.color;
-			float num19 = num18;
-			color5.g = num19;
-			Color color6 = color5;
-			portraitRenderer.material.color = color6;
-			float num20 = portraitRenderer.material.color.r;
-			Color color7 = portraitRenderer.material.color;
-			float num21 = num20;
-			color7.b = num21;
-			Color color8 = color7;
-			portraitRenderer.material.color = color8;
+			Color colorWithG = portraitRenderer.material.color;
+			colorWithG.g = portraitRenderer.material.color.r;
+			portraitRenderer.material.color = colorWithG;
+			Color colorWithB = portraitRenderer.material.color;
+			colorWithB.b = portraitRenderer.material.color.r;
+			portraitRenderer.material.color = colorWithB;
 		}
 		playerCircle.position = playerTransform.position + new Vector3(0f, 1.5f, 0f);
 		if (!encounter)
@@ -547,98 +523,88 @@ public partial class MotherBrain_Map : MonoBehaviour
 		// to the resting size, and a smaller value is never grown.
 		if (playerArrow.localScale.x > 11.71787f)
 		{
-			float num22 = Mathf.Lerp(playerArrow.localScale.x, 11.71787f, Time.deltaTime * 15f);
-			Vector3 localScale7 = playerArrow.localScale;
-			localScale7.x = (num22);
-			playerArrow.localScale = localScale7;
-			float num23 = playerArrow.localScale.x;
-			Vector3 localScale8 = playerArrow.localScale;
-			localScale8.y = (num23);
-			playerArrow.localScale = localScale8;
-			float num24 = playerArrow.localScale.x;
-			Vector3 localScale9 = playerArrow.localScale;
-			localScale9.z = (num24);
-			playerArrow.localScale = localScale9;
+			float scaleX = Mathf.Lerp(playerArrow.localScale.x, 11.71787f, Time.deltaTime * 15f);
+			Vector3 localScale = playerArrow.localScale;
+			localScale.x = scaleX;
+			playerArrow.localScale = localScale;
+			Vector3 localScaleWithY = playerArrow.localScale;
+			localScaleWithY.y = playerArrow.localScale.x;
+			playerArrow.localScale = localScaleWithY;
+			Vector3 localScaleWithZ = playerArrow.localScale;
+			localScaleWithZ.z = playerArrow.localScale.x;
+			playerArrow.localScale = localScaleWithZ;
 		}
 		if (playerCircle.localScale.x > 80)
 		{
-			float num25 = Mathf.Lerp(playerCircle.localScale.x, 80, Time.deltaTime * 15f);
-			Vector3 localScale10 = playerCircle.localScale;
-			localScale10.x = (num25);
-			playerCircle.localScale = localScale10;
-			float num26 = playerCircle.localScale.x;
-			Vector3 localScale11 = playerCircle.localScale;
-			localScale11.y = (num26);
-			playerCircle.localScale = localScale11;
-			float num27 = playerCircle.localScale.x;
-			Vector3 localScale12 = playerCircle.localScale;
-			localScale12.z = (num27);
-			playerCircle.localScale = localScale12;
+			float scaleX = Mathf.Lerp(playerCircle.localScale.x, 80, Time.deltaTime * 15f);
+			Vector3 localScale = playerCircle.localScale;
+			localScale.x = scaleX;
+			playerCircle.localScale = localScale;
+			Vector3 localScaleWithY = playerCircle.localScale;
+			localScaleWithY.y = playerCircle.localScale.x;
+			playerCircle.localScale = localScaleWithY;
+			Vector3 localScaleWithZ = playerCircle.localScale;
+			localScaleWithZ.z = playerCircle.localScale.x;
+			playerCircle.localScale = localScaleWithZ;
 		}
 		if (destinationX.localScale.x > 80)
 		{
-			float num28 = Mathf.Lerp(destinationX.localScale.x, 80, Time.deltaTime * 15f);
-			Vector3 localScale13 = destinationX.localScale;
-			localScale13.x = (num28);
-			destinationX.localScale = localScale13;
-			float num29 = destinationX.localScale.x;
-			Vector3 localScale14 = destinationX.localScale;
-			localScale14.y = (num29);
-			destinationX.localScale = localScale14;
-			float num30 = destinationX.localScale.x;
-			Vector3 localScale15 = destinationX.localScale;
-			localScale15.z = (num30);
-			destinationX.localScale = localScale15;
+			float scaleX = Mathf.Lerp(destinationX.localScale.x, 80, Time.deltaTime * 15f);
+			Vector3 localScale = destinationX.localScale;
+			localScale.x = scaleX;
+			destinationX.localScale = localScale;
+			Vector3 localScaleWithY = destinationX.localScale;
+			localScaleWithY.y = destinationX.localScale.x;
+			destinationX.localScale = localScaleWithY;
+			Vector3 localScaleWithZ = destinationX.localScale;
+			localScaleWithZ.z = destinationX.localScale.x;
+			destinationX.localScale = localScaleWithZ;
 		}
 		if ((playerAgent.remainingDistance <= 15) && destinationXRend.enabled)
 		{
-			float num31 = destinationXRend.material.color.a - Time.deltaTime * 1.5f;
-			Color color9 = destinationXRend.material.color;
-			float num32 = num31;
-			color9.a = num32;
-			Color color10 = color9;
-			destinationXRend.material.color = color10;
+			float alpha = destinationXRend.material.color.a - Time.deltaTime * 1.5f;
+			Color markerColor = destinationXRend.material.color;
+			markerColor.a = alpha;
+			destinationXRend.material.color = markerColor;
 		}
 		if (showCornerMenu)
 		{
 			if (cornerMenuMaster.position.x != cornerAnchor)
 			{
-				float num33 = Mathf.Lerp(cornerMenuMaster.position.x, cornerAnchor, 16 * Time.deltaTime);
-				Vector3 position2 = cornerMenuMaster.position;
-				position2.x = (num33);
-				cornerMenuMaster.position = position2;
+				float cornerX = Mathf.Lerp(cornerMenuMaster.position.x, cornerAnchor, 16 * Time.deltaTime);
+				Vector3 position = cornerMenuMaster.position;
+				position.x = cornerX;
+				cornerMenuMaster.position = position;
 			}
 		}
 		// Hidden, the corner menu rests 2.8 units left of its anchor, the same offset Awake starts
 		// it at.
 		if (!showCornerMenu && (cornerMenuMaster.position.x != cornerAnchor - 2.8f))
 		{
-			float num34 = Mathf.Lerp(cornerMenuMaster.position.x, cornerAnchor - 2.8f, 16 * Time.deltaTime);
-			Vector3 position3 = cornerMenuMaster.position;
-			position3.x = (num34);
-			cornerMenuMaster.position = position3;
+			float cornerX = Mathf.Lerp(cornerMenuMaster.position.x, cornerAnchor - 2.8f, 16 * Time.deltaTime);
+			Vector3 position = cornerMenuMaster.position;
+			position.x = cornerX;
+			cornerMenuMaster.position = position;
 		}
 		if ((zoneGroup.localPosition.y != 0) && (showZoneGroup))
 		{
-			float num35 = Mathf.Lerp(zoneGroup.localPosition.y, 0f, 15 * Time.deltaTime);
-			Vector3 localPosition7 = zoneGroup.localPosition;
-			localPosition7.y = (num35);
-			zoneGroup.localPosition = localPosition7;
+			float zoneGroupY = Mathf.Lerp(zoneGroup.localPosition.y, 0f, 15 * Time.deltaTime);
+			Vector3 localPosition = zoneGroup.localPosition;
+			localPosition.y = zoneGroupY;
+			zoneGroup.localPosition = localPosition;
 		}
 		if (showZoneName && (areaNameDisplayTran.localScale.x != 0.05674569f))
 		{
-			float num36 = Mathf.Lerp(areaNameDisplayTran.localScale.x, 0.05674569f, 20f * Time.deltaTime);
-			Vector3 localScale16 = areaNameDisplayTran.localScale;
-			localScale16.x = (num36);
-			areaNameDisplayTran.localScale = localScale16;
-			float num37 = areaNameDisplayTran.localScale.x;
-			Vector3 localScale17 = areaNameDisplayTran.localScale;
-			localScale17.y = (num37);
-			areaNameDisplayTran.localScale = localScale17;
-			float num38 = areaNameDisplayTran.localScale.x;
-			Vector3 localScale18 = areaNameDisplayTran.localScale;
-			localScale18.z = (num38);
-			areaNameDisplayTran.localScale = localScale18;
+			float scaleX = Mathf.Lerp(areaNameDisplayTran.localScale.x, 0.05674569f, 20f * Time.deltaTime);
+			Vector3 localScale = areaNameDisplayTran.localScale;
+			localScale.x = scaleX;
+			areaNameDisplayTran.localScale = localScale;
+			Vector3 localScaleWithY = areaNameDisplayTran.localScale;
+			localScaleWithY.y = areaNameDisplayTran.localScale.x;
+			areaNameDisplayTran.localScale = localScaleWithY;
+			Vector3 localScaleWithZ = areaNameDisplayTran.localScale;
+			localScaleWithZ.z = areaNameDisplayTran.localScale.x;
+			areaNameDisplayTran.localScale = localScaleWithZ;
 		}
 	}
 
@@ -648,7 +614,7 @@ public partial class MotherBrain_Map : MonoBehaviour
 	/// </summary>
 	public virtual void faderAnimation()
 	{
-		if ((bool)fader)
+		if (fader)
 		{
 			if (!onMapScreen)
 			{
@@ -658,20 +624,15 @@ public partial class MotherBrain_Map : MonoBehaviour
 			{
 				if (!(fader.material.color.a <= 0))
 				{
-					float num2 = fader.material.color.a - (Time.deltaTime * fadeSpeed);
-					Color color = fader.material.color;
-					float num3 = num2;
-					color.a = num3;
-					Color color2 = color;
-					fader.material.color = color2;
+					float alpha = fader.material.color.a - (Time.deltaTime * fadeSpeed);
+					Color faderColor = fader.material.color;
+					faderColor.a = alpha;
+					fader.material.color = faderColor;
 					if (fader.material.color.a <= 0)
 					{
-						int num4 = 0;
-						Color color3 = fader.material.color;
-						float num5 = num4;
-						color3.a = num5;
-						Color color4 = color3;
-						fader.material.color = color4;
+						Color clearedColor = fader.material.color;
+						clearedColor.a = 0;
+						fader.material.color = clearedColor;
 						fader.enabled = false;
 					}
 					// Leaving here while fading out keeps this frame from also reaching the
@@ -687,20 +648,15 @@ public partial class MotherBrain_Map : MonoBehaviour
 					{
 						fader.enabled = true;
 					}
-					float num6 = fader.material.color.a + (Time.deltaTime * fadeSpeed);
-					Color color5 = fader.material.color;
-					float num7 = num6;
-					color5.a = num7;
-					Color color6 = color5;
-					fader.material.color = color6;
+					float alpha = fader.material.color.a + (Time.deltaTime * fadeSpeed);
+					Color faderColor = fader.material.color;
+					faderColor.a = alpha;
+					fader.material.color = faderColor;
 					if (!(fader.material.color.a <= 1f))
 					{
-						float num8 = 1f;
-						Color color7 = fader.material.color;
-						float num9 = num8;
-						color7.a = num9;
-						Color color8 = color7;
-						fader.material.color = color8;
+						Color opaqueColor = fader.material.color;
+						opaqueColor.a = 1f;
+						fader.material.color = opaqueColor;
 					}
 				}
 			}
@@ -745,39 +701,39 @@ public partial class MotherBrain_Map : MonoBehaviour
 		// camera height. If that corner pokes past the top-left boundary, the camera is shifted
 		// back by the overshoot. For example, a corner 5 units left of the boundary moves the
 		// camera 5 units right.
-		Vector3 vector = cameraLens.ViewportToWorldPoint(new Vector3(0, 1, cameraTransform.position.y));
-		if (vector.x < topLeftBoundary.position.x)
+		Vector3 corner = cameraLens.ViewportToWorldPoint(new Vector3(0, 1, cameraTransform.position.y));
+		if (corner.x < topLeftBoundary.position.x)
 		{
-			float num3 = cameraTransform.position.x + (topLeftBoundary.position.x - vector.x);
+			float cameraX = cameraTransform.position.x + (topLeftBoundary.position.x - corner.x);
 			Vector3 position = cameraTransform.position;
-			position.x = (num3);
+			position.x = cameraX;
 			cameraTransform.position = position;
 		}
-		if (vector.z > topLeftBoundary.position.z)
+		if (corner.z > topLeftBoundary.position.z)
 		{
-			float num4 = cameraTransform.position.z - (vector.z - topLeftBoundary.position.z);
-			Vector3 position2 = cameraTransform.position;
-			position2.z = (num4);
-			cameraTransform.position = position2;
+			float cameraZ = cameraTransform.position.z - (corner.z - topLeftBoundary.position.z);
+			Vector3 position = cameraTransform.position;
+			position.z = cameraZ;
+			cameraTransform.position = position;
 		}
 		// Repeats the clamp for the bottom-right corner. If the view is wider than the bounds, the
 		// later x shift wins, so the right edge takes priority.
-		vector = cameraLens.ViewportToWorldPoint(new Vector3(1, 0, cameraTransform.position.y));
-		if (vector.x > bottomRightBoundary.position.x)
+		corner = cameraLens.ViewportToWorldPoint(new Vector3(1, 0, cameraTransform.position.y));
+		if (corner.x > bottomRightBoundary.position.x)
 		{
-			float num5 = cameraTransform.position.x - (vector.x - bottomRightBoundary.position.x);
-			Vector3 position3 = cameraTransform.position;
-			position3.x = (num5);
-			cameraTransform.position = position3;
+			float cameraX = cameraTransform.position.x - (corner.x - bottomRightBoundary.position.x);
+			Vector3 position = cameraTransform.position;
+			position.x = cameraX;
+			cameraTransform.position = position;
 		}
-		// vector.z is below the boundary here, so subtracting the negative difference raises the
+		// corner.z is below the boundary here, so subtracting the negative difference raises the
 		// camera's z by the overshoot.
-		if (vector.z < bottomRightBoundary.position.z)
+		if (corner.z < bottomRightBoundary.position.z)
 		{
-			float num6 = cameraTransform.position.z - (vector.z - bottomRightBoundary.position.z);
-			Vector3 position4 = cameraTransform.position;
-			position4.z = (num6);
-			cameraTransform.position = position4;
+			float cameraZ = cameraTransform.position.z - (corner.z - bottomRightBoundary.position.z);
+			Vector3 position = cameraTransform.position;
+			position.z = cameraZ;
+			cameraTransform.position = position;
 		}
 	}
 
@@ -867,33 +823,33 @@ public partial class MotherBrain_Map : MonoBehaviour
 			{
 				resetTouches();
 				zoomMode = true;
-				UnityEngine.Touch touch = Input.touches[0];
-				UnityEngine.Touch touch2 = Input.touches[1];
-				initialDistance = Vector2.Distance(touch.position, touch2.position);
-				initialCursorPosition = touch.position;
-				initialTouchPosition = touch2.position;
+				UnityEngine.Touch firstTouch = Input.touches[0];
+				UnityEngine.Touch secondTouch = Input.touches[1];
+				initialDistance = Vector2.Distance(firstTouch.position, secondTouch.position);
+				initialCursorPosition = firstTouch.position;
+				initialTouchPosition = secondTouch.position;
 				initialZoomLevel = zoomLevel;
 				zoomMode = true;
 			}
 			if (zoomMode)
 			{
-				UnityEngine.Touch touch3 = Input.touches[0];
-				UnityEngine.Touch touch4 = Input.touches[1];
-				float magnitude = (touch3.position - touch4.position).magnitude;
+				UnityEngine.Touch firstTouch = Input.touches[0];
+				UnityEngine.Touch secondTouch = Input.touches[1];
+				float pinchDistance = (firstTouch.position - secondTouch.position).magnitude;
 				// The pinch change is clamped to ±300 px. Above 200 steps the level up once from
 				// where the pinch began; inside ±100 it returns to the start level; below −200 it
 				// steps down. Between 100 and 200 in either direction the level stays as it was.
 				// For example, fingers spreading 250 px from the start set initialZoomLevel + 1.
-				float num2 = Mathf.Clamp(magnitude - initialDistance, -300f, 300f);
-				if (num2 > 200f)
+				float pinchChange = Mathf.Clamp(pinchDistance - initialDistance, -300f, 300f);
+				if (pinchChange > 200f)
 				{
 					zoomLevel = initialZoomLevel + 1;
 				}
-				else if ((num2 > -100f) && (num2 < 100f))
+				else if ((pinchChange > -100f) && (pinchChange < 100f))
 				{
 					zoomLevel = initialZoomLevel;
 				}
-				else if (num2 < -200f)
+				else if (pinchChange < -200f)
 				{
 					zoomLevel = initialZoomLevel - 1;
 				}
@@ -910,19 +866,19 @@ public partial class MotherBrain_Map : MonoBehaviour
 			}
 			else if (!scrollMode)
 			{
-				UnityEngine.Touch touch5 = Input.GetTouch(0);
-				TouchPosition = new Vector2(touch5.position.x, touch5.position.y);
+				UnityEngine.Touch touch = Input.GetTouch(0);
+				TouchPosition = new Vector2(touch.position.x, touch.position.y);
 				// The first frame of a single touch both starts drag mode and sends the player to
 				// the tapped ground point. After that, every frame while dragging retargets the
 				// player under the finger.
 				if (TouchCount > 0 && !zoomMode && !scrollMode && !killInput)
 				{
 					scrollMode = true;
-					initialDistance = Vector2.Distance(touch5.position, Vector2.zero);
-					initialCursorPosition = touch5.position;
+					initialDistance = Vector2.Distance(touch.position, Vector2.zero);
+					initialCursorPosition = touch.position;
 					initialTouchPosition = TouchPosition;
 					initialZoomLevel = zoomLevel;
-					ray = cameraLens.ScreenPointToRay(new Vector3(touch5.position.x, touch5.position.y, 0));
+					ray = cameraLens.ScreenPointToRay(new Vector3(touch.position.x, touch.position.y, 0));
 					if (!screenButton(ray) && (Physics.Raycast(ray, out hit, Mathf.Infinity, inputPlaneMask)) && (true))
 					{
 						playerAgent.SetDestination(hit.point);
@@ -954,9 +910,9 @@ public partial class MotherBrain_Map : MonoBehaviour
 			}
 			else if (scrollMode)
 			{
-				UnityEngine.Touch touch6 = Input.touches[0];
-				float magnitude2 = (touch6.position - initialCursorPosition).magnitude;
-				ray = cameraLens.ScreenPointToRay(new Vector3(touch6.position.x, touch6.position.y, 0));
+				UnityEngine.Touch touch = Input.touches[0];
+				float dragDistance = (touch.position - initialCursorPosition).magnitude;
+				ray = cameraLens.ScreenPointToRay(new Vector3(touch.position.x, touch.position.y, 0));
 				// A drag only moves the agent and the marker. The marker's scale, alpha and sound
 				// are set only on the initial tap.
 				if ((Physics.Raycast(ray, out hit, Mathf.Infinity, inputPlaneMask)) && (true))
