@@ -81,7 +81,7 @@ public class ArenaManager : MonoBehaviour
             bool checker = true;
             for (int i = 0; i < UnityScript.Lang.Extensions.get_length(activeEnemies); i++)
             {
-                if ((bool)activeEnemies[i] && activeEnemies[i].health > 0)
+                if (activeEnemies[i] && activeEnemies[i].health > 0)
                 {
                     checker = false;
                 }
@@ -136,7 +136,7 @@ public class ArenaManager : MonoBehaviour
             arenaMasterGuy.invincible = true;
             for (int i = 0; i < UnityScript.Lang.Extensions.get_length(arenaMasterGuy.myRenderer); i++)
             {
-                if ((bool)arenaMasterGuy.myRenderer[i])
+                if (arenaMasterGuy.myRenderer[i])
                 {
                     arenaMasterGuy.myRenderer[i].enabled = false;
                 }
@@ -147,7 +147,6 @@ public class ArenaManager : MonoBehaviour
 
     public virtual void generateWave()
     {
-        bool condition = true;
         // References are looked up on the first wave, because this method is the entry point that
         // starts the arena.
         if (motherBrain == null)
@@ -181,7 +180,7 @@ public class ArenaManager : MonoBehaviour
             Target tempGuy = pools[(int)newCheck].enemies[rando];
             // Keep drawing until an untagged enemy is found. A pool with every enemy tagged makes
             // this loop forever.
-            while (tempGuy.taggedForArena == condition)
+            while (tempGuy.taggedForArena == true)
             {
                 rando = UnityEngine.Random.Range(0, UnityScript.Lang.Extensions.get_length(pools[(int)newCheck].enemies));
                 tempGuy = pools[(int)newCheck].enemies[rando];

@@ -100,7 +100,7 @@ public class EffectScript : MonoBehaviour
 	{
 		myAnimation = animation;
 		myTransform = transform;
-		if ((bool)myAnimation)
+		if (myAnimation)
 		{
 			for (int i = 0; i < animationSpeeds.Length; i++)
 			{
@@ -123,15 +123,15 @@ public class EffectScript : MonoBehaviour
 	{
 		// Follow mode without real parenting: position is copied each frame as parent position
 		// plus the offset taken at activation.
-		if ((bool)myParent && !actualParent && myTransform.position != myParent.position + parentOffset)
+		if (myParent && !actualParent && myTransform.position != myParent.position + parentOffset)
 		{
 			myTransform.position = myParent.position + parentOffset;
 		}
 		// While linked to a live aura, life does not advance; once the aura has neither duration
 		// nor stacks, particles stop and the link is dropped so the effect can age out.
-		if (((bool)myTarget && auraLink != -1 && myTarget.auras[auraLink].auraDuration <= 0 && myTarget.auras[auraLink].auraStacks <= 0) || myTarget == null || auraLink == -1)
+		if ((myTarget && auraLink != -1 && myTarget.auras[auraLink].auraDuration <= 0 && myTarget.auras[auraLink].auraStacks <= 0) || myTarget == null || auraLink == -1)
 		{
-			if ((bool)myTarget && auraLink != -1)
+			if (myTarget && auraLink != -1)
 			{
 				for (int i = 0; i < myParticleSystems.Length; i++)
 				{
@@ -275,7 +275,7 @@ public class EffectScript : MonoBehaviour
 		activationFrame = 10;
 		enabled = true;
 		life = 0;
-		if ((bool)myAnimation)
+		if (myAnimation)
 		{
 			myAnimation.Stop();
 			if (whichAnimation == string.Empty)
@@ -289,12 +289,12 @@ public class EffectScript : MonoBehaviour
 		}
 		myTransform.position = where;
 		actualParent = false;
-		if ((bool)newParent && !trueParent)
+		if (newParent && !trueParent)
 		{
 			myParent = newParent;
 			parentOffset = myTransform.position - myParent.position;
 		}
-		else if ((bool)newParent && trueParent == true)
+		else if (newParent && trueParent == true)
 		{
 			actualParent = true;
 			myTransform.parent = newParent;
@@ -363,7 +363,7 @@ public class EffectScript : MonoBehaviour
 		}
 		for (int j = 0; j < randomZNodes.Length; j++)
 		{
-			if ((bool)randomZNodes[j])
+			if (randomZNodes[j])
 			{
 				Vector3 nodeEulerAngles = randomZNodes[j].localEulerAngles;
 				nodeEulerAngles.z = UnityEngine.Random.Range(0f, 360f);
@@ -372,7 +372,7 @@ public class EffectScript : MonoBehaviour
 		}
 		for (int k = 0; k < myParticleSystems.Length; k++)
 		{
-			if ((bool)myParticleSystems[k])
+			if (myParticleSystems[k])
 			{
 				myParticleSystems[k].Stop();
 				myParticleSystems[k].Clear();
@@ -393,14 +393,14 @@ public class EffectScript : MonoBehaviour
 	{
 		for (int i = 0; i < myGeo.Length; i++)
 		{
-			if ((bool)myGeo[i].rend)
+			if (myGeo[i].rend)
 			{
 				myGeo[i].rend.enabled = false;
 			}
 		}
 		for (int j = 0; j < myParticleSystems.Length; j++)
 		{
-			if ((bool)myParticleSystems[j])
+			if (myParticleSystems[j])
 			{
 				myParticleSystems[j].Stop();
 			}

@@ -51,7 +51,7 @@ public class ExitVolume : MonoBehaviour
 		motherBrain = (MotherBrain_Ground)GameObject.Find("**MOTHERBRAIN").GetComponent(typeof(MotherBrain_Ground));
 		if (noArrow)
 		{
-			UnityEngine.Object.Destroy(((Transform)myTransform.Find("exitArrow")).gameObject);
+			UnityEngine.Object.Destroy(myTransform.Find("exitArrow").gameObject);
 		}
 	}
 
@@ -66,12 +66,12 @@ public class ExitVolume : MonoBehaviour
 	/// </summary>
 	public virtual void transition(Collider other)
 	{
-		if (!motherBrain.exitVolumesDisabled && ((UnityEngine.Object)other.transform).name == "Player" && (bool)motherBrain && !motherBrain.transitioning && !motherBrain.teleporting && (motherBrain.playerState == CharacterState.moving || motherBrain.playerState == CharacterState.idle))
+		if (!motherBrain.exitVolumesDisabled && other.transform.name == "Player" && motherBrain && !motherBrain.transitioning && !motherBrain.teleporting && (motherBrain.playerState == CharacterState.moving || motherBrain.playerState == CharacterState.idle))
 		{
 			// Passes when this exit is unlocked and its connected exit, if any, is also unlocked.
-			if ((!locked && (bool)connectedExit && !connectedExit.locked) || (!locked && !connectedExit))
+			if ((!locked && connectedExit && !connectedExit.locked) || (!locked && !connectedExit))
 			{
-				if ((bool)myDoor)
+				if (myDoor)
 				{
 					myDoor.Stop();
 					myDoor.Play();
@@ -94,16 +94,16 @@ public class ExitVolume : MonoBehaviour
 				motherBrain.transitioning = true;
 				motherBrain.exitToJumpTo = connectedExit;
 				motherBrain.levelToLoad = loadLevel;
-				if ((bool)connectedExit && (bool)connectedExit.myDoor)
+				if (connectedExit && connectedExit.myDoor)
 				{
 					connectedExit.myDoor.Stop();
 					connectedExit.myDoor.Play();
 				}
 				// Passing through unlocks the far side so the player can come back.
-				if ((bool)connectedExit)
+				if (connectedExit)
 				{
 					connectedExit.locked = false;
-					if ((bool)connectedExit.lockedWall)
+					if (connectedExit.lockedWall)
 					{
 						connectedExit.lockedWall.enabled = false;
 					}
@@ -118,12 +118,12 @@ public class ExitVolume : MonoBehaviour
 				{
 					motherBrain.displayMessage(myKey, DisplayType.Key, false, "Used");
 					keyAnnounce = false;
-					if ((bool)connectedExit)
+					if (connectedExit)
 					{
 						connectedExit.keyAnnounce = false;
 					}
 				}
-				if ((bool)doorSound)
+				if (doorSound)
 				{
 					motherBrain.PlaySound(doorSound, 1f, 1f);
 				}

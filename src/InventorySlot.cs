@@ -31,9 +31,9 @@ public class InventorySlot : MonoBehaviour {
 	}
 	
 	public virtual void Awake(){
-		motherBrain = ((MotherBrain_Map)((GameObject)GameObject.Find("**MOTHERBRAIN")).GetComponent(typeof(MotherBrain_Map)));
+		motherBrain = ((MotherBrain_Map)GameObject.Find("**MOTHERBRAIN").GetComponent(typeof(MotherBrain_Map)));
 		if (motherBrain == null) {
-			motherBrain = ((MotherBrain_Map)((GameObject)GameObject.Find("**MOTHERBRAIN_Menu")).GetComponent(typeof(MotherBrain_Map)));
+			motherBrain = ((MotherBrain_Map)GameObject.Find("**MOTHERBRAIN_Menu").GetComponent(typeof(MotherBrain_Map)));
 		}
 	}
 	

@@ -11,8 +11,8 @@ public class LookAtPlayer : MonoBehaviour {
 		//if there's no motherBrain
 		if (!(motherBrain)) {
 			//find one
-			if (((GameObject)GameObject.Find("**MOTHERBRAIN"))) {
-				motherBrain = ((MotherBrain_Ground)((GameObject)GameObject.Find("**MOTHERBRAIN")).GetComponent(typeof(MotherBrain_Ground)));
+			if (GameObject.Find("**MOTHERBRAIN")) {
+				motherBrain = ((MotherBrain_Ground)GameObject.Find("**MOTHERBRAIN").GetComponent(typeof(MotherBrain_Ground)));
 			}
 		} else {
 			//if there's a player, look at him/her always

@@ -21,7 +21,7 @@ public class MapPin : MonoBehaviour {
 		activationDistance = 10f;
 	}
 	public virtual void Awake (){
-		motherBrain = ((MotherBrain_Map)((GameObject)GameObject.Find("**MOTHERBRAIN")).GetComponent(typeof(MotherBrain_Map)));
+		motherBrain = ((MotherBrain_Map)GameObject.Find("**MOTHERBRAIN").GetComponent(typeof(MotherBrain_Map)));
 	}
 	public virtual void Update (){
 		
