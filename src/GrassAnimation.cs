@@ -50,12 +50,12 @@ public class GrassAnimation : MonoBehaviour
 					// Vertices at or below groundPlane stay fixed, anchoring the blades.
 					if(myVertices[i].y > groundPlane)
 					{
-						var num = timeElapse - myVertices[i].y * verticalSinSize;
+						var phase = timeElapse - myVertices[i].y * verticalSinSize;
 	
 						// The phase shifts with each root's x and z so neighbouring blades move
 						// out of step; bendingOffsetValue adds a constant lean.
-						myVertices[i].x = bendingOffsetValue + (vertexRoots[i].x + Mathf.Sin(num - vertexRoots[i].x * animationOffsetValue - vertexRoots[i].z * depthOffsetValue) * bending);
-						myVertices[i].y = vertexRoots[i].y + verticalSway * (Mathf.Sin(num - verticalSwayTiming - vertexRoots[i].x * animationOffsetValue) * (bending * 0.5f));
+						myVertices[i].x = bendingOffsetValue + (vertexRoots[i].x + Mathf.Sin(phase - vertexRoots[i].x * animationOffsetValue - vertexRoots[i].z * depthOffsetValue) * bending);
+						myVertices[i].y = vertexRoots[i].y + verticalSway * (Mathf.Sin(phase - verticalSwayTiming - vertexRoots[i].x * animationOffsetValue) * (bending * 0.5f));
 					}
 				}
 

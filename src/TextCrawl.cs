@@ -17,7 +17,7 @@ public partial class TextCrawl : MonoBehaviour
     {
         // Reuses the persistent database object if one exists, otherwise spawns it from Resources
         // under the name other scripts search for.
-        if ((bool)GameObject.Find("**DATABASE")) DB = (Database)GameObject.Find("**DATABASE").GetComponent(typeof(Database)); else {
+        if (GameObject.Find("**DATABASE")) DB = (Database)GameObject.Find("**DATABASE").GetComponent(typeof(Database)); else {
             GameObject SpawnDB = (GameObject)Instantiate(Resources.Load("DATABASE"));
             SpawnDB.transform.name = "**DATABASE";
             DB = (Database)SpawnDB.GetComponent(typeof(Database));
@@ -33,18 +33,16 @@ public partial class TextCrawl : MonoBehaviour
     public virtual void Update()
     {
         // Scrolls up at 6 units per second.
-        float move = myTransform.position.y + Time.deltaTime * 6;
-        Vector3 holder = myTransform.position;
-        holder.y = move;
-        Vector3 baller;
-        myTransform.position = baller = holder;
+        float scrollY = myTransform.position.y + Time.deltaTime * 6;
+        Vector3 crawlPosition = myTransform.position;
+        crawlPosition.y = scrollY;
+        myTransform.position = crawlPosition;
         // Past y 275 the text fades at 0.2 alpha per second, so a full fade takes about 5 seconds.
         if (!(myTransform.position.y <= 275)) {
-            float move2 = myRenderer.material.color.a - Time.deltaTime * 0.2F;
-            Color colly = myRenderer.material.color;
-            colly.a = move2;
-            Color motor;
-            myRenderer.material.color = motor = colly;
+            float fadeAlpha = myRenderer.material.color.a - Time.deltaTime * 0.2F;
+            Color fadeColor = myRenderer.material.color;
+            fadeColor.a = fadeAlpha;
+            myRenderer.material.color = fadeColor;
             // Once fully faded, this crawl shuts off and hands control to the first story card.
             if (!(myRenderer.material.color.a > 0)) {
                 enabled = false;

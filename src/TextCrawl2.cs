@@ -35,80 +35,70 @@ public class TextCrawl2 : MonoBehaviour
                 int i = 0;
                 for (; i < associatedCharacter.Length; ++i) {
                     ((associatedCharacter[i] as Renderer)).enabled = true;
-                    if ((bool)particle && !particle.isPlaying) particle.Play();
+                    if (particle && !particle.isPlaying) particle.Play();
                 }
             }
             // Fades in at 2 alpha per second, so about half a second from clear to solid.
-            float move = myRenderer.material.color.a + Time.deltaTime * 2;
-            Color colly = myRenderer.material.color;
-            colly.a = move;
-            Color motor;
-            myRenderer.material.color = motor = colly;
+            float cardAlpha = myRenderer.material.color.a + Time.deltaTime * 2;
+            Color cardColor = myRenderer.material.color;
+            cardColor.a = cardAlpha;
+            myRenderer.material.color = cardColor;
             // Clamps to 1 so the fade-out starts from a known value.
             if (!(myRenderer.material.color.a <= 1)) {
-                System.Int32 celly = 1;
-                Color colly2 = myRenderer.material.color;
-                colly2.a = (float)(celly);
-                Color offy;
-                myRenderer.material.color = offy = colly2;
+                Color clampedColor = myRenderer.material.color;
+                clampedColor.a = 1;
+                myRenderer.material.color = clampedColor;
             }
         }
         // The optional blocker fades out while the card fades in, uncovering it.
-        if ((bool)blocker) if (!(blocker.material.color.a <= 0) && !(this.timer >= visibleDelay)) {
-            float move2 = blocker.material.color.a - Time.deltaTime * 2;
-            Color colly3 = blocker.material.color;
-            colly3.a = move2;
-            Color motor2;
-            blocker.material.color = motor2 = colly3;
+        if (blocker) if (!(blocker.material.color.a <= 0) && !(this.timer >= visibleDelay)) {
+            float blockerAlpha = blocker.material.color.a - Time.deltaTime * 2;
+            Color blockerColor = blocker.material.color;
+            blockerColor.a = blockerAlpha;
+            blocker.material.color = blockerColor;
             // Clamped at 0 so it can later fade back in from 0.
             if (!(blocker.material.color.a >= 0)) {
-                System.Int32 celly2 = 0;
-                Color colly4 = blocker.material.color;
-                colly4.a = (float)(celly2);
-                Color offy2;
-                blocker.material.color = offy2 = colly4;
+                Color clampedColor = blocker.material.color;
+                clampedColor.a = 0;
+                blocker.material.color = clampedColor;
             }
         }
         // After visibleDelay the card fades out and the blocker fades back over it.
         if (!(this.timer < visibleDelay)) {
-            float move3 = myRenderer.material.color.a - Time.deltaTime * 2;
-            Color colly5 = myRenderer.material.color;
-            colly5.a = move3;
-            Color motor3;
-            myRenderer.material.color = motor3 = colly5;
-            if ((bool)blocker) {
-                float move4 = blocker.material.color.a + Time.deltaTime * 2;
-                Color colly6 = blocker.material.color;
-                colly6.a = move4;
-                Color motor4;
-                blocker.material.color = motor4 = colly6;
+            float cardAlpha = myRenderer.material.color.a - Time.deltaTime * 2;
+            Color cardColor = myRenderer.material.color;
+            cardColor.a = cardAlpha;
+            myRenderer.material.color = cardColor;
+            if (blocker) {
+                float blockerAlpha = blocker.material.color.a + Time.deltaTime * 2;
+                Color blockerColor = blocker.material.color;
+                blockerColor.a = blockerAlpha;
+                blocker.material.color = blockerColor;
                 if (!(blocker.material.color.a <= 1)) {
-                    System.Int32 celly3 = 1;
-                    Color colly7 = blocker.material.color;
-                    colly7.a = (float)(celly3);
-                    Color offy3;
-                    blocker.material.color = offy3 = colly7;
+                    Color clampedColor = blocker.material.color;
+                    clampedColor.a = 1;
+                    blocker.material.color = clampedColor;
                 }
             }
-            if ((bool)particle && particle.isPlaying) particle.Stop();
+            if (particle && particle.isPlaying) particle.Stop();
         }
         // One second after visibleDelay the fade is over at 2 alpha per second, so the card hides
         // itself and moves on.
         if (!(this.timer < visibleDelay + 1)) {
             enabled = false;
             myRenderer.enabled = false;
-            int i2 = 0;
-            for (; i2 < associatedCharacter.Length; ++i2) {
-                ((associatedCharacter[i2] as Renderer)).enabled = false;
+            int i = 0;
+            for (; i < associatedCharacter.Length; ++i) {
+                ((associatedCharacter[i] as Renderer)).enabled = false;
             }
             // Particles are cleared only when another card follows; the last card leaves them
             // running for the scene change.
-            if ((bool)nextUp) {
-                if ((bool)particle) particle.Clear();
+            if (nextUp) {
+                if (particle) particle.Clear();
                 nextUp.enabled = true;
             } else {
                 // With no next card the chain ends: music fades and the scene switches.
-                if ((bool)musicToFade) musicToFade.fade = true;
+                if (musicToFade) musicToFade.fade = true;
                 if (!(epilogue)) {
                     StartCoroutine("goToMap");
                 } else {
@@ -126,7 +116,7 @@ public class TextCrawl2 : MonoBehaviour
         // Silences the track before the scene switch.
         DB.musicManager.activeTrack = MusicName.empty;
         yield return new WaitForSeconds(1);
-        if ((DB.quests.quests[(int)42]).status == QuestStatus.active) {
+        if ((DB.quests.quests[42]).status == QuestStatus.active) {
             DB.levelToLoad = "Epilogue";
         } else {
             DB.levelToLoad = "Epilogue2";
@@ -141,8 +131,8 @@ public class TextCrawl2 : MonoBehaviour
     {
         yield return new WaitForSeconds(1.2F);
         DB = (Database)((GameObject.Find("**DATABASE")).GetComponent(typeof(Database)));
-        ((DB.quests.quests[(int)76])).status = QuestStatus.complete;
-        PlayerPrefs.SetInt("NG+", (int)(1));
+        ((DB.quests.quests[76])).status = QuestStatus.complete;
+        PlayerPrefs.SetInt("NG+", 1);
         DB.requestSave();
         DB.levelToLoad = "map";
         DB.doorToEnter = "Exit_Main";

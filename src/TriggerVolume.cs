@@ -47,11 +47,11 @@ public class TriggerVolume : MonoBehaviour
     /// </summary>
     public virtual IEnumerator executeTriggerEvents()
     {
-        float threatLevel;
+        float eventDelay;
         int i = 0;
         for (; i < eventList.Length; ++i) {
-            threatLevel = (float)((((eventList[i] as TriggerEvent))).eventDelay);
-            yield return new WaitForSeconds(threatLevel);
+            eventDelay = (((eventList[i] as TriggerEvent))).eventDelay;
+            yield return new WaitForSeconds(eventDelay);
             if ((((eventList[i] as TriggerEvent))).eventType == EventTypes.aggro) {
                 int j = 0;
                 // The loop step runs after the body, so each target is fetched before aggro starts
@@ -64,81 +64,81 @@ public class TriggerVolume : MonoBehaviour
                 if ((((eventList[i] as TriggerEvent)).eventObjects.Length > 0)) (((((eventList[i] as TriggerEvent)).eventObjects[0] as GameObject)).transform).position = motherBrain.playerTransform.position;
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.closeGate)) {
                 Gate currentGate;
-                int j2 = 0;
-                for (; j2 < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j2) {
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j) {
                     // Missing entries are skipped here, unlike the aggro case.
-                    if ((bool)(((eventList[i] as TriggerEvent)).eventObjects[j2])) {
-                        currentGate = (Gate)((((((eventList[i] as TriggerEvent)).eventObjects[j2] as GameObject))).GetComponent(typeof(Gate)));
+                    if (((eventList[i] as TriggerEvent)).eventObjects[j]) {
+                        currentGate = (Gate)((((((eventList[i] as TriggerEvent)).eventObjects[j] as GameObject))).GetComponent(typeof(Gate)));
                         currentGate.close();
                     }
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.openGate)) {
-                Gate currentGate2;
-                int j3 = 0;
-                for (; j3 < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j3) {
-                    if ((bool)(((eventList[i] as TriggerEvent)).eventObjects[j3])) {
-                        currentGate2 = (Gate)((((((eventList[i] as TriggerEvent)).eventObjects[j3] as GameObject))).GetComponent(typeof(Gate)));
-                        currentGate2.open();
+                Gate currentGate;
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j) {
+                    if (((eventList[i] as TriggerEvent)).eventObjects[j]) {
+                        currentGate = (Gate)((((((eventList[i] as TriggerEvent)).eventObjects[j] as GameObject))).GetComponent(typeof(Gate)));
+                        currentGate.open();
                     }
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.goHostile)) {
-                int j4 = 0;
-                for (; j4 < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j4) {
-                    if ((bool)(((eventList[i] as TriggerEvent)).eventObjects[j4])) {
-                        tempTarget = (Target)((((((eventList[i] as TriggerEvent)).eventObjects[j4] as GameObject))).GetComponent(typeof(Target)));
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j) {
+                    if (((eventList[i] as TriggerEvent)).eventObjects[j]) {
+                        tempTarget = (Target)((((((eventList[i] as TriggerEvent)).eventObjects[j] as GameObject))).GetComponent(typeof(Target)));
                         tempTarget.hostile = true;
                     }
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.goFriendly)) {
-                int j5 = 0;
-                for (; j5 < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j5) {
-                    if ((bool)(((eventList[i] as TriggerEvent)).eventObjects[j5])) {
-                        tempTarget = (Target)((((((eventList[i] as TriggerEvent)).eventObjects[j5] as GameObject))).GetComponent(typeof(Target)));
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventObjects.Length; ++j) {
+                    if (((eventList[i] as TriggerEvent)).eventObjects[j]) {
+                        tempTarget = (Target)((((((eventList[i] as TriggerEvent)).eventObjects[j] as GameObject))).GetComponent(typeof(Target)));
                         tempTarget.hostile = false;
                     }
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.questUnavailable)) {
                 System.Int32 questNum;
-                int j6 = 0;
+                int j = 0;
                 // Arguments are quest indices as text; each is parsed, then that quest is set in
                 // the loop step.
-                for (; j6 < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[(int)(questNum)].status = QuestStatus.unavailable, ++j6) {
-                    questNum = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j6] as string));
+                for (; j < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[questNum].status = QuestStatus.unavailable, ++j) {
+                    questNum = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j] as string));
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.questAvailable)) {
-                System.Int32 questNum2;
-                int j7 = 0;
-                for (; j7 < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[(int)(questNum2)].status = QuestStatus.available, ++j7) {
-                    questNum2 = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j7] as string));
+                System.Int32 questNum;
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[questNum].status = QuestStatus.available, ++j) {
+                    questNum = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j] as string));
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.questActive)) {
-                System.Int32 questNum3;
-                int j8 = 0;
-                for (; j8 < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[(int)(questNum3)].status = QuestStatus.active, ++j8) {
-                    questNum3 = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j8] as string));
+                System.Int32 questNum;
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[questNum].status = QuestStatus.active, ++j) {
+                    questNum = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j] as string));
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.cinematicWalk)) {
                 // Needs two objects: the walker with a Target, and the Transform it walks to.
-                if ((((bool)(((eventList[i] as TriggerEvent)).eventObjects[0])) && ((bool)(((eventList[i] as TriggerEvent)).eventObjects[1])))) {
+                if (((((eventList[i] as TriggerEvent)).eventObjects[0]) && (((eventList[i] as TriggerEvent)).eventObjects[1]))) {
                     tempTarget = (Target)((((((eventList[i] as TriggerEvent)).eventObjects[0] as GameObject))).GetComponent(typeof(Target)));
                     tempTarget.cinematicWalkingTarget = (((((eventList[i] as TriggerEvent)).eventObjects[1] as GameObject)).transform);
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.questComplete)) {
-                int j9 = 0;
+                int j = 0;
                 // Each argument is parsed and its quest marked complete.
-                for (; j9 < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j9] as string))].status = QuestStatus.complete, ++j9) {
+                for (; j < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.DB.quests.quests[UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j] as string))].status = QuestStatus.complete, ++j) {
                     
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.grantXP)) {
-                System.Int32 wellAT;
-                int j10 = 0;
+                System.Int32 xpAmount;
+                int j = 0;
                 // Each argument is a separate XP amount granted in turn.
-                for (; j10 < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.gainXP(wellAT), ++j10) wellAT = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j10] as string));
+                for (; j < ((eventList[i] as TriggerEvent)).eventArguments.Length; motherBrain.gainXP(xpAmount), ++j) xpAmount = UnityBuiltins.parseInt((((eventList[i] as TriggerEvent)).eventArguments[j] as string));
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.textMessage)) {
-                int j11 = 0;
-                for (; j11 < ((eventList[i] as TriggerEvent)).eventArguments.Length; ++j11) {
+                int j = 0;
+                for (; j < ((eventList[i] as TriggerEvent)).eventArguments.Length; ++j) {
                     // Every argument is shown as its own message.
-                    motherBrain.displayMessage(0, DisplayType.String, false, (((eventList[i] as TriggerEvent)).eventArguments[j11] as string));
+                    motherBrain.displayMessage(0, DisplayType.String, false, (((eventList[i] as TriggerEvent)).eventArguments[j] as string));
                 }
             } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.startBossMusic)) {
                 motherBrain.DB.musicManager.activeTrack = MusicName.boss;
@@ -148,7 +148,7 @@ public class TriggerVolume : MonoBehaviour
                 motherBrain.PlaySound(motherBrain.globalAudioClips[24], 1, 1);
             } else {
                 if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.forceDialog)) {
-                    if (((((eventList[i] as TriggerEvent)).eventObjects.Length > 0) && ((bool)(((eventList[i] as TriggerEvent)).eventObjects[0])))) {
+                    if (((((eventList[i] as TriggerEvent)).eventObjects.Length > 0) && (((eventList[i] as TriggerEvent)).eventObjects[0]))) {
                         tempTarget = (Target)((((((eventList[i] as TriggerEvent)).eventObjects[0] as GameObject))).GetComponent(typeof(Target)));
                         motherBrain.forceDialog(tempTarget);
                     }
@@ -172,7 +172,7 @@ public class TriggerVolume : MonoBehaviour
                         } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.focusCamera)) {
                             // Camera focus uses the first object's Transform; clearCameraFocus
                             // sets it back to null.
-                            if ((bool)(((eventList[i] as TriggerEvent)).eventObjects[0])) motherBrain.cinematicCamera = (((((eventList[i] as TriggerEvent)).eventObjects[0] as GameObject)).transform);
+                            if (((eventList[i] as TriggerEvent)).eventObjects[0]) motherBrain.cinematicCamera = (((((eventList[i] as TriggerEvent)).eventObjects[0] as GameObject)).transform);
                         } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.clearCameraFocus)) {
                             motherBrain.cinematicCamera = null;
                         } else if ((((eventList[i] as TriggerEvent)).eventType == EventTypes.fadeMusic)) {
