@@ -37,17 +37,14 @@ public class Title : MonoBehaviour
     {
         // Until fade is set, the fader fades out at 1 alpha per second, then is disabled.
         if (!fade) if (!(fader.material.color.a <= 0)) {
-            float move = fader.material.color.a - Time.deltaTime;
-            Color colly = fader.material.color;
-            colly.a = move;
-            Color motor;
-            fader.material.color = motor = colly;
+            float fadeAlpha = fader.material.color.a - Time.deltaTime;
+            Color fadeColor = fader.material.color;
+            fadeColor.a = fadeAlpha;
+            fader.material.color = fadeColor;
             if (!(fader.material.color.a > 0)) {
-                System.Int32 celly = 0;
-                Color colly2 = fader.material.color;
-                colly2.a = (float)(celly);
-                Color offy;
-                fader.material.color = offy = colly2;
+                Color clampedColor = fader.material.color;
+                clampedColor.a = 0;
+                fader.material.color = clampedColor;
                 fader.enabled = false;
             }
             return;
@@ -57,17 +54,14 @@ public class Title : MonoBehaviour
         if (fade) if (!(fader.material.color.a >= 1)) {
             music.volume = music.volume - Time.deltaTime * 0.7F;
             if (!fader.enabled) fader.enabled = true;
-            float move2 = fader.material.color.a + Time.deltaTime;
-            Color colly3 = fader.material.color;
-            colly3.a = move2;
-            Color motor2;
-            fader.material.color = motor2 = colly3;
+            float fadeAlpha = fader.material.color.a + Time.deltaTime;
+            Color fadeColor = fader.material.color;
+            fadeColor.a = fadeAlpha;
+            fader.material.color = fadeColor;
             if (!(fader.material.color.a <= 1F)) {
-                System.Single celly2 = 1F;
-                Color colly4 = fader.material.color;
-                colly4.a = celly2;
-                Color offy2;
-                fader.material.color = offy2 = colly4;
+                Color clampedColor = fader.material.color;
+                clampedColor.a = 1F;
+                fader.material.color = clampedColor;
             }
         }
     }
