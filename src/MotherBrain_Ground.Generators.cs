@@ -94,9 +94,8 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					// For example, a target at mid-screen gives a goal of 3.6 - 4.9 * 0.5 = 1.15.
 					// Easing by deltaTime * 10 closes about a sixth of the gap per frame at 60
 					// fps.
-					float arrowX = Mathf.Lerp(self.bottomSpeechArrow[0].localPosition.x, 3.6f - 4.9f * (screenPoint.x / Screen.width), Time.deltaTime * 10f);
 					Vector3 arrowPosition = self.bottomSpeechArrow[0].localPosition;
-					arrowPosition.x = arrowX;
+					arrowPosition.x = Mathf.Lerp(self.bottomSpeechArrow[0].localPosition.x, 3.6f - 4.9f * (screenPoint.x / Screen.width), Time.deltaTime * 10f);
 					self.bottomSpeechArrow[0].localPosition = arrowPosition;
 					p = self.HUDCamera.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 5f));
 					self.bottomSpeechArrow[1].position = p;
@@ -106,16 +105,14 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					// only one frame's step.
 					if ((!(self.bottomSpeechArrow[1].position.y >= self.bottomSpeechArrow[0].position.y + 0.8f) && self.bottomSpeechArrowRend.material.color.a > 0f) || !(self.bottomSpeechArrow[0].localPosition.x <= 3.3f))
 					{
-						float fadedAlpha = self.bottomSpeechArrowRend.material.color.a - Time.deltaTime * 2f;
 						Color arrowColor = self.bottomSpeechArrowRend.material.color;
-						arrowColor.a = fadedAlpha;
+						arrowColor.a = self.bottomSpeechArrowRend.material.color.a - Time.deltaTime * 2f;
 						self.bottomSpeechArrowRend.material.color = arrowColor;
 					}
 					else if (!(self.bottomSpeechArrowRend.material.color.a >= 1f))
 					{
-						float raisedAlpha = self.bottomSpeechArrowRend.material.color.a + Time.deltaTime * 2f;
 						Color arrowColor = self.bottomSpeechArrowRend.material.color;
-						arrowColor.a = raisedAlpha;
+						arrowColor.a = self.bottomSpeechArrowRend.material.color.a + Time.deltaTime * 2f;
 						self.bottomSpeechArrowRend.material.color = arrowColor;
 					}
 					self.showActionBar = false;
@@ -205,7 +202,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 						{
 							// Empty slots in targetArray are skipped through Unity's implicit bool
 							// check on destroyed or missing objects.
-							if ((bool)self.targetArray[targetIndex] && self.targetArray[targetIndex].myFaction == faction)
+							if (self.targetArray[targetIndex] && self.targetArray[targetIndex].myFaction == faction)
 							{
 								self.targetArray[targetIndex].hostile = true;
 								self.targetArray[targetIndex].walking = false;
@@ -227,7 +224,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					{
 						self.cinematicCamera = self.playerTarget.myTransform;
 					}
-					else if (action.actionType == ResponseActionType.cinematicCameraOnBuddy && (bool)self.playerTarget.dialogBuddy)
+					else if (action.actionType == ResponseActionType.cinematicCameraOnBuddy && self.playerTarget.dialogBuddy)
 					{
 						self.cinematicCamera = self.playerTarget.dialogBuddy.myTransform;
 					}
@@ -245,7 +242,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					}
 					else if (action.actionType == ResponseActionType.changeBuddyFaction)
 					{
-						if ((bool)self.playerTarget.dialogBuddy)
+						if (self.playerTarget.dialogBuddy)
 						{
 							self.playerTarget.dialogBuddy.myFaction = UnityBuiltins.parseInt(action.argument);
 						}
@@ -255,7 +252,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 						faction = UnityBuiltins.parseInt(action.argument);
 						for (targetIndex = 0; targetIndex < self.targetArray.Length; targetIndex++)
 						{
-							if ((bool)self.targetArray[targetIndex] && self.targetArray[targetIndex].myFaction == faction)
+							if (self.targetArray[targetIndex] && self.targetArray[targetIndex].myFaction == faction)
 							{
 								self.targetArray[targetIndex].allyMode = true;
 							}
@@ -382,11 +379,11 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					}
 					else if (action.actionType == ResponseActionType.buddyInvulnerable)
 					{
-						if ((bool)self.playerTarget.dialogBuddy && self.playerTarget.dialogBuddy.cantDie)
+						if (self.playerTarget.dialogBuddy && self.playerTarget.dialogBuddy.cantDie)
 						{
 							self.playerTarget.dialogBuddy.cantDie = false;
 						}
-						else if ((bool)self.playerTarget.dialogBuddy)
+						else if (self.playerTarget.dialogBuddy)
 						{
 							self.playerTarget.dialogBuddy.cantDie = true;
 						}
@@ -494,19 +491,19 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					{
 						self.playerTarget.dontResetState = false;
 					}
-					if ((bool)self.playerTarget.dialogBuddy && !self.playerTarget.dialogBuddy.dontResetState)
+					if (self.playerTarget.dialogBuddy && !self.playerTarget.dialogBuddy.dontResetState)
 					{
 						self.playerTarget.dialogBuddy.myState = TargetState.sentry;
 					}
-					else if ((bool)self.playerTarget.dialogBuddy)
+					else if (self.playerTarget.dialogBuddy)
 					{
 						self.playerTarget.dialogBuddy.dontResetState = false;
 					}
-					if ((bool)self.playerTarget.dialogBuddy2 && !self.playerTarget.dialogBuddy2.dontResetState)
+					if (self.playerTarget.dialogBuddy2 && !self.playerTarget.dialogBuddy2.dontResetState)
 					{
 						self.playerTarget.dialogBuddy2.myState = TargetState.sentry;
 					}
-					else if ((bool)self.playerTarget.dialogBuddy2)
+					else if (self.playerTarget.dialogBuddy2)
 					{
 						self.playerTarget.dialogBuddy2.dontResetState = false;
 					}

@@ -86,7 +86,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
             int i;
             int messageCount;
             i = 0;
-            messageCount = UnityScript.Lang.Extensions.get_length(((System.Array)(textMessages)));
+            messageCount = UnityScript.Lang.Extensions.get_length(textMessages);
             for (; i < messageCount; i++) {
                 if (!(textMessages[i].life <= 0)) {
                     float removed_time;
@@ -163,7 +163,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                         int j;
                         int otherCount;
                         j = 0;
-                        otherCount = UnityScript.Lang.Extensions.get_length(((System.Array)(textMessages)));
+                        otherCount = UnityScript.Lang.Extensions.get_length(textMessages);
                         for (; j < otherCount; j++) {
                             // Only entries with more than 0.3 life left are moved. Entries that
                             // are exiting themselves move on their own. For example, if entry i
@@ -312,7 +312,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
         // at depth 5.
         UnityEngine.Vector2 t;
         UnityEngine.Vector3 pos;
-        if (showTopSpeech && (bool)topSpeechArrowTarget) {
+        if (showTopSpeech && topSpeechArrowTarget) {
             // The head offset is 2.4 for the top speaker and 3.2 for the bottom one.
             t = ((UnityEngine.Vector2)(cameraLens.WorldToScreenPoint(topSpeechArrowTarget.position + new UnityEngine.Vector3(0, 2.4f, 0))));
             UnityEngine.Vector3 arrowPosition;
@@ -343,7 +343,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                 }
             }
         }
-        if (showBottomSpeech && (bool)bottomSpeechArrowTarget) {
+        if (showBottomSpeech && bottomSpeechArrowTarget) {
             t = ((UnityEngine.Vector2)(cameraLens.WorldToScreenPoint(bottomSpeechArrowTarget.position + new UnityEngine.Vector3(0, 3.2f, 0))));
             UnityEngine.Vector3 arrowPosition;
             arrowPosition = bottomSpeechArrow[0].localPosition;
@@ -523,14 +523,14 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
         // The bar switches to friendly when a non-hostile target is selected while in combat mode.
         // It also switches when the friendly target changes, so the functions are rebuilt for the
         // new target. crazyMode blocks friendly mode, and so does talking.
-        if (playerState != CharacterState.talking && (bool)playerTarget && !playerTarget.hostile && actionBarState == ActionBarState.combat && !crazyMode || playerState != CharacterState.talking && (bool)playerTarget && !playerTarget.hostile && (UnityEngine.Object)currentFriendlyTarget != (UnityEngine.Object)playerTarget && !crazyMode) {
+        if (playerState != CharacterState.talking && playerTarget && !playerTarget.hostile && actionBarState == ActionBarState.combat && !crazyMode || playerState != CharacterState.talking && playerTarget && !playerTarget.hostile && currentFriendlyTarget != playerTarget && !crazyMode) {
             currentFriendlyTarget = playerTarget;
             actionBarState = ActionBarState.friendly;
             ShowActionBar();
         } else {
             // The bar falls back to combat when the target becomes hostile, when crazyMode starts,
             // or when the target is lost.
-            if ((bool)playerTarget && playerTarget.hostile && actionBarState == ActionBarState.friendly || crazyMode && actionBarState == ActionBarState.friendly || (UnityEngine.Object)playerTarget == (UnityEngine.Object)null && actionBarState == ActionBarState.friendly) {
+            if (playerTarget && playerTarget.hostile && actionBarState == ActionBarState.friendly || crazyMode && actionBarState == ActionBarState.friendly || playerTarget == null && actionBarState == ActionBarState.friendly) {
                 actionBarState = ActionBarState.combat;
                 ShowActionBar();
             }
@@ -615,7 +615,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                 int i;
                 int skillCount;
                 i = 0;
-                skillCount = UnityScript.Lang.Extensions.get_length(((System.Array)(DB.equippedSkills)));
+                skillCount = UnityScript.Lang.Extensions.get_length(DB.equippedSkills);
                 for (; i < skillCount; i++) {
                     bool cooldownNotPaused;
                     cooldownNotPaused = true;
@@ -626,9 +626,9 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                             int j;
                             int petCount;
                             j = 0;
-                            petCount = UnityScript.Lang.Extensions.get_length(((System.Array)(myPet)));
+                            petCount = UnityScript.Lang.Extensions.get_length(myPet);
                             for (; j < petCount; j++) {
-                                if ((bool)myPet[j] && myPet[j].petType == PetType.mummy && !(myPet[j].health <= 0)) {
+                                if (myPet[j] && myPet[j].petType == PetType.mummy && !(myPet[j].health <= 0)) {
                                     cooldownNotPaused = false;
                                 }
                             }
@@ -691,19 +691,19 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                     // A slot is usable only if every activation requirement of its skill passes.
                     // Each check can only clear enabled, so the order of requirements does not
                     // matter. An Empty slot or a skill with no requirements stays usable.
-                    if (i < UnityScript.Lang.Extensions.get_length(((System.Array)(DB.equippedSkills))) && DB.equippedSkills[i] != SkillName.Empty) {
+                    if (i < UnityScript.Lang.Extensions.get_length(DB.equippedSkills) && DB.equippedSkills[i] != SkillName.Empty) {
                         {
                             int j;
                             int requirementCount;
                             j = 0;
-                            requirementCount = UnityScript.Lang.Extensions.get_length(((System.Array)(DB.skills[((int)(DB.equippedSkills[i]))].activationRequirements)));
+                            requirementCount = UnityScript.Lang.Extensions.get_length(DB.skills[((int)(DB.equippedSkills[i]))].activationRequirements);
                             for (; j < requirementCount; j++) {
                                 ActivationRequirement currentRequirement;
                                 currentRequirement = DB.skills[((int)(DB.equippedSkills[i]))].activationRequirements[j];
                                 if (currentRequirement == ActivationRequirement.meleeRange) {
                                     // With no target, the melee range and minimum range checks
                                     // pass.
-                                    if ((bool)playerTarget && !(UnityEngine.Vector3.Distance(playerTransform.position, playerTarget.myTransform.position) <= 9.2f)) {
+                                    if (playerTarget && !(UnityEngine.Vector3.Distance(playerTransform.position, playerTarget.myTransform.position) <= 9.2f)) {
                                         enabled = false;
                                     }
                                 } else {
@@ -732,7 +732,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                 } else {
                                                     if (currentRequirement == ActivationRequirement.hasTarget) {
                                                         // The skill needs a living target.
-                                                        if ((UnityEngine.Object)playerTarget == (UnityEngine.Object)null || (UnityEngine.Object)playerTarget != (UnityEngine.Object)null && !(playerTarget.health > 0)) {
+                                                        if (playerTarget == null || playerTarget != null && !(playerTarget.health > 0)) {
                                                             enabled = false;
                                                         }
                                                     } else {
@@ -785,7 +785,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                         }
                                                                                     } else {
                                                                                         if (currentRequirement == ActivationRequirement.noContainer) {
-                                                                                            if ((bool)playerTarget && playerTarget.container) {
+                                                                                            if (playerTarget && playerTarget.container) {
                                                                                                 enabled = false;
                                                                                             }
                                                                                         } else {
@@ -795,7 +795,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                 }
                                                                                             } else {
                                                                                                 if (currentRequirement == ActivationRequirement.minimumRange) {
-                                                                                                    if ((bool)playerTarget && !(UnityEngine.Vector3.Distance(playerTransform.position, playerTarget.myTransform.position) > 7.5f)) {
+                                                                                                    if (playerTarget && !(UnityEngine.Vector3.Distance(playerTransform.position, playerTarget.myTransform.position) > 7.5f)) {
                                                                                                         enabled = false;
                                                                                                     }
                                                                                                 } else {
@@ -804,9 +804,9 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                             int k;
                                                                                                             int petCount;
                                                                                                             k = 0;
-                                                                                                            petCount = UnityScript.Lang.Extensions.get_length(((System.Array)(myPet)));
+                                                                                                            petCount = UnityScript.Lang.Extensions.get_length(myPet);
                                                                                                             for (; k < petCount; k++) {
-                                                                                                                if ((bool)myPet[k] && !(myPet[k].health <= 0) && myPet[k].petType == PetType.mummy) {
+                                                                                                                if (myPet[k] && !(myPet[k].health <= 0) && myPet[k].petType == PetType.mummy) {
                                                                                                                     enabled = false;
                                                                                                                 }
                                                                                                             }
@@ -831,25 +831,25 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                                         int k;
                                                                                                                         int targetCount;
                                                                                                                         k = 0;
-                                                                                                                        targetCount = UnityScript.Lang.Extensions.get_length(((System.Array)(targetArray)));
+                                                                                                                        targetCount = UnityScript.Lang.Extensions.get_length(targetArray);
                                                                                                                         for (; k < targetCount; k++) {
-                                                                                                                            if ((bool)targetArray[k] && validTarget(targetArray[k])) {
-                                                                                                                                if ((UnityEngine.Object)targetArray[k].myTargetTransform == (UnityEngine.Object)playerTransform) {
+                                                                                                                            if (targetArray[k] && validTarget(targetArray[k])) {
+                                                                                                                                if (targetArray[k].myTargetTransform == playerTransform) {
                                                                                                                                     enabled = false;
                                                                                                                                 }
-                                                                                                                                if ((bool)targetArray[k].myTarget && targetArray[k].myTarget.charmed) {
+                                                                                                                                if (targetArray[k].myTarget && targetArray[k].myTarget.charmed) {
                                                                                                                                     enabled = false;
                                                                                                                                 }
-                                                                                                                                if ((bool)targetArray[k].myTarget && targetArray[k].myTarget.allyMode) {
+                                                                                                                                if (targetArray[k].myTarget && targetArray[k].myTarget.allyMode) {
                                                                                                                                     enabled = false;
                                                                                                                                 }
                                                                                                                                 {
                                                                                                                                     int l;
                                                                                                                                     int petCount;
                                                                                                                                     l = 0;
-                                                                                                                                    petCount = UnityScript.Lang.Extensions.get_length(((System.Array)(myPet)));
+                                                                                                                                    petCount = UnityScript.Lang.Extensions.get_length(myPet);
                                                                                                                                     for (; l < petCount; l++) {
-                                                                                                                                        if ((bool)myPet[l] && (UnityEngine.Object)targetArray[k].myTarget == (UnityEngine.Object)myPet[l]) {
+                                                                                                                                        if (myPet[l] && targetArray[k].myTarget == myPet[l]) {
                                                                                                                                             enabled = false;
                                                                                                                                         }
                                                                                                                                     }
@@ -865,10 +865,10 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                                             int k;
                                                                                                                             int targetCount;
                                                                                                                             k = 0;
-                                                                                                                            targetCount = UnityScript.Lang.Extensions.get_length(((System.Array)(targetArray)));
+                                                                                                                            targetCount = UnityScript.Lang.Extensions.get_length(targetArray);
                                                                                                                             for (; k < targetCount; k++) {
                                                                                                                                 // Needs at least one valid target within 30 units.
-                                                                                                                                if ((bool)targetArray[k] && validTarget(targetArray[k]) && !(UnityEngine.Vector3.Distance(playerTransform.position, targetArray[k].myTransform.position) > 30))
+                                                                                                                                if (targetArray[k] && validTarget(targetArray[k]) && !(UnityEngine.Vector3.Distance(playerTransform.position, targetArray[k].myTransform.position) > 30))
                                                                                                                                 {
                                                                                                                                     foundIt = true;
                                                                                                                                 }
@@ -885,13 +885,13 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                                                 int k;
                                                                                                                                 int targetCount;
                                                                                                                                 k = 0;
-                                                                                                                                targetCount = UnityScript.Lang.Extensions.get_length(((System.Array)(targetArray)));
+                                                                                                                                targetCount = UnityScript.Lang.Extensions.get_length(targetArray);
                                                                                                                                 for (; k < targetCount; k++) {
                                                                                                                                     // A usable corpse is a dead, visible, unconsumed
                                                                                                                                     // target that is not in the waiting state and lies
                                                                                                                                     // within 30 units. The NoPet variant also excludes
                                                                                                                                     // pets.
-                                                                                                                                    if ((bool)targetArray[k] && !targetArray[k].corpseConsumed && !targetArray[k].hidden && !(targetArray[k].health > 0) && targetArray[k].myState != TargetState.waiting && !(UnityEngine.Vector3.Distance(playerTransform.position, targetArray[k].myTransform.position) > 30))
+                                                                                                                                    if (targetArray[k] && !targetArray[k].corpseConsumed && !targetArray[k].hidden && !(targetArray[k].health > 0) && targetArray[k].myState != TargetState.waiting && !(UnityEngine.Vector3.Distance(playerTransform.position, targetArray[k].myTransform.position) > 30))
                                                                                                                                     {
                                                                                                                                         foundIt2 = true;
                                                                                                                                     }
@@ -908,9 +908,9 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                                                     int k;
                                                                                                                                     int targetCount;
                                                                                                                                     k = 0;
-                                                                                                                                    targetCount = UnityScript.Lang.Extensions.get_length(((System.Array)(targetArray)));
+                                                                                                                                    targetCount = UnityScript.Lang.Extensions.get_length(targetArray);
                                                                                                                                     for (; k < targetCount; k++) {
-                                                                                                                                        if ((bool)targetArray[k] && !targetArray[k].pet && !targetArray[k].corpseConsumed && !targetArray[k].hidden && !(targetArray[k].health > 0) && targetArray[k].myState != TargetState.waiting && !(UnityEngine.Vector3.Distance(playerTransform.position, targetArray[k].myTransform.position) > 30))
+                                                                                                                                        if (targetArray[k] && !targetArray[k].pet && !targetArray[k].corpseConsumed && !targetArray[k].hidden && !(targetArray[k].health > 0) && targetArray[k].myState != TargetState.waiting && !(UnityEngine.Vector3.Distance(playerTransform.position, targetArray[k].myTransform.position) > 30))
                                                                                                                                         {
                                                                                                                                             foundIt3 = true;
                                                                                                                                         }
@@ -936,11 +936,11 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                                                                                                                             int k;
                                                                                                                                             int auraCount;
                                                                                                                                             k = 0;
-                                                                                                                                            auraCount = UnityScript.Lang.Extensions.get_length(((System.Array)(auras)));
+                                                                                                                                            auraCount = UnityScript.Lang.Extensions.get_length(auras);
                                                                                                                                             for (; k < auraCount; k++) {
                                                                                                                                                 if (!(auras[k].auraDuration <= 0) && auras[k].auraStacks > 0 && !DB.auras[k].buff) {
                                                                                                                                                     foundIt3 = false;
-                                                                                                                                                    k = UnityScript.Lang.Extensions.get_length(((System.Array)(auras)));
+                                                                                                                                                    k = UnityScript.Lang.Extensions.get_length(auras);
                                                                                                                                                 }
                                                                                                                                             }
                                                                                                                                         }
@@ -1041,7 +1041,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                     int functionCount;
                     bool shade = false;
                     i = 0;
-                    functionCount = UnityScript.Lang.Extensions.get_length(((System.Array)(friendlyFunctions)));
+                    functionCount = UnityScript.Lang.Extensions.get_length(friendlyFunctions);
                     for (; i < functionCount; i++) {
                         if (borderGlow[i].enabled && queuedAbility != i) {
                             UnityEngine.Color color;
@@ -1069,7 +1069,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                         // Thievery is shaded beyond 9.2 units, when the target is targeting the
                         // player, when the target is already opened, or when the target cannot be
                         // robbed.
-                        if (friendlyFunctions[i] == FriendlyFunction.thievery && (bool)playerTarget && UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) > 9.2f || friendlyFunctions[i] == FriendlyFunction.thievery && (bool)playerTarget && (UnityEngine.Object)playerTarget.myTargetTransform == (UnityEngine.Object)playerTransform || friendlyFunctions[i] == FriendlyFunction.thievery && (bool)playerTarget && playerTarget.opened || friendlyFunctions[i] == FriendlyFunction.thievery && (bool)playerTarget && !playerTarget.canBeRobbed) {
+                        if (friendlyFunctions[i] == FriendlyFunction.thievery && playerTarget && UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) > 9.2f || friendlyFunctions[i] == FriendlyFunction.thievery && playerTarget && playerTarget.myTargetTransform == playerTransform || friendlyFunctions[i] == FriendlyFunction.thievery && playerTarget && playerTarget.opened || friendlyFunctions[i] == FriendlyFunction.thievery && playerTarget && !playerTarget.canBeRobbed) {
                             shade = true;
                         } else {
                             if (friendlyFunctions[i] == FriendlyFunction.thievery) {
@@ -1079,7 +1079,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                         // Talk is shaded beyond 18 units. Within range it is also shaded while any
                         // valid enemy is targeting the player, a charmed or allied character, or
                         // one of the player's pets.
-                        if (friendlyFunctions[i] == FriendlyFunction.talk && (bool)playerTarget && !(UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) <= 18)) {
+                        if (friendlyFunctions[i] == FriendlyFunction.talk && playerTarget && !(UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) <= 18)) {
                             shade = true;
                         } else {
                             if (friendlyFunctions[i] == FriendlyFunction.talk) {
@@ -1088,22 +1088,22 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                                     int j;
                                     int targetCount;
                                     j = 0;
-                                    targetCount = UnityScript.Lang.Extensions.get_length(((System.Array)(targetArray)));
+                                    targetCount = UnityScript.Lang.Extensions.get_length(targetArray);
                                     for (; j < targetCount; j++) {
-                                        if ((bool)targetArray[j] && validTarget(targetArray[j])) {
-                                            if ((UnityEngine.Object)targetArray[j].myTargetTransform == (UnityEngine.Object)playerTransform) {
+                                        if (targetArray[j] && validTarget(targetArray[j])) {
+                                            if (targetArray[j].myTargetTransform == playerTransform) {
                                                 shade = true;
                                             }
-                                            if ((bool)targetArray[j].myTarget && targetArray[j].myTarget.charmed || (bool)targetArray[j].myTarget && targetArray[j].myTarget.allyMode) {
+                                            if (targetArray[j].myTarget && targetArray[j].myTarget.charmed || targetArray[j].myTarget && targetArray[j].myTarget.allyMode) {
                                                 shade = true;
                                             }
                                             {
                                                 int k;
                                                 int petCount;
                                                 k = 0;
-                                                petCount = UnityScript.Lang.Extensions.get_length(((System.Array)(myPet)));
+                                                petCount = UnityScript.Lang.Extensions.get_length(myPet);
                                                 for (; k < petCount; k++) {
-                                                    if ((bool)myPet[k] && (UnityEngine.Object)targetArray[j].myTarget == (UnityEngine.Object)myPet[k]) {
+                                                    if (myPet[k] && targetArray[j].myTarget == myPet[k]) {
                                                         shade = true;
                                                     }
                                                 }
@@ -1116,28 +1116,28 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                         // Open is shaded beyond 9 units or once already opened. Buy and train are
                         // shaded beyond 18 units. Attack is shaded beyond 30 units or when the
                         // target is opened.
-                        if (friendlyFunctions[i] == FriendlyFunction.open && (bool)playerTarget && UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) > 9 || friendlyFunctions[i] == FriendlyFunction.open && (bool)playerTarget && playerTarget.opened) {
+                        if (friendlyFunctions[i] == FriendlyFunction.open && playerTarget && UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) > 9 || friendlyFunctions[i] == FriendlyFunction.open && playerTarget && playerTarget.opened) {
                             shade = true;
                         } else {
                             if (friendlyFunctions[i] == FriendlyFunction.open) {
                                 shade = false;
                             }
                         }
-                        if (friendlyFunctions[i] == FriendlyFunction.buy && (bool)playerTarget && !(UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) <= 18)) {
+                        if (friendlyFunctions[i] == FriendlyFunction.buy && playerTarget && !(UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) <= 18)) {
                             shade = true;
                         } else {
                             if (friendlyFunctions[i] == FriendlyFunction.buy) {
                                 shade = false;
                             }
                         }
-                        if (friendlyFunctions[i] == FriendlyFunction.train && (bool)playerTarget && !(UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) <= 18)) {
+                        if (friendlyFunctions[i] == FriendlyFunction.train && playerTarget && !(UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) <= 18)) {
                             shade = true;
                         } else {
                             if (friendlyFunctions[i] == FriendlyFunction.train) {
                                 shade = false;
                             }
                         }
-                        if (friendlyFunctions[i] == FriendlyFunction.attack && (bool)playerTarget && UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) > 30 || friendlyFunctions[i] == FriendlyFunction.attack && (bool)playerTarget && playerTarget.opened) {
+                        if (friendlyFunctions[i] == FriendlyFunction.attack && playerTarget && UnityEngine.Vector3.Distance(playerTarget.myTransform.position, playerTransform.position) > 30 || friendlyFunctions[i] == FriendlyFunction.attack && playerTarget && playerTarget.opened) {
                             shade = true;
                         } else {
                             if (friendlyFunctions[i] == FriendlyFunction.attack) {
@@ -1179,7 +1179,7 @@ public partial class MotherBrain_Ground : UnityEngine.MonoBehaviour {
                         int i;
                         int functionCount;
                         i = 0;
-                        functionCount = UnityScript.Lang.Extensions.get_length(((System.Array)(dialogFunctions)));
+                        functionCount = UnityScript.Lang.Extensions.get_length(dialogFunctions);
                         for (; i < functionCount; i++) {
                             if (borderGlow[i].enabled && queuedAbility != i) {
                                 UnityEngine.Color color;

@@ -12,7 +12,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		int i;
 		// "mayaFile" only exists after a previous call has finished, so on the first call this
 		// teardown is skipped.
-		if ((bool)playerTransform.Find("mayaFile"))
+		if (playerTransform.Find("mayaFile"))
 		{
 			detachImbues();
 			// The potion is unparented before the body is destroyed, otherwise Destroy would take
@@ -101,7 +101,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			tempGO.transform.parent = playerHead;
 			tempGO.transform.localPosition = new Vector3(0f, 0f, 0f);
 			tempGO.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-			if ((bool)tempGO.transform.Find("geo"))
+			if (tempGO.transform.Find("geo"))
 			{
 				playerRenderer[1] = (Renderer)tempGO.transform.Find("geo").GetComponent(typeof(Renderer));
 				playerMaterials[1] = playerRenderer[1].material;
@@ -111,7 +111,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				playerRenderer[1] = (Renderer)tempGO.GetComponent(typeof(Renderer));
 				playerMaterials[1] = playerRenderer[1].material;
 			}
-			if ((bool)tempGO.transform.Find("hair_front"))
+			if (tempGO.transform.Find("hair_front"))
 			{
 				if (!DB.male)
 				{
@@ -123,7 +123,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				// than the head.
 				tempGO.transform.Find("hair_front").parent = playerChest;
 			}
-			if ((bool)tempGO.transform.Find("hair_back"))
+			if (tempGO.transform.Find("hair_back"))
 			{
 				if (DB.playerArmor != -1)
 				{
@@ -133,7 +133,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					hairPosition.z = hairPosition.z - DB.items[DB.playerArmor].hairBias;
 					tempGO.transform.Find("hair_back").localPosition = hairPosition;
 				}
-				if ((bool)tempGO.transform.Find("hair_back/tip"))
+				if (tempGO.transform.Find("hair_back/tip"))
 				{
 					if (!DB.male)
 					{
@@ -170,7 +170,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			tempGO.transform.parent = playerHead;
 			tempGO.transform.localPosition = new Vector3(0f, 0f, 0f);
 			tempGO.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-			if ((bool)tempGO.transform.Find("geo"))
+			if (tempGO.transform.Find("geo"))
 			{
 				playerRenderer[1] = (Renderer)tempGO.transform.Find("geo").GetComponent(typeof(Renderer));
 				playerMaterials[1] = playerRenderer[1].material;
@@ -180,7 +180,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				playerRenderer[1] = (Renderer)tempGO.GetComponent(typeof(Renderer));
 				playerMaterials[1] = playerRenderer[1].material;
 			}
-			if ((bool)tempGO.transform.Find("hair_front"))
+			if (tempGO.transform.Find("hair_front"))
 			{
 				if (!DB.male)
 				{
@@ -188,7 +188,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				}
 				tempGO.transform.Find("hair_front").parent = playerChest;
 			}
-			if ((bool)tempGO.transform.Find("hair_back"))
+			if (tempGO.transform.Find("hair_back"))
 			{
 				if (DB.playerArmor != -1)
 				{
@@ -196,7 +196,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 					hairPosition.z = hairPosition.z - DB.items[DB.playerArmor].hairBias;
 					tempGO.transform.Find("hair_back").localPosition = hairPosition;
 				}
-				if ((bool)tempGO.transform.Find("hair_back/tip"))
+				if (tempGO.transform.Find("hair_back/tip"))
 				{
 					if (!DB.male)
 					{
@@ -276,19 +276,19 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				// Staff sounds, hit, charge and projectile are per element, so any previous set is
 				// destroyed before a new one is made. A staff whose damage type matches none of
 				// the branches below is left with none of these.
-				if ((bool)autoAttackProjectile.myTransform)
+				if (autoAttackProjectile.myTransform)
 				{
 					UnityEngine.Object.Destroy(autoAttackProjectile.myTransform.gameObject);
 				}
-				if ((bool)staffSoundMachine)
+				if (staffSoundMachine)
 				{
 					UnityEngine.Object.Destroy(staffSoundMachine.gameObject);
 				}
-				if ((bool)staffHit)
+				if (staffHit)
 				{
 					UnityEngine.Object.Destroy(staffHit.gameObject);
 				}
-				if ((bool)staffCharge)
+				if (staffCharge)
 				{
 					UnityEngine.Object.Destroy(staffCharge.gameObject);
 				}
@@ -404,7 +404,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			playerRenderer[3] = (Renderer)tempGO.GetComponent(typeof(Renderer));
 			// Some off-hand models have no renderer on their root, so the material is only read
 			// when one exists.
-			if ((bool)playerRenderer[3])
+			if (playerRenderer[3])
 			{
 				playerMaterials[3] = playerRenderer[3].material;
 			}
@@ -431,7 +431,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				playerMaterials[5] = playerRenderer[5].material;
 				// A bow replaces any earlier projectile, including a staff projectile, with the
 				// arrow projectile.
-				if ((bool)autoAttackProjectile.myTransform)
+				if (autoAttackProjectile.myTransform)
 				{
 					UnityEngine.Object.Destroy(autoAttackProjectile.myTransform.gameObject);
 				}
@@ -461,28 +461,28 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		{
 			cloneRenderer[0] = cloneTransform.Find("root").renderer;
 		}
-		if ((bool)playerRenderer[1])
+		if (playerRenderer[1])
 		{
 			// The head renderer may be the head root itself or its "geo" child under "headModel",
 			// so both paths are tried.
-			if ((bool)cloneTransform.Find("root/chest/head/" + playerRenderer[1].transform.name))
+			if (cloneTransform.Find("root/chest/head/" + playerRenderer[1].transform.name))
 			{
 				cloneRenderer[1] = cloneTransform.Find("root/chest/head/" + playerRenderer[1].transform.name).renderer;
 			}
-			else if ((bool)cloneTransform.Find("root/chest/head/headModel/" + playerRenderer[1].transform.name))
+			else if (cloneTransform.Find("root/chest/head/headModel/" + playerRenderer[1].transform.name))
 			{
 				cloneRenderer[1] = cloneTransform.Find("root/chest/head/headModel/" + playerRenderer[1].transform.name).renderer;
 			}
 		}
-		if ((bool)playerRenderer[2])
+		if (playerRenderer[2])
 		{
 			cloneRenderer[2] = cloneTransform.Find("root/chest/r_shoulder/r_elbow/r_hand/grip_r/" + playerRenderer[2].transform.name).renderer;
 		}
-		if ((bool)playerRenderer[3])
+		if (playerRenderer[3])
 		{
 			// For bows the renderer is on "group1/geo"; other off hands have it on their root
 			// under the left grip.
-			if ((bool)cloneTransform.Find("root/chest/l_shoulder/l_elbow/l_hand/grip_l/group1"))
+			if (cloneTransform.Find("root/chest/l_shoulder/l_elbow/l_hand/grip_l/group1"))
 			{
 				cloneRenderer[3] = cloneTransform.Find("root/chest/l_shoulder/l_elbow/l_hand/grip_l/group1/geo").renderer;
 			}
@@ -491,21 +491,21 @@ public partial class MotherBrain_Ground : MonoBehaviour
 				cloneRenderer[3] = cloneTransform.Find("root/chest/l_shoulder/l_elbow/l_hand/grip_l/" + playerRenderer[3].transform.name).renderer;
 			}
 		}
-		if ((bool)playerRenderer[4])
+		if (playerRenderer[4])
 		{
 			cloneRenderer[4] = cloneTransform.Find("root/chest/r_shoulder/r_elbow/r_hand/grip_r/" + playerRenderer[4].transform.name).renderer;
 		}
-		if ((bool)playerRenderer[5])
+		if (playerRenderer[5])
 		{
 			cloneRenderer[5] = cloneTransform.Find("root/chest/quiver/" + playerRenderer[5].transform.name).renderer;
 		}
-		if ((bool)playerRenderer[6])
+		if (playerRenderer[6])
 		{
-			if ((bool)cloneTransform.Find("root/chest/head/" + playerRenderer[6].transform.name))
+			if (cloneTransform.Find("root/chest/head/" + playerRenderer[6].transform.name))
 			{
 				cloneRenderer[6] = cloneTransform.Find("root/chest/head/" + playerRenderer[6].transform.name).renderer;
 			}
-			else if ((bool)cloneTransform.Find("root/chest/head/ninjaMask/geo"))
+			else if (cloneTransform.Find("root/chest/head/ninjaMask/geo"))
 			{
 				cloneRenderer[6] = cloneTransform.Find("root/chest/head/ninjaMask/geo").renderer;
 			}
@@ -513,7 +513,7 @@ public partial class MotherBrain_Ground : MonoBehaviour
 		// Every ghost renderer shares cloneMaterial and starts hidden; empty slots are skipped.
 		for (i = 0; i < cloneRenderer.Length; i++)
 		{
-			if ((bool)cloneRenderer[i])
+			if (cloneRenderer[i])
 			{
 				cloneRenderer[i].material = cloneMaterial;
 				cloneRenderer[i].enabled = false;
