@@ -57,14 +57,12 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 				}else if (playerRenderer[i]) {
 					// Alpha drops 1 per second of scaled time; at 0.1 or below it snaps back to
 					// 0.8, so the cloak pulses roughly every 0.7 seconds.
-					float tempA = playerRenderer[i].material.color.a - Time.deltaTime * 1;
 					Color tempC = playerRenderer[i].material.color;
-					tempC.a = tempA;
+					tempC.a = playerRenderer[i].material.color.a - Time.deltaTime * 1;
 					playerRenderer[i].material.color = tempC;
 					if (playerRenderer[i].material.color.a <= .1f) {
-						float tempB = 0.8f;
 						Color tempC2 = playerRenderer[i].material.color;
-						tempC2.a = tempB;
+						tempC2.a = 0.8f;
 						playerRenderer[i].material.color = tempC2;
 					}
 				}
@@ -78,29 +76,26 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 			for (i=0;i<playerRenderer.Length;i++) if (playerRenderer[i]) {
 				if (!playerRenderer[i].enabled) playerRenderer[i].enabled = true;
 				if (playerRenderer[i].material.color.r > 0) {
-					float tempR = playerRenderer[i].material.color.r - Time.deltaTime * colorSpeed / Time.timeScale;
 					Color tempC = playerRenderer[i].material.color;
-					tempC.r = tempR;
+					tempC.r = playerRenderer[i].material.color.r - Time.deltaTime * colorSpeed / Time.timeScale;
 					playerRenderer[i].material.color = tempC;
 					// Clamp the channel at zero so a large frame step cannot leave a negative
 					// colour.
-					if (playerRenderer[i].material.color.r < 0) {int tempInt = 0; Color tempC2 = playerRenderer[i].material.color; tempC2.r = tempInt; playerRenderer[i].material.color = tempC2;}
+					if (playerRenderer[i].material.color.r < 0) {Color tempC2 = playerRenderer[i].material.color; tempC2.r = 0; playerRenderer[i].material.color = tempC2;}
 				}
 				
 				if (playerRenderer[i].material.color.g > 0) {
-					float tempG = playerRenderer[i].material.color.g - Time.deltaTime * colorSpeed / Time.timeScale;
 					Color tempC = playerRenderer[i].material.color;
-					tempC.g = tempG;
+					tempC.g = playerRenderer[i].material.color.g - Time.deltaTime * colorSpeed / Time.timeScale;
 					playerRenderer[i].material.color = tempC;
-					if (playerRenderer[i].material.color.g < 0) {int tempInt = 0; Color tempC2 = playerRenderer[i].material.color; tempC2.g = tempInt; playerRenderer[i].material.color = tempC2;}
+					if (playerRenderer[i].material.color.g < 0) {Color tempC2 = playerRenderer[i].material.color; tempC2.g = 0; playerRenderer[i].material.color = tempC2;}
 				}
 				
 				if (playerRenderer[i].material.color.b > 0) {
-					float tempB = playerRenderer[i].material.color.b - Time.deltaTime * colorSpeed / Time.timeScale;
 					Color tempC = playerRenderer[i].material.color;
-					tempC.b = tempB;
+					tempC.b = playerRenderer[i].material.color.b - Time.deltaTime * colorSpeed / Time.timeScale;
 					playerRenderer[i].material.color = tempC;
-					if (playerRenderer[i].material.color.b < 0) {int tempInt = 0; Color tempC2 = playerRenderer[i].material.color; tempC2.b = tempInt; playerRenderer[i].material.color = tempC2;}
+					if (playerRenderer[i].material.color.b < 0) {Color tempC2 = playerRenderer[i].material.color; tempC2.b = 0; playerRenderer[i].material.color = tempC2;}
 				}
 			}
 			// Renderer 2 keeps a fixed grey during shadowstep instead of going black, and is reset
@@ -151,9 +146,8 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 		// second and is then disabled.
 		if (cloneRenderer[0]) if (cloneRenderer[0].enabled) {
 			for (i=0;i<cloneRenderer.Length;i++) if (cloneRenderer[i]) {
-				float tempA = cloneRenderer[i].material.color.a - 3 * Time.deltaTime / Time.timeScale;
 				Color tempC = cloneRenderer[i].material.color;
-				tempC.a = tempA;
+				tempC.a = cloneRenderer[i].material.color.a - 3 * Time.deltaTime / Time.timeScale;
 				cloneRenderer[i].material.color = tempC;
 				if (cloneRenderer[i].material.color.a <= 0) cloneRenderer[i].enabled = false;
 			}

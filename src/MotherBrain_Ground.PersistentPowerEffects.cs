@@ -163,8 +163,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 				
 					// The orb moves at a constant 35 units per second towards the target's current
 					// position, so it follows a target that is moving.
-					var newVector3 = (soulMassTargets[i].myTransform.position-playerPowerEffects[soulMassSlot].effects[i+1].myTransform.position).normalized;
-					playerPowerEffects[soulMassSlot].effects[i+1].myTransform.position += (newVector3*Time.deltaTime*35);
+					var towardTarget = (soulMassTargets[i].myTransform.position-playerPowerEffects[soulMassSlot].effects[i+1].myTransform.position).normalized;
+					playerPowerEffects[soulMassSlot].effects[i+1].myTransform.position += (towardTarget*Time.deltaTime*35);
 
 					//Check to see if we've connected with our prey
 					if(Vector3.Distance(playerPowerEffects[soulMassSlot].effects[i+1].myTransform.position,soulMassTargets[i].myTransform.position) <= 3.0f){
@@ -194,7 +194,7 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 							}
 							
 							//Apply knockback
-							soulMassTargets[i].slideVector += newVector3.normalized * 12;
+							soulMassTargets[i].slideVector += towardTarget.normalized * 12;
 						
 						//If the cool has worn off, disable
 						if(i == 3){
@@ -383,8 +383,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 		
 				// Each returning orb flies at 12 units per second towards the player's current
 				// position.
-				var newVector3 = (playerTransform.position-playerPowerEffects[drainLifeSlot].effects[4].myTransform.position).normalized;
-				playerPowerEffects[drainLifeSlot].effects[4].myTransform.position += (newVector3*Time.deltaTime*12);
+				var towardPlayer = (playerTransform.position-playerPowerEffects[drainLifeSlot].effects[4].myTransform.position).normalized;
+				playerPowerEffects[drainLifeSlot].effects[4].myTransform.position += (towardPlayer*Time.deltaTime*12);
 				
 				//Check to see if we've connected with the player
 				if(Vector3.Distance(playerPowerEffects[drainLifeSlot].effects[4].myTransform.position,playerTransform.position) <= 3.0f){
@@ -410,8 +410,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 			if(playerPowerEffects[drainLifeSlot].effects[5].enabled && playerPowerEffects[drainLifeSlot].effects[5].life >= 0){
 		
 				// The second orb pays out drainLifeData.y.
-				var newVector32 = (playerTransform.position-playerPowerEffects[drainLifeSlot].effects[5].myTransform.position).normalized;
-				playerPowerEffects[drainLifeSlot].effects[5].myTransform.position += (newVector32*Time.deltaTime*12);
+				var towardPlayer = (playerTransform.position-playerPowerEffects[drainLifeSlot].effects[5].myTransform.position).normalized;
+				playerPowerEffects[drainLifeSlot].effects[5].myTransform.position += (towardPlayer*Time.deltaTime*12);
 				
 				//Check to see if we've connected with the player
 				if(Vector3.Distance(playerPowerEffects[drainLifeSlot].effects[5].myTransform.position,playerTransform.position) <= 3.0f){
@@ -433,8 +433,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 			if(playerPowerEffects[drainLifeSlot].effects[6].enabled && playerPowerEffects[drainLifeSlot].effects[6].life >= 0){
 		
 				// The third orb pays out drainLifeData.z.
-				var newVector33 = (playerTransform.position-playerPowerEffects[drainLifeSlot].effects[6].myTransform.position).normalized;
-				playerPowerEffects[drainLifeSlot].effects[6].myTransform.position += (newVector33*Time.deltaTime*12);
+				var towardPlayer = (playerTransform.position-playerPowerEffects[drainLifeSlot].effects[6].myTransform.position).normalized;
+				playerPowerEffects[drainLifeSlot].effects[6].myTransform.position += (towardPlayer*Time.deltaTime*12);
 				
 				//Check to see if we've connected with the player
 				if(Vector3.Distance(playerPowerEffects[drainLifeSlot].effects[6].myTransform.position,playerTransform.position) <= 3.0f){
@@ -461,8 +461,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 		
 				// Harvest orbs wait until their life reaches 0.3 before returning. They then fly
 				// at 14 units per second.
-				var newVector3 = (playerTransform.position-playerPowerEffects[harvestSlot].effects[4].myTransform.position).normalized;
-				playerPowerEffects[harvestSlot].effects[4].myTransform.position += (newVector3*Time.deltaTime*14);
+				var towardPlayer = (playerTransform.position-playerPowerEffects[harvestSlot].effects[4].myTransform.position).normalized;
+				playerPowerEffects[harvestSlot].effects[4].myTransform.position += (towardPlayer*Time.deltaTime*14);
 				
 				//Check to see if we've connected with the player
 				if(Vector3.Distance(playerPowerEffects[harvestSlot].effects[4].myTransform.position,playerTransform.position) <= 3.0f){
@@ -485,8 +485,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 			//Return to player 2! 
 			if(playerPowerEffects[harvestSlot].effects[5].enabled && playerPowerEffects[harvestSlot].effects[5].life >= 0.3f){
 		
-				var newVector32 = (playerTransform.position-playerPowerEffects[harvestSlot].effects[5].myTransform.position).normalized;
-				playerPowerEffects[harvestSlot].effects[5].myTransform.position += (newVector32*Time.deltaTime*14);
+				var towardPlayer = (playerTransform.position-playerPowerEffects[harvestSlot].effects[5].myTransform.position).normalized;
+				playerPowerEffects[harvestSlot].effects[5].myTransform.position += (towardPlayer*Time.deltaTime*14);
 				
 				//Check to see if we've connected with the player
 				if(Vector3.Distance(playerPowerEffects[harvestSlot].effects[5].myTransform.position,playerTransform.position) <= 3.0f){
@@ -507,8 +507,8 @@ public partial class MotherBrain_Ground : MonoBehaviour{
 			//Return to player 3! 
 			if(playerPowerEffects[harvestSlot].effects[6].enabled && playerPowerEffects[harvestSlot].effects[6].life >= 0.3f){
 		
-				var newVector33 = (playerTransform.position-playerPowerEffects[harvestSlot].effects[6].myTransform.position).normalized;
-				playerPowerEffects[harvestSlot].effects[6].myTransform.position += (newVector33*Time.deltaTime*14);
+				var towardPlayer = (playerTransform.position-playerPowerEffects[harvestSlot].effects[6].myTransform.position).normalized;
+				playerPowerEffects[harvestSlot].effects[6].myTransform.position += (towardPlayer*Time.deltaTime*14);
 				
 				//Check to see if we've connected with the player
 				if(Vector3.Distance(playerPowerEffects[harvestSlot].effects[6].myTransform.position,playerTransform.position) <= 3.0f){

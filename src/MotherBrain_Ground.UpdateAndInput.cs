@@ -71,13 +71,11 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			// Both balloons start 16 units past their anchors, the top one to the right and the
 			// bottom one to the left, so they sit out of view. The stored anchors are their shown
 			// positions.
-			float topBalloonX = speechBalloonTopAnchor.x + 16;
 			Vector3 position = speechBalloonTop.position;
-			position.x = topBalloonX;
+			position.x = speechBalloonTopAnchor.x + 16;
 			speechBalloonTop.position = position;
-			float bottomBalloonX = speechBalloonBottomAnchor.x - 16;
 			Vector3 bottomPosition = speechBalloonBottom.position;
-			bottomPosition.x = bottomBalloonX;
+			bottomPosition.x = speechBalloonBottomAnchor.x - 16;
 			speechBalloonBottom.position = bottomPosition;
 			showTopSpeech = false;
 			showBottomSpeech = false;
@@ -470,10 +468,9 @@ public partial class MotherBrain_Ground : MonoBehaviour
 			countdown -= Time.deltaTime;
 			if (countdown <= 0)
 			{
-				int hiddenY = 500;
 				// When the countdown runs out, the level-up panel is moved to y 500, out of view.
 				Vector3 localPosition = levelUpUI.localPosition;
-				localPosition.y = hiddenY;
+				localPosition.y = 500;
 				levelUpUI.localPosition = localPosition;
 			}
 		}
@@ -614,9 +611,8 @@ public partial class MotherBrain_Ground : MonoBehaviour
 								if ((DB.remainingCooldowns[j] <= 0f && redBorders[j].localPosition.y != 0) || (redBorders[j].localPosition.y != 0 && actionBarState == ActionBarState.friendly) || playerState == CharacterState.talking)
 								{
 									borderGlow[j].enabled = true;
-									float glowAlpha = 1f;
 									Color color = borderGlow[j].material.color;
-									color.a = glowAlpha;
+									color.a = 1f;
 									borderGlow[j].material.color = color;
 								}
 								// Setting j to 999 ends the search once the touched button has
@@ -762,9 +758,8 @@ public partial class MotherBrain_Ground : MonoBehaviour
 						if ((DB.remainingCooldowns[k] <= 0f && (redBorders[k].localPosition.y != 0 && queuedAbility != k)) || playerState == CharacterState.talking || (playerTarget != null && playerTarget.container && !crazyMode) || (redBorders[k].localPosition.y != 0 && actionBarState == ActionBarState.friendly))
 						{
 							borderGlow[k].enabled = true;
-							float glowAlpha = 1f;
 							Color glowColor = borderGlow[k].material.color;
-							glowColor.a = glowAlpha;
+							glowColor.a = 1f;
 							borderGlow[k].material.color = glowColor;
 							HUDAnimationNode.Play(buttonAnimationNames[k]);
 							queuedAbility = k;

@@ -136,7 +136,7 @@ public partial class Target : MonoBehaviour
     /// </summary>
     public virtual void AuraOfDisease()
     {
-        if ((bool)this.diseaseParticle && !this.diseaseParticle.isPlaying)
+        if (this.diseaseParticle && !this.diseaseParticle.isPlaying)
         {
             this.diseaseParticle.Play();
         }
@@ -146,8 +146,8 @@ public partial class Target : MonoBehaviour
             // The interval is added rather than reset, so time overshoot carries over to the next
             // pulse. If one frame spans several intervals, only one pulse fires that frame.
             this.plaguePulse += 0.5f;
-            var a = 8f;
-            var b = this.power * 0.15f;
+            var radius = 8f;
+            var damage = this.power * 0.15f;
             // A friendly aura hurts valid hostile targets. A hostile aura hurts the player and any
             // friendly targets that are alive and visible.
             if (this.charmed || this.allyMode || this.pet)
@@ -157,9 +157,9 @@ public partial class Target : MonoBehaviour
                 {
                     if ((this.motherBrain.targetArray[loop] != null) && this.motherBrain.validTarget(this.motherBrain.targetArray[loop]))
                     {
-                        if (UnityEngine.Vector3.Distance(this.motherBrain.targetArray[loop].myTransform.position, this.myTransform.position) < a)
+                        if (UnityEngine.Vector3.Distance(this.motherBrain.targetArray[loop].myTransform.position, this.myTransform.position) < radius)
                         {
-                            this.motherBrain.targetArray[loop].takeDamage(b, DamageType.poison, false, false, TextColor.White, TextPosition.middle, this, true, false, true);
+                            this.motherBrain.targetArray[loop].takeDamage(damage, DamageType.poison, false, false, TextColor.White, TextPosition.middle, this, true, false, true);
                         }
                     }
                     loop++;
@@ -167,12 +167,12 @@ public partial class Target : MonoBehaviour
             }
             else
             {
-                if (UnityEngine.Vector3.Distance(this.motherBrain.playerTransform.position, this.myTransform.position) < a)
+                if (UnityEngine.Vector3.Distance(this.motherBrain.playerTransform.position, this.myTransform.position) < radius)
                 {
                     // The player takes damage truncated to an int, while targets take the
-                    // unrounded float. A power below about 6.67 makes b fall below 1, so the
+                    // unrounded float. A power below about 6.67 makes damage fall below 1, so the
                     // player takes nothing.
-                    this.motherBrain.harmPlayer((int)b, DamageType.poison, this, true, false, false, true);
+                    this.motherBrain.harmPlayer((int)damage, DamageType.poison, this, true, false, false, true);
                 }
                 var loop = default(int);
                 while (loop < this.motherBrain.targetArray.Length)
@@ -183,9 +183,9 @@ public partial class Target : MonoBehaviour
                         {
                             if ((this.motherBrain.targetArray[loop].health > 0) && (this.motherBrain.targetArray[loop].hidden == false))
                             {
-                                if (UnityEngine.Vector3.Distance(this.motherBrain.targetArray[loop].myTransform.position, this.myTransform.position) < a)
+                                if (UnityEngine.Vector3.Distance(this.motherBrain.targetArray[loop].myTransform.position, this.myTransform.position) < radius)
                                 {
-                                    this.motherBrain.targetArray[loop].takeDamage(b, DamageType.poison, false, false, TextColor.White, TextPosition.middle, this, true, false, true);
+                                    this.motherBrain.targetArray[loop].takeDamage(damage, DamageType.poison, false, false, TextColor.White, TextPosition.middle, this, true, false, true);
                                 }
                             }
                         }

@@ -144,9 +144,8 @@ public partial class Target : MonoBehaviour {
 		if(shadowFadeOut && myShadowRend.enabled) {
 			// Alpha changes by one unit per second, so a full fade out or fade in takes about one
 			// second.
-			var newAlpha = myShadowRend.material.color.a - Time.deltaTime;
 			var shadowColor = myShadowRend.material.color;
-			shadowColor.a = newAlpha;
+			shadowColor.a = myShadowRend.material.color.a - Time.deltaTime;
 			myShadowRend.material.color = shadowColor;
 			// The renderer is switched off once alpha reaches zero. The fade-in branch switches it
 			// back on before raising alpha.
@@ -158,9 +157,8 @@ public partial class Target : MonoBehaviour {
 			if(myShadowRend.material.color.a < 1) {
 				if(!myShadowRend.enabled)
 					myShadowRend.enabled = true;
-				var newAlpha = myShadowRend.material.color.a + Time.deltaTime;
 				var shadowColor = myShadowRend.material.color;
-				shadowColor.a = newAlpha;
+				shadowColor.a = myShadowRend.material.color.a + Time.deltaTime;
 				myShadowRend.material.color = shadowColor;
 			}
 		}
@@ -368,9 +366,8 @@ public partial class Target : MonoBehaviour {
 								
 								// A spent shot is parked at a height of 1000 and marked not in
 								// use, so it can be fired again later instead of being destroyed.
-								int hiddenHeight = 1000;
 								var hiddenPosition = autoAttackProjectile.myTransform.position;
-								hiddenPosition.y = hiddenHeight;
+								hiddenPosition.y = 1000;
 								autoAttackProjectile.myTransform.position = hiddenPosition;
 								if(autoAttackProjectile.myParticle != null)
 									autoAttackProjectile.myParticle.Stop();
@@ -390,9 +387,8 @@ public partial class Target : MonoBehaviour {
 					
 					basicProjectileSound();
 					
-					int hiddenHeight = 1000;
 					var hiddenPosition = autoAttackProjectile.myTransform.position;
-					hiddenPosition.y = hiddenHeight;
+					hiddenPosition.y = 1000;
 					autoAttackProjectile.myTransform.position = hiddenPosition;
 					if(autoAttackProjectile.myParticle != null)
 						autoAttackProjectile.myParticle.Stop();
@@ -414,9 +410,8 @@ public partial class Target : MonoBehaviour {
 					motherBrain.PlaySound(motherBrain.globalAudioClips[Random.Range(1,3)], 1, Random.Range(0.8f, 1.2f));
 				}
 
-					int hiddenHeight = 1000;
 					var hiddenPosition = autoAttackProjectile.myTransform.position;
-					hiddenPosition.y = hiddenHeight;
+					hiddenPosition.y = 1000;
 					autoAttackProjectile.myTransform.position = hiddenPosition;
 					if(autoAttackProjectile.myParticle != null)
 						autoAttackProjectile.myParticle.Stop();
