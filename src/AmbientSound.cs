@@ -41,20 +41,17 @@ public class AmbientSound : MonoBehaviour
         }
         else if (DB.SFXVolume != 0)
         {
-            if (!motherBrain.musicFade || !linkedToMusicFade)
+            // The fade-in rate is the target volume per second, so any target takes about one
+            // second. For example, myVolume 0.5 and SFXVolume 0.8 give a target of 0.4,
+            // reached in one second.
+            if (!(myAudio.volume >= myVolume * DB.SFXVolume))
             {
-                // The fade-in rate is the target volume per second, so any target takes about one
-                // second. For example, myVolume 0.5 and SFXVolume 0.8 give a target of 0.4,
-                // reached in one second.
-                if (!(myAudio.volume >= myVolume * DB.SFXVolume))
+                myAudio.volume += Time.deltaTime * myVolume * DB.SFXVolume;
+                // Clamp the overshoot from the last frame so the volume settles exactly on the
+                // target.
+                if (!(myAudio.volume <= myVolume * DB.SFXVolume))
                 {
-                    myAudio.volume += Time.deltaTime * myVolume * DB.SFXVolume;
-                    // Clamp the overshoot from the last frame so the volume settles exactly on the
-                    // target.
-                    if (!(myAudio.volume <= myVolume * DB.SFXVolume))
-                    {
-                        myAudio.volume = myVolume * DB.SFXVolume;
-                    }
+                    myAudio.volume = myVolume * DB.SFXVolume;
                 }
             }
         }
