@@ -177,8 +177,8 @@ public partial class MotherBrain_Ground : MonoBehaviour {
 			// frame.
 			int tempint = Mathf.FloorToInt (auras[i].auraDuration * 2); // used to check for roundup to next int of time remaining; color maintenance if maintain on only
 			// Passive effects that affect aura decay // Arcane Energy increases all self-buffs affected by decay // Magic Absorption lowers all self-debuffs affected by decay---one point is designed to basically negate its effect
-			if (passiveEquipped (16) && !DB.auras[i].buff && DB.auras[i].damageType == DamageType.empty) auras[i].auraDuration -= Time.deltaTime * (1 + passiveRank (16));
-			else if (passiveEquipped (17) && DB.auras[i].buff && i != 18) auras[i].auraDuration -= Time.deltaTime * (1 - passiveRank (17));
+			if (passiveEquipped ((int)PassiveName.Grit) && !DB.auras[i].buff && DB.auras[i].damageType == DamageType.empty) auras[i].auraDuration -= Time.deltaTime * (1 + passiveRank ((int)PassiveName.Grit));
+			else if (passiveEquipped ((int)PassiveName.FavoredSoul) && DB.auras[i].buff && i != 18) auras[i].auraDuration -= Time.deltaTime * (1 - passiveRank ((int)PassiveName.FavoredSoul));
 			else auras[i].auraDuration -= Time.deltaTime;
 			//// SOLID COLOR ////
 			if (DB.auras[i].solidColor == solid) {
