@@ -117,9 +117,11 @@ public partial class Target : MonoBehaviour
                     }
                 }
                 // Random.Range with int arguments excludes the upper bound, so weaponMax+1 makes
-                // the last usable attack reachable. If no attack qualified, both stay -1 and
-                // currentAttack becomes -1, which the myAttacks index just below does not accept.
+                // the last usable attack reachable. If no attack qualified, both stay -1, so no
+                // attack is started and the next frame looks again.
                 currentAttack = UnityEngine.Random.Range(weaponMin, weaponMax+1);
+                if (currentAttack == -1)
+                    return;
             }
 
             myAnimation.Stop(myAttacks[currentAttack].animationName);

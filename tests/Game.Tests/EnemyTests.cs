@@ -34,6 +34,27 @@ public class EnemyTests : InLevel
 		Assert.Empty(PlayerLoop.Errors);
 	}
 
+	/// <summary>Disarm, on a brigand with no disarmed attacks, leaves it without a swing until the aura ends.</summary>
+	[Fact]
+	public void ADisarmedBrigandWithNoDisarmedAttackDoesNotSwing()
+	{
+		EnterLevel(data =>
+		{
+			data.skills[(int)SkillName.Disarm].currentRank = 0;
+			data.equippedSkills[0] = SkillName.Disarm;
+		});
+		brigand.maxHealth = 400;
+		brigand.health = 400;
+		TapTarget(brigand);
+		RunUntil(() => ground.playerState == CharacterState.attacking, 300);
+		TapHUD(ground, ground.HUDButtons[0]);
+		RunUntil(() => brigand.disarmed, 60);
+		float health = db.health;
+		PlayerLoop.Run(60);
+		Assert.Equal(health, db.health);
+		Assert.Empty(PlayerLoop.Errors);
+	}
+
 	/// <summary>The brigand drops its gold and a dagger where it dies; the player walks over them; its corpse is consumed later.</summary>
 	[Fact]
 	public void TheDeadBrigandsGoldAndDaggerArePickedUp()
